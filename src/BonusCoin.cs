@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using YATAI;
 
 public class BonusCoin : FlyingObject, ITappableObject {
 	

@@ -1,4 +1,5 @@
 using UnityEngine;
+using YATAI;
 
 /// <summary>
 /// Each array is indexed by (int)enChefDir, so LEFT and RIGHT must cast to 0 and 1 and must line up

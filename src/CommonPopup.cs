@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Core;
 using DG.Tweening.Plugins.Options;
 using System;
 using System.Linq;

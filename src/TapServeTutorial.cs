@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using SoldaRia;
-using NekoLib;
 using YATAI;
 
 /// <summary>

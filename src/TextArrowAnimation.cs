@@ -1,5 +1,4 @@
 using UnityEngine;
-using NekoLib;
 using YATAI;
 
 /// <summary>

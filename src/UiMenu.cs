@@ -283,7 +283,7 @@ public class ChefMenu : BasePopup
 		//料理長変更の確認ポップアップを表示する
 		string messageStr = YATAI.GET.TABLE().GetText("Confirm_ChangeChef");
 
-		CommonPopup.Create(messageStr, new string[]{YATAI.GET.TABLE().GetText("CommonConfirm")});
+		CommonPopup.Create(messageStr, new string[]{YATAI.GET.TABLE().GetText("CommonConfirm")}, null);
 	}
 
 	public void OnClickPurchase()

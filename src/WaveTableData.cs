@@ -73,3 +73,19 @@ public class WaveTableData {
 	}
 	#endregion
 }
+
+//トリック客の種類と出現率(WaveTableJSONAtom.tricklistの要素)
+[System.Serializable]
+public class TrickInfo
+{
+	public int index;	//トリックのインデックス(0はトリックなし)
+	public int ratio;	//出現率(%)
+
+	public TrickInfo() { }
+
+	public TrickInfo(int _index, int _ratio)
+	{
+		index = _index;
+		ratio = _ratio;
+	}
+}
