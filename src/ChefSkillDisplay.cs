@@ -37,7 +37,7 @@ public class ChefSkillDisplay : MonoBehaviour
 
         this.gameObject.SetActive(true);
         //各項目設定
-        YATAI.Common.SetLanguageText(skillDesc, YATAI.GET.TABLE().GetChefSkillDescText(skillIndex));
+        YATAI.Common.SetLanguageText(skillDesc, YATAI.GET.TABLE().GetChefSkillDescText(skillIndex), false);
 
         // The skill type key is built from the enum value padded to three digits, so type 2 reads
         // ChefSkillType002.

@@ -1606,7 +1606,7 @@ public class CoreGame : MonoBehaviour
     {
         if (visibility)
         {
-            YATAI.Common.SetLanguageText(activeSkillNameText, buffEffectManager.GetActiveSkillName());
+            YATAI.Common.SetLanguageText(activeSkillNameText, buffEffectManager.GetActiveSkillName(), false);
             var showSequence = DG.Tweening.DOTween.Sequence();
             showSequence.Append(activeSkillBalloon.transform.DOScale(0.7f, 0.5f).SetEase(Ease.OutElastic, 1.2f));
         }

@@ -95,15 +95,15 @@ public class ErrorPopup : BasePopup {
 			message1.gameObject.SetActive(true);
 			message2.gameObject.SetActive(false);
 			
-			Common.SetLanguageText(messageText1, message);
+			Common.SetLanguageText(messageText1, message, false);
 		}
 		else
 		{
 			message1.gameObject.SetActive(false);
 			message2.gameObject.SetActive(true);
 						
-			Common.SetLanguageText(messageText2, message);	
-			Common.SetLanguageText(submessageText, submessage);
+			Common.SetLanguageText(messageText2, message, false);	
+			Common.SetLanguageText(submessageText, submessage, false);
 		}
 		
 		SetButtonText();
@@ -160,7 +160,7 @@ public class ErrorPopup : BasePopup {
 				// hierarchy order and j ends equal to buttonText.Length.
 				if(buttonTextObjects[i].gameObject.activeInHierarchy)
 				{
-					Common.SetLanguageText(buttonTextObjects[i], buttonText[j]);
+					Common.SetLanguageText(buttonTextObjects[i], buttonText[j], false);
 					j++;
 				}
 			}

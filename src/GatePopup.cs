@@ -133,7 +133,7 @@ public class GatePopup : BasePopup {
 
         needText.text = YATAI.GET.TABLE().GetText( "UIText_GATENEED" );
         starCostText.text = string.Format( "{0:0000}", tableData.GetStarCost() );
-        YATAI.Common.SetLanguageText( currentStarText, string.Format( YATAI.GET.TABLE().GetText( "UIText_GATECURRENT" ), YATAI.GET.DATA().GetGainedStar() ) );
+        YATAI.Common.SetLanguageText( currentStarText, string.Format( YATAI.GET.TABLE().GetText( "UIText_GATECURRENT" ), YATAI.GET.DATA().GetGainedStar() ), false );
 
         // The star button is enabled only when gained stars are at least the gate's star cost.
         starOpenButton.interactable = DataManager.GetInstance().GetGainedStar() >= tableData.GetStarCost() ? true : false;

@@ -38,7 +38,7 @@ public class MissionSlot : MonoBehaviour {
 
 		MissionTableData missionData = TableManager.GetInstance().GetMissionTableData(data.index);
 			
-		Common.SetLanguageText(descText, Common.MakeMissionDescString(missionData));
+		Common.SetLanguageText(descText, Common.MakeMissionDescString(missionData), false);
 		rewardIcon.sprite = Common.LoadRewardIcon(missionData.GetReward());
 		rewardAmountText.text = string.Format("{0}", missionData.GetReward().amount);
 		curValueText.text = string.Format("({0}/{1})", data.value, missionData.GetValue());

@@ -63,14 +63,14 @@ public class ResourceLackPopup : BasePopup {
 			message2.gameObject.SetActive(false);
 			
 			message = string.Format(GET.TABLE().GetText("WatchAdsGetEgg"), reward.amount);
-			Common.SetLanguageText(messageText1, message);
+			Common.SetLanguageText(messageText1, message, false);
 			break;
 		case enLackPopupEntrance.COINDISPLAY:
 			message1.gameObject.SetActive(true);
 			message2.gameObject.SetActive(false);
 			
 			message = string.Format(GET.TABLE().GetText("WatchAdsGetCoin"), reward.amount);
-			Common.SetLanguageText(messageText1, message);
+			Common.SetLanguageText(messageText1, message, false);
 			break;
 		case enLackPopupEntrance.EGGMENU:
 			message1.gameObject.SetActive(false);
@@ -78,7 +78,7 @@ public class ResourceLackPopup : BasePopup {
 			Common.SetLanguageText(messageText2, "NotEnoughEgg", true);
 			
 			submessage = string.Format(GET.TABLE().GetText("WatchAdsGetEgg"), reward.amount);
-			Common.SetLanguageText(submessageText, submessage);
+			Common.SetLanguageText(submessageText, submessage, false);
 			
 			break;
 		case enLackPopupEntrance.PLAYITEM:
@@ -89,7 +89,7 @@ public class ResourceLackPopup : BasePopup {
 			Common.SetLanguageText(messageText2, "NotEnoughCoin", true);
 			
 			submessage = string.Format(GET.TABLE().GetText("WatchAdsGetCoin"), reward.amount);
-			Common.SetLanguageText(submessageText, submessage);
+			Common.SetLanguageText(submessageText, submessage, false);
 			
 			break;
 		}

@@ -134,7 +134,7 @@ public class StagePopup : BasePopup
 			}
 		}
 		StageTableData tableData = (StageTableData)TableManager.GetInstance().GetSpotTableData(stageIndex);
-		YATAI.Common.SetLanguageText(objectiveText, YATAI.Common.MakeClearTargetString(tableData.GetClearCondition(), 1));
+		YATAI.Common.SetLanguageText(objectiveText, YATAI.Common.MakeClearTargetString(tableData.GetClearCondition(), 1), false);
 
 		bestScoreText.gameObject.SetActive(false);
 
@@ -144,7 +144,7 @@ public class StagePopup : BasePopup
 		if (bestscore != 0)
 		{
 			bestScoreText.gameObject.SetActive(true);
-			YATAI.Common.SetLanguageText(bestScoreText, string.Format(YATAI.GET.TABLE().GetText("UIText_BESTSCORE"), bestscore));
+			YATAI.Common.SetLanguageText(bestScoreText, string.Format(YATAI.GET.TABLE().GetText("UIText_BESTSCORE"), bestscore), false);
 		}
 		//play item icons
 		int itemCount = 0;
