@@ -55,6 +55,7 @@ namespace UnityEngine
 			{
 				JsonObjectContract contract = base.CreateObjectContract(objectType);
 				contract.DefaultCreator = () => LayoutLoader.New(objectType);
+				contract.DefaultCreatorNonPublic = false;
 				return contract;
 			}
 

@@ -1,0 +1,251 @@
+// Stand-in for the game's servers (game backend): version check, save data by access token, receipt check, more-games lists,
+// images and install confirmation, answered on 127.0.0.1 as the game's requests reach it through Host.ServerUrl.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace GameServer
+{
+	public class Response
+	{
+		public int Status;
+		public string ContentType;
+		public byte[] Body;
+
+		public string Text { get { return Encoding.UTF8.GetString(Body); } }
+
+		public static Response Json(int status, JsonNode json)
+		{
+			return new Response { Status = status, ContentType = "application/json", Body = Encoding.UTF8.GetBytes(json.ToJsonString()) };
+		}
+	}
+
+	public class Server
+	{
+		// The version check's answer.
+		public bool VersionAccepted = true;
+		public string LatestVersion = "1.6.1";
+
+		// Each player's save data (the game's SaveDataJson keys) by access token.
+		public readonly Dictionary<string, JsonObject> Players = new Dictionary<string, JsonObject>();
+
+		readonly string dataFile;
+		HttpListener listener;
+		Thread thread;
+
+		// Tokens the sign-in stand-in hands out; anything else is unknown.
+		static readonly Regex PlayerToken = new Regex("^standin-token-[0-9a-f]{32}$");
+
+		// The billing stand-in's paid answer: receipt "standin-receipt-<productId>", token "standin-token-<productId>-<n>".
+		static readonly Regex PaidReceipt = new Regex("^standin-receipt-(.+)$");
+
+		// A 1 x 1 PNG for every icon and image.
+		static readonly byte[] Png = Convert.FromBase64String(
+			"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+
+		// The more-games lists (MoreGameListJSONAtom rows) by request type. In-house ads name their place in link_text
+		// ("gateopen", "stageclear") and the gate or stage in index.
+		static readonly JsonObject Lists = JsonNode.Parse("""
+			{
+				"moregame": [
+					{ "index": 1, "app_id": 901, "material_id": 1, "material_type": "img", "material_category": "moregame",
+					  "material_link": "https://live.gamebackend.example/images/moregame-901.png", "link_text": "LANDSCAPE",
+					  "link_url_aos": "https://play.google.com/store/apps/details?id=example.standin.puzzle",
+					  "link_url_ios": "https://itunes.apple.com/app/id900000901", "thumbnail_url": "",
+					  "icon_url": "https://live.gamebackend.example/images/icon-901.png", "data_type": 0, "image_name": "", "movie_name": "" },
+					{ "index": 2, "app_id": 902, "material_id": 2, "material_type": "mov", "material_category": "moregame",
+					  "material_link": "https://live.gamebackend.example/movies/moregame-902.mp4", "link_text": "PORTRAIT",
+					  "link_url_aos": "https://play.google.com/store/apps/details?id=example.standin.runner",
+					  "link_url_ios": "https://itunes.apple.com/app/id900000902",
+					  "thumbnail_url": "https://live.gamebackend.example/images/thumbnail-902.png",
+					  "icon_url": "https://live.gamebackend.example/images/icon-902.png", "data_type": 1, "image_name": "", "movie_name": "" }
+				],
+				"inhouseads": [
+					{ "index": 3, "app_id": 901, "material_id": 3, "material_type": "img", "material_category": "inhouseads",
+					  "material_link": "https://live.gamebackend.example/images/inhouseads-901.png", "link_text": "stageclear",
+					  "link_url_aos": "https://play.google.com/store/apps/details?id=example.standin.puzzle",
+					  "link_url_ios": "https://itunes.apple.com/app/id900000901", "thumbnail_url": "",
+					  "icon_url": "https://live.gamebackend.example/images/icon-901.png", "data_type": 0, "image_name": "", "movie_name": "" },
+					{ "index": 1000, "app_id": 902, "material_id": 4, "material_type": "mov", "material_category": "inhouseads",
+					  "material_link": "https://live.gamebackend.example/movies/inhouseads-902.mp4", "link_text": "gateopen",
+					  "link_url_aos": "https://play.google.com/store/apps/details?id=example.standin.runner",
+					  "link_url_ios": "https://itunes.apple.com/app/id900000902",
+					  "thumbnail_url": "https://live.gamebackend.example/images/thumbnail-902.png",
+					  "icon_url": "https://live.gamebackend.example/images/icon-902.png", "data_type": 1, "image_name": "", "movie_name": "" }
+				]
+			}
+			""").AsObject();
+
+		// With a file, the players' data is read from it now and written to it after each change.
+		public Server(string dataFile = null)
+		{
+			this.dataFile = dataFile;
+			if (dataFile != null && File.Exists(dataFile))
+			{
+				foreach (KeyValuePair<string, JsonNode> player in JsonNode.Parse(File.ReadAllText(dataFile)).AsObject())
+				{
+					Players[player.Key] = player.Value.AsObject().DeepClone().AsObject();
+				}
+			}
+		}
+
+		public void Start(int port)
+		{
+			listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			thread = new Thread(Serve) { IsBackground = true };
+			thread.Start();
+		}
+
+		public void Stop()
+		{
+			listener.Close();
+			thread.Join();
+		}
+
+		void Serve()
+		{
+			while (true)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = listener.GetContext();
+				}
+				catch (Exception)
+				{
+					return;   // stopped
+				}
+				HttpListenerRequest request = context.Request;
+				string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+				Dictionary<string, string> headers = request.Headers.AllKeys.ToDictionary(k => k, k => request.Headers[k], StringComparer.OrdinalIgnoreCase);
+				Response response = Handle(request.HttpMethod, request.Url.AbsolutePath, request.Url.Query, headers, body);
+				context.Response.StatusCode = response.Status;
+				context.Response.ContentType = response.ContentType;
+				context.Response.ContentLength64 = response.Body.Length;
+				context.Response.OutputStream.Write(response.Body, 0, response.Body.Length);
+				context.Response.Close();
+			}
+		}
+
+		// The whole answer to one request; query is the raw query string ("?a=1&b=2" or "a=1&b=2").
+		public Response Handle(string method, string path, string query, IDictionary<string, string> headers, string body)
+		{
+			string token = headers.FirstOrDefault(h => string.Equals(h.Key, "X-PMANG-TOKEN", StringComparison.OrdinalIgnoreCase)).Value ?? "";
+			Response response;
+			lock (Players)
+			{
+				response = Answer(method, path, Query(query), token, body);
+			}
+			Console.WriteLine("[GameServer] " + method + " " + path + (string.IsNullOrEmpty(query) ? "" : "?" + query.TrimStart('?'))
+				+ (token == "" ? "" : " token=" + token) + (string.IsNullOrEmpty(body) ? "" : " " + body) + " -> " + response.Status);
+			return response;
+		}
+
+		Response Answer(string method, string path, Dictionary<string, string> query, string token, string body)
+		{
+			if (method == "GET" && path == "/appversion")
+			{
+				return Response.Json(200, new JsonObject { ["accepted"] = VersionAccepted, ["latestVersion"] = LatestVersion });
+			}
+			if (method == "GET" && path.EndsWith("-moregame"))
+			{
+				string type = query.GetValueOrDefault("type");
+				if (type == "install")
+				{
+					return Response.Json(200, new JsonObject());
+				}
+				return Lists.ContainsKey(type ?? "") ? Response.Json(200, new JsonObject { ["content_list"] = Lists[type].DeepClone() }) : Error(404, "unknown list");
+			}
+			if (method == "GET" && path.EndsWith(".png"))
+			{
+				return new Response { Status = 200, ContentType = "image/png", Body = Png };
+			}
+			if (!path.EndsWith("-gamedata") && !path.EndsWith("-receipt"))
+			{
+				return Error(404, "not found");
+			}
+			if (!PlayerToken.IsMatch(token))
+			{
+				return Error(401, "unknown access token");
+			}
+			if (!Players.TryGetValue(token, out JsonObject data))
+			{
+				data = Players[token] = new JsonObject();
+			}
+			if (method == "GET" && path.EndsWith("-gamedata"))
+			{
+				return Response.Json(200, data);
+			}
+			if (method != "POST")
+			{
+				return Error(405, "method not allowed");
+			}
+			JsonObject sent;
+			try
+			{
+				sent = JsonNode.Parse(body).AsObject();
+			}
+			catch (Exception)
+			{
+				return Error(400, "not a JSON object");
+			}
+			if (path.EndsWith("-gamedata"))
+			{
+				// The keys present replace the stored ones; the premium flag comes only from a receipt check.
+				foreach (KeyValuePair<string, JsonNode> pair in sent.Where(p => p.Key != "premiumPackageBuy"))
+				{
+					data[pair.Key] = pair.Value?.DeepClone();
+				}
+			}
+			else
+			{
+				Match receipt = PaidReceipt.Match(sent["premiumPackageReceipt"]?.ToString() ?? "");
+				string paymentToken = sent["premiumPackageToken"]?.ToString() ?? "";
+				if (!receipt.Success || !Regex.IsMatch(paymentToken, "^standin-token-" + Regex.Escape(receipt.Groups[1].Value) + "-[0-9]+$"))
+				{
+					return Error(403, "receipt refused");
+				}
+				data["premiumPackageBuy"] = true;
+			}
+			Save();
+			return Response.Json(200, data);
+		}
+
+		static Response Error(int status, string message)
+		{
+			return Response.Json(status, new JsonObject { ["error"] = message });
+		}
+
+		static Dictionary<string, string> Query(string query)
+		{
+			var result = new Dictionary<string, string>();
+			foreach (string part in (query ?? "").TrimStart('?').Split('&', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] pair = part.Split('=', 2);
+				result[Uri.UnescapeDataString(pair[0])] = pair.Length > 1 ? Uri.UnescapeDataString(pair[1]) : "";
+			}
+			return result;
+		}
+
+		void Save()
+		{
+			if (dataFile != null)
+			{
+				var all = new JsonObject();
+				foreach (KeyValuePair<string, JsonObject> player in Players)
+				{
+					all[player.Key] = player.Value.DeepClone();
+				}
+				File.WriteAllText(dataFile, all.ToJsonString());
+			}
+		}
+	}
+}
