@@ -156,6 +156,12 @@ namespace PmangPlus.Unity
         public void LoginByGamePlayIdGuest(PPEventHandler handler)
         {
             Debug.Log("[PmangPlus] LoginByGamePlayIdGuest");
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                // The sign-in service can't be reached: the login fails.
+                Later(handler, false, new { result_msg = "network not reachable" });
+                return;
+            }
             string id = DeviceId();
             Later(handler, true, new
             {
