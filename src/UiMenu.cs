@@ -523,7 +523,7 @@ public class EggMenu : BasePopup
 	{
 		EggMenu popup = (Instantiate(Resources.Load("Prefab/MainMenu/UIEggMenu")) as GameObject).GetComponent<EggMenu>();
 
-		// mainMenu is set before ShowPopup here; ClosePopup calls CheckEggButtonBadge on it.
+		// mainMenu is set before ShowPopup here; ClosePopup refreshes its counters and badges.
 		popup.mainMenu = _main;
 		popup.ShowPopup();
 
@@ -661,7 +661,7 @@ public class EggMenu : BasePopup
 		
 		SoundManager.GetInstance().PlaySE(UISEIndex.Button, BGMMode.KeepPlaying);
 		
-		mainMenu.CheckEggButtonBadge();
+		mainMenu.UpdateResourcesAndBadges();
 		
 		base.ClosePopup();
 	}
