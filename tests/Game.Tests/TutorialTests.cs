@@ -1,0 +1,205 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// J52-J54: the first-play tutorial, the one-time main-menu tutorials and the tutorial animation loops.
+public class TutorialTests : GameTest
+{
+	TutorialManager Tm { get { return TutorialManager.GetInstance(); } }
+	int Page { get { return Tm.GetTutorialPageIndex(); } }
+	int ServerStep { get { return (int)server.Players[Token]["tutorialCurrentStep"]; } }
+
+	// A finger down and up anywhere: how a player turns a tutorial page.
+	static void Tap()
+	{
+		Host.PointerDown();
+		Host.Step();
+		Host.PointerUp();
+		Host.Step();
+	}
+
+	// Title, then the given save changes, then the stage select scene.
+	void StartWith(int step, bool allOpen = true)
+	{
+		Boot();
+		if (allOpen) YATAI.GET.DATA().AllSpotOpen();
+		Tm.CurrentStep = step;
+		Click("StartButton");
+		Host.Run(2f);
+	}
+
+	// J52 steps 1-2 on a new save: the stage popup and Start move step 1 on, the play pages turn by taps (the grab
+	// animation holds the tap until its loop ends), page 204 waits for the menu book, page 205 for the first dish
+	// (it pauses the game), page 207 resumes it and ends step 2. Each step reaches the save and the server.
+	[Fact]
+	public void NewSavePlaysStepsOneAndTwo()
+	{
+		StartGame();
+		Assert.Equal(101, Page);
+		Assert.True(Tm.waitActionUIParts.activeSelf);
+		Tap();
+		Assert.Equal(101, Page);
+		Click("1");
+		Assert.Equal(102, Page);
+		Click("Start");
+		Host.Run(5f);
+		Assert.Equal(2, ServerStep);
+		Assert.Equal(201, Page);
+		Tap();
+		Assert.Equal(202, Page);
+		Tap();
+		Assert.Equal(202, Page);
+		Host.Run(5f);
+		Tap();
+		Tap();
+		Assert.Equal(204, Page);
+		Tap();
+		Assert.Equal(204, Page);
+		Click("MenuBook(Clone)");
+		Assert.False(Tm.GetUIPartsVisibility());
+		Host.PointAt("Ingredient001(Clone)");
+		Host.PointerDown();
+		Host.Step();
+		Host.PointAt("Ingredient002(Clone)");
+		Host.Run(0.05f);
+		Host.PointerUp();
+		Host.Run(6f);
+		Assert.True(Tm.GetUIPartsVisibility());
+		Assert.Equal(205, Page);
+		Assert.Equal(0f, Time.timeScale);
+		Tap();
+		Host.Run(5f);
+		Tap();
+		Host.Run(5f);
+		Assert.Equal(207, Page);
+		Tap();
+		Assert.False(Tm.GetUIPartsVisibility());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(3, YATAI.GET.DATA().GetSaveData().GetTutorialStep());
+		Host.Run(1f);
+		Assert.Equal(3, ServerStep);
+		NoErrors();
+	}
+
+	// J52 steps 3, 4, 6-9: the START state of the step's stage shows its pages; the last one enters PLAY (the clock
+	// runs) and the step moves on.
+	[Theory]
+	[InlineData(3, 2, 3, true)]
+	[InlineData(4, 3, 2, false)]
+	[InlineData(8, 6, 1, false)]
+	public void PlayStepsShowOnTheirStageAndStartPlay(int step, int stage, int pages, bool animated)
+	{
+		StartWith(step);
+		Click(stage.ToString());
+		Click("Start");
+		Host.Run(5f);
+		float time = YATAI.GET.COREGAME().GetRemainTime();
+		for (int i = 0; i < pages; i++)
+		{
+			Assert.True(Tm.GetUIPartsVisibility());
+			if (animated) Host.Run(5f);
+			Tap();
+		}
+		Assert.False(Tm.GetUIPartsVisibility());
+		Assert.Equal(step + 1, Tm.CurrentStep);
+		Host.Run(1f);
+		Assert.True(YATAI.GET.COREGAME().GetRemainTime() < time);
+		NoErrors();
+	}
+
+	// J52 steps 5, 10, 11 outside play: step 5 on the map once spot 4 is open; step 10 in stage 8's popup, where
+	// page 1002 ignores taps and waits for a play item; step 11 in a gate popup.
+	[Fact]
+	public void MapStepsFiveTenAndEleven()
+	{
+		StartWith(5);
+		Assert.Equal(501, Page);
+		Tap();
+		Tap();
+		Assert.Equal(6, Tm.CurrentStep);
+		Tm.CurrentStep = 10;
+		Click("8");
+		Assert.Equal(1001, Page);
+		Tap();
+		Assert.Equal(1002, Page);
+		Tap();
+		Assert.Equal(1002, Page);
+		Click("PlayItemSlot(Clone)");
+		Assert.Equal(11, Tm.CurrentStep);
+		Assert.False(Tm.GetUIPartsVisibility());
+		Click("Close");
+		Click("GateIcon(Clone)");
+		Assert.Equal(1101, Page);
+		Tap();
+		Assert.Equal(12, Tm.CurrentStep);
+		NoErrors();
+	}
+
+	// The stage popup of another stage at step 10, and a finished tutorial, show nothing.
+	[Fact]
+	public void NoPagesOffTheirSpotOrWhenComplete()
+	{
+		StartWith(10);
+		Click("7");
+		Assert.False(Tm.GetUIPartsVisibility());
+		Tm.CurrentStep = TutorialManager.TUTORIAL_STEP_COMPLETE;
+		Tm.StartTutorial();
+		Assert.False(Tm.GetUIPartsVisibility());
+		NoErrors();
+	}
+
+	// J53: each menu shows its guide the first time; the tap past its page saves the flag (save and server), and the
+	// menu opened again shows nothing.
+	[Theory]
+	[InlineData("RecipeMenuButton", 5101, "tutorialRecipe")]
+	[InlineData("MissionButton", 5201, "tutorialMission")]
+	[InlineData("EggMenuButton", 5301, "tutorialEgg")]
+	[InlineData("ChefMenuButton", 5401, "tutorialChef")]
+	public void MainMenuGuideShowsOnce(string button, int page, string flag)
+	{
+		StartWith(TutorialManager.TUTORIAL_STEP_COMPLETE, false);
+		Click(button);
+		Assert.True(Tm.GetUIPartsVisibility());
+		Assert.Equal(page, Page);
+		Tap();
+		Assert.False(Tm.GetUIPartsVisibility());
+		Host.Run(1f);
+		Assert.True((bool)server.Players[Token][flag]);
+		Click("Close");
+		Click(button);
+		Assert.False(Tm.GetUIPartsVisibility());
+		NoErrors();
+	}
+
+	// J54: a page's animation plays while the game's time stands still, holds the tap until its first loop ends, and
+	// gives DOTween back its scaled time when the page goes.
+	[Theory]
+	[InlineData(2, 202, typeof(GrabTutorial))]
+	[InlineData(2, 206, typeof(ServeTutorial))]
+	[InlineData(2, 207, typeof(TapServeTutorial))]
+	[InlineData(3, 302, typeof(DrinkTutorial))]
+	public void AnimationHoldsTheTapUntilItsLoopEnds(int step, int pageIndex, System.Type type)
+	{
+		StartWith(TutorialManager.TUTORIAL_STEP_COMPLETE, false);
+		Time.timeScale = 0f;
+		TutorialPageData page = YATAI.GET.TABLE().GetTutorialTableData(step).GetTutorialPageData().Find(p => p.pageIndex == pageIndex);
+		Tm.mainMenuTutorialMode = true;
+		Tm.tutorialPageData = new List<TutorialPageData> { page };
+		Tm.currentPage = 0;
+		Tm.InitTutorialVisibility();
+		Tm.ShowTutorial(page);
+		Host.Step();
+		var animation = (TutorialAnimation)Object.FindObjectOfType(type);
+		Assert.NotNull(animation);
+		Assert.True(DG.Tweening.DOTween.defaultTimeScaleIndependent);
+		Tap();
+		Assert.True(Tm.GetUIPartsVisibility());
+		Host.Run(5f);
+		Tap();
+		Host.Step();
+		Assert.False(Tm.GetUIPartsVisibility());
+		Assert.Null(Object.FindObjectOfType(type));
+		Assert.False(DG.Tweening.DOTween.defaultTimeScaleIndependent);
+		NoErrors();
+	}
+}
