@@ -121,9 +121,9 @@ public class AllStagesClearScene : SceneManager
                     chef.transform.DOLocalMoveX(-400.0f, 2.0f).SetEase(Ease.Linear).OnComplete(
                     () => {  chef.transform.localPosition = chefDefaultPos;
                         chefIndex++;
-                        // Wraps after the last chef: with 5 chefs the index goes 5 to 6 and back
-                        // to 1.
-                        if (YATAI.GET.TABLE().GetChefTable().Count < chefIndex) chefIndex = 1;
+                        // Wraps at the first index the chef table lacks: after chef 9 comes 1 (the
+                        // premium chefs 101 and 102 are not walked).
+                        if (!YATAI.GET.TABLE().GetChefTable().ContainsKey(chefIndex)) chefIndex = 1;
                         chef.Initiate(chefIndex);
                         chef.GetSA().transform.localScale = Vector3.one * 150.0f;
                         StartChefAnim(); });

@@ -17,7 +17,6 @@ public class Bomb : Trick {
         GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
         Bomb component = prefab.GetComponent<Bomb>();
         component.gameObject.transform.position = pos;
-        // Uses trick table index 4, the same row as Harisenbon.
         component.Initialize(4);
         component.DoFire();
 

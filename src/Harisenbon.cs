@@ -16,7 +16,7 @@ public class Harisenbon : Trick {
         GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
         Harisenbon component = prefab.GetComponent<Harisenbon>();
         component.gameObject.transform.position = pos;
-        component.Initialize(4);
+        component.Initialize(3);
         component.DoFire();
 
         return component;

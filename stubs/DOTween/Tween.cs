@@ -123,6 +123,13 @@ namespace DG.Tweening
 					}
 				}
 			}
+			if (!isActive)
+			{
+				// A sequence failed in its Render: killed there, no further callbacks.
+				TweenManager.Remove(this);
+				onKill?.Invoke();
+				return;
+			}
 			rendered = true;
 			position = p;
 			onUpdate?.Invoke();
@@ -267,7 +274,17 @@ namespace DG.Tweening
 					}
 					else if (from < at + t.NestedLength && to - at >= t.delay)
 					{
-						t.Goto(to - at - t.delay);
+						// Safe mode: a nested tween whose target was destroyed (or a nested sequence that failed so) kills the
+						// whole sequence, its later callbacks and OnComplete included, as DOTween does when a nested tween fails.
+						if (!t.TargetDestroyed)
+						{
+							t.Goto(to - at - t.delay);
+						}
+						if (t.TargetDestroyed || !t.isActive)
+						{
+							isActive = false;
+							return;
+						}
 					}
 				}
 				return;

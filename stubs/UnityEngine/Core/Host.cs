@@ -160,11 +160,12 @@ namespace UnityEngine
 		public static void PointerUp() { pointerHeld = false; pointerUp = true; }
 		public static void PressKey(KeyCode key) { pendingKeys.Add(key); }
 
-		// Puts the pointer over the newest active object of that name (one with a Collider2D first). False if none.
+		// Puts the pointer over the newest active object of that name (one with a Collider2D first), or over the n-th one for
+		// "name#n" (see Look). False if none.
 		public static bool PointAt(string name)
 		{
 			List<GameObject> found = GameObject.Live().FindAll(g => g.name == name);
-			GameObject go = found.LastOrDefault(g => g.GetComponent<Collider2D>() != null) ?? found.LastOrDefault();
+			GameObject go = Numbered(name) ?? found.LastOrDefault(g => g.GetComponent<Collider2D>() != null) ?? found.LastOrDefault();
 			if (go == null || Camera.main == null)
 			{
 				return false;
@@ -174,16 +175,19 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Clicks the newest active, interactable Button or Toggle whose object name or child Text matches (a Toggle flips, as a tap
-		// does), else a GUI.Button of that label drawn by an OnGUI. Line breaks in labels match spaces. False if nothing matched.
+		// Clicks the newest active, interactable Button or Toggle whose object name or child Text matches, or the one on the n-th
+		// object of that name for "name#n" (see Look) (a Toggle flips, as a tap does), else a GUI.Button of that label drawn by
+		// an OnGUI. Line breaks in labels match spaces. False if nothing matched.
 		public static bool Click(string nameOrLabel)
 		{
 			Selectable hit = null;
+			GameObject numbered = Numbered(nameOrLabel);
 			foreach (GameObject go in GameObject.Live())
 			{
 				foreach (Selectable s in go.components.OfType<Selectable>())
 				{
-					if ((s is Button || s is Toggle) && s.running && s.interactable && (go.name == nameOrLabel || SameLabel(Label(s), nameOrLabel)))
+					if ((s is Button || s is Toggle) && s.running && s.interactable
+						&& (numbered != null ? go == numbered : go.name == nameOrLabel || SameLabel(Label(s), nameOrLabel)))
 					{
 						hit = s;
 					}
@@ -212,11 +216,16 @@ namespace UnityEngine
 		}
 
 		// The screen as text: active texts, buttons, toggles, objects with a Collider2D, and the GUI buttons of the last frame.
+		// Where several active objects share a name, a button, toggle or object shows as "name#n" (the n-th active object of that
+		// name, from 1, oldest first), which Click and PointAt take.
 		public static List<string> Look()
 		{
 			var lines = new List<string>();
-			foreach (GameObject go in GameObject.Live())
+			List<GameObject> live = GameObject.Live();
+			foreach (GameObject go in live)
 			{
+				List<GameObject> same = live.FindAll(o => o.name == go.name);
+				string name = same.Count > 1 ? go.name + "#" + (same.IndexOf(go) + 1) : go.name;
 				foreach (Component c in go.components)
 				{
 					if (c is Text t && !string.IsNullOrEmpty(t.text))
@@ -225,20 +234,32 @@ namespace UnityEngine
 					}
 					else if (c is Button b)
 					{
-						lines.Add("button " + go.name + " \"" + OneLine(Label(b)) + "\"" + (b.interactable ? "" : " (not interactable)"));
+						lines.Add("button " + name + " \"" + OneLine(Label(b)) + "\"" + (b.interactable ? "" : " (not interactable)"));
 					}
 					else if (c is Toggle g)
 					{
-						lines.Add("toggle " + go.name + " \"" + OneLine(Label(g)) + "\" " + (g.isOn ? "on" : "off"));
+						lines.Add("toggle " + name + " \"" + OneLine(Label(g)) + "\" " + (g.isOn ? "on" : "off"));
 					}
 					else if (c is Collider2D col && col.running)
 					{
-						lines.Add(string.Format("object {0} at {1}", go.name, go.transform.position));
+						lines.Add(string.Format("object {0} at {1}", name, go.transform.position));
 					}
 				}
 			}
 			lines.AddRange(guiLabels.Select(l => "gui    \"" + OneLine(l) + "\""));
 			return lines;
+		}
+
+		// The n-th active object (from 1, oldest first) named by "name#n", or null when the text is no such name.
+		private static GameObject Numbered(string text)
+		{
+			int hash = text.LastIndexOf('#'), n;
+			if (hash <= 0 || !int.TryParse(text.Substring(hash + 1), out n) || n < 1)
+			{
+				return null;
+			}
+			string name = text.Substring(0, hash);
+			return GameObject.Live().Where(g => g.name == name).ElementAtOrDefault(n - 1);
 		}
 
 		private static string Label(Selectable s)
