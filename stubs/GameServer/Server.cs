@@ -123,15 +123,26 @@ namespace GameServer
 				{
 					return;   // stopped
 				}
-				HttpListenerRequest request = context.Request;
-				string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
-				Dictionary<string, string> headers = request.Headers.AllKeys.ToDictionary(k => k, k => request.Headers[k], StringComparer.OrdinalIgnoreCase);
-				Response response = Handle(request.HttpMethod, request.Url.AbsolutePath, request.Url.Query, headers, body);
-				context.Response.StatusCode = response.Status;
-				context.Response.ContentType = response.ContentType;
-				context.Response.ContentLength64 = response.Body.Length;
-				context.Response.OutputStream.Write(response.Body, 0, response.Body.Length);
-				context.Response.Close();
+				try
+				{
+					HttpListenerRequest request = context.Request;
+					string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+					Dictionary<string, string> headers = request.Headers.AllKeys.ToDictionary(k => k, k => request.Headers[k], StringComparer.OrdinalIgnoreCase);
+					Response response = Handle(request.HttpMethod, request.Url.AbsolutePath, request.Url.Query, headers, body);
+					context.Response.StatusCode = response.Status;
+					context.Response.ContentType = response.ContentType;
+					context.Response.ContentLength64 = response.Body.Length;
+					context.Response.OutputStream.Write(response.Body, 0, response.Body.Length);
+					context.Response.Close();
+				}
+				catch (Exception)
+				{
+					// The client went away, or the server was stopped while answering.
+					if (!listener.IsListening)
+					{
+						return;
+					}
+				}
 			}
 		}
 
