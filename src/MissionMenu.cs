@@ -98,11 +98,11 @@ public class MissionMenu : BasePopup {
 		closePopupSequence.Append(popupPanel.transform.DOScale(0f, 0.25f).SetEase(Ease.InBack, 1.15f));
 		closePopupSequence.AppendCallback(()=>
 			{
-				// Badges are rechecked after closing because cleared missions may have changed the
-				// egg balance and the mission state.
+				// Counters and badges are rechecked after closing because cleared missions may have
+				// changed the egg balance and the mission state.
 				base.ClosePopup();
 				stageSelectScene.CheckMissionBadge();
-				mainMenu.CheckEggButtonBadge();
+				mainMenu.UpdateResourcesAndBadges();
 			});
 	}
 

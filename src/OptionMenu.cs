@@ -275,6 +275,10 @@ public class OptionMenu : BasePopup
 
         // 選択中言語テキストを変更
         curLanguageText.text = YATAI.GET.TABLE().GetText(string.Format("LangName{0:000}", (int)this.tempLanguageType));
+        if (this.tempLanguageType == enLanguageType.AR_XA)
+        {
+            curLanguageText.text = EasyArabicCore.CorrectString(curLanguageText.text);
+        }
 
         // 画面切り替え
         SwitchOptionMenu();
