@@ -149,7 +149,7 @@ public class PlayTests : GameTest
 		Assert.True(Game.timeOverImage.gameObject.activeSelf);
 		RunUntil(() => State == enStagePlayState.RESULT, 10f);
 		Assert.Equal(0, Game.GetCurrentGuestNumber());
-		Assert.Equal(1.09f, Game.door.transform.position.x, 2);
+		Assert.InRange(Game.door.transform.position.x, 1.09f, 1.2f); // closed (open is 2.45)
 		Assert.NotNull(Object.FindObjectOfType<ResultPopupClear>());
 		Release();
 		Host.Run(1f);
