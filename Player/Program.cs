@@ -21,8 +21,6 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		arguments = args;
-		// Game.csproj copies Resources/ and Scenes/ to the output.
-		Host.ResourcesRoot = AppContext.BaseDirectory;
 		Host.ServerUrl = Setting("--server", "PLAYER_SERVER_URL", "http://127.0.0.1:5080");
 		Application.persistentDataPath = Setting("--data", "PLAYER_DATA_PATH",
 			Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".yatai-player"));
@@ -50,7 +48,7 @@ public static class Program
 	// Runs one typed line; false to quit.
 	static bool Command(string line)
 	{
-		if (line == "" || line.StartsWith("#"))
+		if (line == "")
 		{
 			return true;
 		}

@@ -28,23 +28,21 @@ namespace DG.Tweening
 			return t;
 		}
 
-		/// <summary>Kills the playing top-level tweens whose target or id is targetOrId, or that are targetOrId.</summary>
-		public static int Kill(object targetOrId, bool complete = false)
+		/// <summary>Kills the playing top-level tweens whose target or id is targetOrId, or that are targetOrId; the game
+		/// passes complete only as false.</summary>
+		public static void Kill(object targetOrId, bool complete = false)
 		{
 			if (targetOrId == null)
 			{
-				return 0;
+				return;
 			}
-			int n = 0;
 			foreach (Tween t in TweenManager.Snapshot())
 			{
 				if (t.isActive && (ReferenceEquals(t, targetOrId) || targetOrId.Equals(t.target) || targetOrId.Equals(t.id)))
 				{
-					t.DoKill(complete);
-					n++;
+					t.DoKill();
 				}
 			}
-			return n;
 		}
 	}
 
@@ -94,27 +92,9 @@ namespace DG.Tweening
 			return t;
 		}
 
-		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-		{
-			t.isIndependentUpdate = isIndependentUpdate;
-			return t;
-		}
-
 		public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
 		{
 			t.onStart = action;
-			return t;
-		}
-
-		public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-		{
-			t.onUpdate = action;
-			return t;
-		}
-
-		public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
-		{
-			t.onStepComplete = action;
 			return t;
 		}
 
@@ -141,11 +121,6 @@ namespace DG.Tweening
 			return s.Add(s.duration, t, null);
 		}
 
-		public static Sequence Join(this Sequence s, Tween t)
-		{
-			return s.Add(s.lastAt, t, null);
-		}
-
 		public static Sequence Insert(this Sequence s, float atPosition, Tween t)
 		{
 			return s.Add(atPosition, t, null);
@@ -153,7 +128,8 @@ namespace DG.Tweening
 
 		public static Sequence AppendInterval(this Sequence s, float interval)
 		{
-			return s.AddInterval(interval);
+			s.duration += interval;
+			return s;
 		}
 
 		public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
@@ -164,30 +140,15 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
-		/// <summary>Stops the tween for good (complete = true first jumps to its end); then OnKill.</summary>
+		/// <summary>Stops the tween for good, then OnKill; the game passes complete only as false.</summary>
 		public static void Kill(this Tween t, bool complete = false)
 		{
-			t.DoKill(complete);
-		}
-
-		/// <summary>Jumps a finite tween to its end, firing OnComplete, and kills it.</summary>
-		public static void Complete(this Tween t)
-		{
-			if (t.loops >= 0)
-			{
-				t.DoKill(true);
-			}
+			t.DoKill();
 		}
 
 		public static T Pause<T>(this T t) where T : Tween
 		{
 			t.DoPause();
-			return t;
-		}
-
-		public static T Play<T>(this T t) where T : Tween
-		{
-			t.isPlaying = true;
 			return t;
 		}
 	}

@@ -12,12 +12,12 @@ namespace DG.Tweening
 			return Shortcuts.V(target, duration, () => target.position, v => target.position = v, endValue);
 		}
 
-		public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOMoveX(this Transform target, float endValue, float duration)
 		{
 			return Shortcuts.F(target, duration, () => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z), endValue);
 		}
 
-		public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOMoveY(this Transform target, float endValue, float duration)
 		{
 			return Shortcuts.F(target, duration, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue);
 		}
@@ -27,12 +27,12 @@ namespace DG.Tweening
 			return Shortcuts.V(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
 		}
 
-		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
 		{
 			return Shortcuts.F(target, duration, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue);
 		}
 
-		public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+		public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
 		{
 			return Shortcuts.F(target, duration, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue);
 		}
@@ -69,12 +69,12 @@ namespace DG.Tweening
 			return Shortcuts.F(target, duration, () => target.localScale.y, y => target.localScale = new Vector3(target.localScale.x, y, target.localScale.z), endValue);
 		}
 
-		public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+		public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
 		{
 			return Shortcuts.Rotate(target, endValue, duration, mode, false);
 		}
 
-		public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+		public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
 		{
 			return Shortcuts.Rotate(target, endValue, duration, mode, true);
 		}
@@ -142,9 +142,9 @@ namespace DG.Tweening
 			});
 		}
 
-		public static int DOKill(this Component target, bool complete = false)
+		public static void DOKill(this Component target, bool complete = false)
 		{
-			return DOTween.Kill(target, complete);
+			DOTween.Kill(target, complete);
 		}
 	}
 
@@ -223,21 +223,11 @@ namespace DG.Tweening
 		internal static Tweener Rotate(Transform target, Vector3 endValue, float duration, RotateMode mode, bool local)
 		{
 			Quaternion q0 = Quaternion.identity;
-			Vector3 e0 = Vector3.zero;
-			Vector3 e1 = endValue;
-			return Setup(new Tweener(), target, duration, () =>
-			{
-				q0 = local ? target.localRotation : target.rotation;
-				e0 = q0.eulerAngles;
-				if (mode == RotateMode.Fast)
-				{
-					e1 = e0 + new Vector3(Shortest(endValue.x - e0.x), Shortest(endValue.y - e0.y), Shortest(endValue.z - e0.z));
-				}
-			}, e =>
+			return Setup(new Tweener(), target, duration, () => q0 = local ? target.localRotation : target.rotation, e =>
 			{
 				Quaternion q = mode == RotateMode.WorldAxisAdd ? Quaternion.Euler(endValue * e) * q0
 					: mode == RotateMode.LocalAxisAdd ? q0 * Quaternion.Euler(endValue * e)
-					: Quaternion.Euler(Vector3.LerpUnclamped(e0, e1, e));
+					: Quaternion.Euler(Vector3.LerpUnclamped(q0.eulerAngles, endValue, e));
 				if (local)
 				{
 					target.localRotation = q;
@@ -247,12 +237,6 @@ namespace DG.Tweening
 					target.rotation = q;
 				}
 			});
-		}
-
-		static float Shortest(float degrees)
-		{
-			degrees %= 360f;
-			return degrees > 180f ? degrees - 360f : degrees < -180f ? degrees + 360f : degrees;
 		}
 
 		/// <summary>

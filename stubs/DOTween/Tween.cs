@@ -13,7 +13,7 @@ namespace DG.Tweening
 
 	public enum LoopType { Restart, Yoyo }
 
-	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+	public enum RotateMode { FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
 	public delegate void TweenCallback();
 
@@ -32,7 +32,7 @@ namespace DG.Tweening
 		internal int loops = 1;
 		internal LoopType loopType;
 		internal Ease ease;
-		internal float overshoot = float.NaN;
+		internal float overshoot = 1.70158f;
 		internal bool isRelative;
 		internal bool isIndependentUpdate;
 		internal bool isPlaying = true;
@@ -42,7 +42,7 @@ namespace DG.Tweening
 		internal bool rendered;
 		internal bool completed;
 		internal float position;
-		internal TweenCallback onStart, onUpdate, onStepComplete, onComplete, onKill, onPause;
+		internal TweenCallback onStart, onComplete, onKill, onPause;
 
 		internal Tween(Ease defaultEase)
 		{
@@ -90,7 +90,6 @@ namespace DG.Tweening
 				onStart?.Invoke();
 			}
 			p = Math.Clamp(p, 0f, Total);
-			int steps = 0;
 			if (rendered && p < position)
 			{
 				// Backwards: only a tween inside a sequence that plays back (Yoyo) or rewinds (Restart); no callbacks.
@@ -111,7 +110,6 @@ namespace DG.Tweening
 					{
 						break;
 					}
-					steps++;
 					if (loopType == LoopType.Restart)
 					{
 						Render(duration, 0f);
@@ -132,19 +130,9 @@ namespace DG.Tweening
 			}
 			rendered = true;
 			position = p;
-			onUpdate?.Invoke();
-			bool justCompleted = !completed && p >= Total;
-			if (justCompleted)
+			if (!completed && p >= Total)
 			{
 				completed = true;
-				steps++;
-			}
-			for (int i = 0; i < steps && onStepComplete != null; i++)
-			{
-				onStepComplete();
-			}
-			if (justCompleted)
-			{
 				onComplete?.Invoke();
 			}
 		}
@@ -169,19 +157,15 @@ namespace DG.Tweening
 			Goto(position + dt);
 			if (completed && isActive)
 			{
-				DoKill(false);
+				DoKill();
 			}
 		}
 
-		internal void DoKill(bool complete)
+		internal void DoKill()
 		{
 			if (!isActive || isNested)
 			{
 				return;
-			}
-			if (complete && !completed && loops >= 0)
-			{
-				Goto(Total);
 			}
 			isActive = false;
 			TweenManager.Remove(this);
@@ -226,7 +210,6 @@ namespace DG.Tweening
 	public sealed class Sequence : Tween
 	{
 		readonly List<(float at, Tween tween, TweenCallback callback)> items = new List<(float, Tween, TweenCallback)>();
-		internal float lastAt;
 
 		internal Sequence() : base(Ease.Linear)
 		{
@@ -239,15 +222,8 @@ namespace DG.Tweening
 			{
 				TweenManager.Remove(t);
 				t.isNested = true;
-				lastAt = at;
 				duration = Math.Max(duration, at + t.NestedLength);
 			}
-			return this;
-		}
-
-		internal Sequence AddInterval(float interval)
-		{
-			duration += interval;
 			return this;
 		}
 
@@ -354,10 +330,9 @@ namespace DG.Tweening
 		const float HalfPi = (float)(Math.PI / 2);
 		const float TwoPi = (float)(Math.PI * 2);
 
+		// overshoot bends the Back eases; the game sets it only on those, so the elastic eases keep amplitude 1.
 		internal static float Evaluate(Ease ease, float t, float overshoot)
 		{
-			float s = float.IsNaN(overshoot) ? 1.70158f : overshoot;
-			float a = float.IsNaN(overshoot) ? 1f : overshoot;
 			switch (ease)
 			{
 				case Ease.Linear: return t;
@@ -365,18 +340,18 @@ namespace DG.Tweening
 				case Ease.OutSine: return MathF.Sin(t * HalfPi);
 				case Ease.InOutSine: return (1f - MathF.Cos(t * MathF.PI)) / 2f;
 				case Ease.InQuad: return t * t;
-				case Ease.OutCubic: return 1f - Pow(1f - t, 3);
-				case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - Pow(2f - 2f * t, 3) / 2f;
-				case Ease.InOutQuart: return t < 0.5f ? 8f * Pow(t, 4) : 1f - Pow(2f - 2f * t, 4) / 2f;
+				case Ease.OutCubic: return 1f - MathF.Pow(1f - t, 3);
+				case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - MathF.Pow(2f - 2f * t, 3) / 2f;
+				case Ease.InOutQuart: return t < 0.5f ? 8f * MathF.Pow(t, 4) : 1f - MathF.Pow(2f - 2f * t, 4) / 2f;
 				case Ease.OutExpo: return t >= 1f ? 1f : 1f - MathF.Pow(2f, -10f * t);
 				case Ease.InOutExpo:
 					if (t <= 0f || t >= 1f)
 					{
-						return t <= 0f ? 0f : 1f;
+						return Edge(t);
 					}
 					return t < 0.5f ? MathF.Pow(2f, 20f * t - 10f) / 2f : (2f - MathF.Pow(2f, 10f - 20f * t)) / 2f;
-				case Ease.InElastic: return t <= 0f || t >= 1f ? Edge(t) : -Elastic(t - 1f, a, 0.3f) * MathF.Pow(2f, 10f * (t - 1f));
-				case Ease.OutElastic: return t <= 0f || t >= 1f ? Edge(t) : Elastic(t, a, 0.3f) * MathF.Pow(2f, -10f * t) + 1f;
+				case Ease.InElastic: return t <= 0f || t >= 1f ? Edge(t) : -Elastic(t - 1f, 0.3f) * MathF.Pow(2f, 10f * (t - 1f));
+				case Ease.OutElastic: return t <= 0f || t >= 1f ? Edge(t) : Elastic(t, 0.3f) * MathF.Pow(2f, -10f * t) + 1f;
 				case Ease.InOutElastic:
 					if (t <= 0f || t >= 1f)
 					{
@@ -384,20 +359,15 @@ namespace DG.Tweening
 					}
 					float u = 2f * t - 1f;
 					return u < 0f
-						? -0.5f * Elastic(u, a, 0.45f) * MathF.Pow(2f, 10f * u)
-						: 0.5f * Elastic(u, a, 0.45f) * MathF.Pow(2f, -10f * u) + 1f;
-				case Ease.InBack: return t * t * ((s + 1f) * t - s);
+						? -0.5f * Elastic(u, 0.45f) * MathF.Pow(2f, 10f * u)
+						: 0.5f * Elastic(u, 0.45f) * MathF.Pow(2f, -10f * u) + 1f;
+				case Ease.InBack: return t * t * ((overshoot + 1f) * t - overshoot);
 				case Ease.OutBack:
 					float b = t - 1f;
-					return b * b * ((s + 1f) * b + s) + 1f;
+					return b * b * ((overshoot + 1f) * b + overshoot) + 1f;
 				case Ease.OutBounce: return Bounce(t);
 				default: return 1f - (1f - t) * (1f - t); // OutQuad, also for Unset
 			}
-		}
-
-		static float Pow(float x, int n)
-		{
-			return MathF.Pow(x, n);
 		}
 
 		static float Edge(float t)
@@ -405,12 +375,10 @@ namespace DG.Tweening
 			return t <= 0f ? 0f : 1f;
 		}
 
-		// The oscillating part of an elastic curve with amplitude a (at least 1) and period p.
-		static float Elastic(float t, float a, float p)
+		// The oscillating part of an elastic curve with period p.
+		static float Elastic(float t, float p)
 		{
-			a = Math.Max(a, 1f);
-			float shift = p / TwoPi * MathF.Asin(1f / a);
-			return a * MathF.Sin((t - shift) * TwoPi / p);
+			return MathF.Sin((t - p / 4f) * TwoPi / p);
 		}
 
 		static float Bounce(float t)

@@ -18,8 +18,6 @@ namespace GameServer
 		public string ContentType;
 		public byte[] Body;
 
-		public string Text { get { return Encoding.UTF8.GetString(Body); } }
-
 		public static Response Json(int status, JsonNode json)
 		{
 			return new Response { Status = status, ContentType = "application/json", Body = Encoding.UTF8.GetBytes(json.ToJsonString()) };
@@ -127,8 +125,10 @@ namespace GameServer
 				{
 					HttpListenerRequest request = context.Request;
 					string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
-					Dictionary<string, string> headers = request.Headers.AllKeys.ToDictionary(k => k, k => request.Headers[k], StringComparer.OrdinalIgnoreCase);
-					Response response = Handle(request.HttpMethod, request.Url.AbsolutePath, request.Url.Query, headers, body);
+					string token = request.Headers["X-PMANG-TOKEN"] ?? "";
+					Response response = Answer(request.HttpMethod, request.Url.AbsolutePath, Query(request.Url.Query), token, body);
+					Console.WriteLine("[GameServer] " + request.HttpMethod + " " + request.Url.PathAndQuery + (token == "" ? "" : " token=" + token)
+						+ (body == "" ? "" : " " + body) + " -> " + response.Status);
 					context.Response.StatusCode = response.Status;
 					context.Response.ContentType = response.ContentType;
 					context.Response.ContentLength64 = response.Body.Length;
@@ -144,20 +144,6 @@ namespace GameServer
 					}
 				}
 			}
-		}
-
-		// The whole answer to one request; query is the raw query string ("?a=1&b=2" or "a=1&b=2").
-		public Response Handle(string method, string path, string query, IDictionary<string, string> headers, string body)
-		{
-			string token = headers.FirstOrDefault(h => string.Equals(h.Key, "X-PMANG-TOKEN", StringComparison.OrdinalIgnoreCase)).Value ?? "";
-			Response response;
-			lock (Players)
-			{
-				response = Answer(method, path, Query(query), token, body);
-			}
-			Console.WriteLine("[GameServer] " + method + " " + path + (string.IsNullOrEmpty(query) ? "" : "?" + query.TrimStart('?'))
-				+ (token == "" ? "" : " token=" + token) + (string.IsNullOrEmpty(body) ? "" : " " + body) + " -> " + response.Status);
-			return response;
 		}
 
 		Response Answer(string method, string path, Dictionary<string, string> query, string token, string body)
@@ -235,10 +221,11 @@ namespace GameServer
 			return Response.Json(status, new JsonObject { ["error"] = message });
 		}
 
+		// The raw query string ("" or "?a=1&b=2") as name -> value.
 		static Dictionary<string, string> Query(string query)
 		{
 			var result = new Dictionary<string, string>();
-			foreach (string part in (query ?? "").TrimStart('?').Split('&', StringSplitOptions.RemoveEmptyEntries))
+			foreach (string part in query.TrimStart('?').Split('&', StringSplitOptions.RemoveEmptyEntries))
 			{
 				string[] pair = part.Split('=', 2);
 				result[Uri.UnescapeDataString(pair[0])] = pair.Length > 1 ? Uri.UnescapeDataString(pair[1]) : "";

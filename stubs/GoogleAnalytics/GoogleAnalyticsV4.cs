@@ -8,7 +8,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
     void Awake()
     {
-        if (instance != null && instance != this)
+        if (instance != null)
         {
             Destroy(gameObject);
             return;

@@ -32,12 +32,11 @@ namespace GoogleMobileAds.Api
     public class RewardBasedVideoAd
     {
         // Seconds of unscaled time the blank ad takes to load and to play.
-        public static float LoadSeconds = 0.5f;
-        public static float ShowSeconds = 1f;
+        const float LoadSeconds = 0.5f;
+        const float ShowSeconds = 1f;
 
         static RewardBasedVideoAd instance;
         static readonly List<KeyValuePair<float, Action>> pending = new List<KeyValuePair<float, Action>>();
-        static float clock;
         bool loaded;
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -98,14 +97,13 @@ namespace GoogleMobileAds.Api
 
         static void After(float seconds, Action action)
         {
-            pending.Add(new KeyValuePair<float, Action>(clock + seconds, action));
+            pending.Add(new KeyValuePair<float, Action>(Time.unscaledTime + seconds, action));
         }
 
         static void Tick()
         {
-            clock += Time.unscaledDeltaTime;
-            List<KeyValuePair<float, Action>> due = pending.FindAll(p => p.Key <= clock);
-            pending.RemoveAll(p => p.Key <= clock);
+            List<KeyValuePair<float, Action>> due = pending.FindAll(p => p.Key <= Time.unscaledTime);
+            pending.RemoveAll(p => p.Key <= Time.unscaledTime);
             foreach (KeyValuePair<float, Action> p in due)
             {
                 p.Value();

@@ -19,7 +19,7 @@ public class JSONObject
         type = t;
     }
 
-    public JSONObject(string str, int maxDepth = -2, bool storeExcessLevels = false, bool strict = false)
+    public JSONObject(string str)
         : this(JToken.Parse(str))
     {
     }
@@ -83,11 +83,7 @@ public class JSONObject
         AddField(name, new JSONObject(new JValue(val)));
     }
 
-    public void AddField(string name, int val)
-    {
-        AddField(name, new JSONObject(new JValue(val)));
-    }
-
+    // Also takes the game's int values.
     public void AddField(string name, long val)
     {
         AddField(name, new JSONObject(new JValue(val)));
@@ -114,7 +110,7 @@ public class JSONObject
             JSONObject v = list[n];
             switch (v.type)
             {
-                case Type.STRING: result[keys[n]] = v.str; break;
+                case Type.STRING:
                 case Type.NUMBER: result[keys[n]] = v.str; break;
                 case Type.BOOL: result[keys[n]] = v.b ? "true" : "false"; break;
             }
@@ -147,14 +143,9 @@ public class JSONObject
         }
     }
 
-    // Compact JSON ({"key":value,...} in insertion order) or indented with pretty.
-    public string Print(bool pretty = false)
+    // Compact JSON ({"key":value,...} in insertion order); the game asks only for that (pretty = false).
+    public string Print(bool pretty)
     {
-        return ToToken().ToString(pretty ? Formatting.Indented : Formatting.None);
-    }
-
-    public override string ToString()
-    {
-        return Print();
+        return ToToken().ToString(Formatting.None);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the PmangPlus Unity SDK (namespace PmangPlus.Unity: the publisher's sign-in, billing and tracking): logs what
 // it is asked and answers through the game's PPEventHandler callbacks a moment later on the frame loop, as the SDK's answers
-// come from the device. Guest login succeeds with an id kept in a file of this device; billing answers unpaid unless a test
-// calls StandInReportPurchase.
+// come from the device. Guest login succeeds with an id kept in a file of this device, and fails while the internet is not
+// reachable; billing has no prices and answers unpaid unless a test calls StandInReportPurchase.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,24 +10,19 @@ using UnityEngine;
 
 namespace PmangPlus.Unity
 {
-    // The SDK's own types for these settings are unknown (they only pass from PmangPlusSettings to PropertyBuilder).
-    public enum PPTargetServer { SANDBOX, LIVE }
-    public enum PPLogLevel { NONE, ERROR, DEBUG }
-    public enum PPAndroidMarket { GOOGLE }
-    public enum PPScreenOrientation { PORTRAIT, LANDSCAPE, SENSOR }
-
-    // The app's values in the SDK's settings asset.
+    // The app's values in the SDK's settings asset. The SDK's own types for the choices are unknown (they only pass from
+    // here to PropertyBuilder), so they are the strings the start-up properties hold.
     public static class PmangPlusSettings
     {
         public static string PmangAppId = "STANDIN_APP_ID";
         public static string PmangAppKey = "STANDIN_APP_KEY";
         public static string PmangAppSecret = "STANDIN_APP_SECRET";
         public static string GcmSenderId = "STANDIN_GCM_SENDER_ID";
-        public static PPTargetServer TargetServer = PPTargetServer.SANDBOX;
-        public static PPLogLevel LogLevel = PPLogLevel.DEBUG;
-        public static PPAndroidMarket AndroidMarket = PPAndroidMarket.GOOGLE;
-        public static PPScreenOrientation AndroidScreenOrientation = PPScreenOrientation.PORTRAIT;
-        public static PPScreenOrientation AndroidCSBoardOrientation = PPScreenOrientation.PORTRAIT;
+        public static string TargetServer = "SANDBOX";
+        public static string LogLevel = "DEBUG";
+        public static string AndroidMarket = "GOOGLE";
+        public static string AndroidScreenOrientation = "PORTRAIT";
+        public static string AndroidCSBoardOrientation = "PORTRAIT";
     }
 
     // Builds the JSON of the SDK's start-up properties.
@@ -48,15 +43,15 @@ namespace PmangPlus.Unity
             return this;
         }
 
-        public PropertyBuilder TargetServer(PPTargetServer v) { return Set("targetServer", v.ToString()); }
-        public PropertyBuilder LogLevel(PPLogLevel v) { return Set("logLevel", v.ToString()); }
+        public PropertyBuilder TargetServer(string v) { return Set("targetServer", v); }
+        public PropertyBuilder LogLevel(string v) { return Set("logLevel", v); }
         public PropertyBuilder AndroidGcmSenderId(string v) { return Set("androidGcmSenderId", v); }
         public PropertyBuilder ShareUdid(bool v) { return Set("shareUdid", v); }
         public PropertyBuilder AndroidUseImei(bool v) { return Set("androidUseImei", v); }
         public PropertyBuilder UseAnalytics(bool v) { return Set("useAnalytics", v); }
-        public PropertyBuilder AndroidMarket(PPAndroidMarket v) { return Set("androidMarket", v.ToString()); }
-        public PropertyBuilder AndroidScreenOrientation(PPScreenOrientation v) { return Set("androidScreenOrientation", v.ToString()); }
-        public PropertyBuilder AndroidCsboardOrientation(PPScreenOrientation v) { return Set("androidCsboardOrientation", v.ToString()); }
+        public PropertyBuilder AndroidMarket(string v) { return Set("androidMarket", v); }
+        public PropertyBuilder AndroidScreenOrientation(string v) { return Set("androidScreenOrientation", v); }
+        public PropertyBuilder AndroidCsboardOrientation(string v) { return Set("androidCsboardOrientation", v); }
 
         public string ToJSON()
         {
@@ -80,7 +75,7 @@ namespace PmangPlus.Unity
         {
             string json = JsonConvert.SerializeObject(new { value = value });
             Debug.Log("[PmangPlus] answer " + (succeeded ? "success " : "failure ") + json);
-            (succeeded ? success : failure)?.Invoke(json);
+            (succeeded ? success : failure).Invoke(json);
         }
     }
 
@@ -97,12 +92,11 @@ namespace PmangPlus.Unity
         // Region (reg_nation) of the signed-in member, in the two-letter form the game compares ("JP").
         public static string StandInRegion = "JP";
         // Seconds of unscaled time before an answer arrives.
-        public static float AnswerSeconds = 0.1f;
+        const float AnswerSeconds = 0.1f;
 
         static PPPlugController instance;
         static readonly List<KeyValuePair<float, Action>> pending = new List<KeyValuePair<float, Action>>();
         static readonly List<string> paidProducts = new List<string>();
-        static float clock;
         static int transactionCount;
 
         public static PPPlugController Instance
@@ -256,14 +250,13 @@ namespace PmangPlus.Unity
 
         static void Later(PPEventHandler handler, bool succeeded, object value)
         {
-            pending.Add(new KeyValuePair<float, Action>(clock + AnswerSeconds, () => handler.Answer(succeeded, value)));
+            pending.Add(new KeyValuePair<float, Action>(Time.unscaledTime + AnswerSeconds, () => handler.Answer(succeeded, value)));
         }
 
         static void Tick()
         {
-            clock += Time.unscaledDeltaTime;
-            List<KeyValuePair<float, Action>> due = pending.FindAll(p => p.Key <= clock);
-            pending.RemoveAll(p => p.Key <= clock);
+            List<KeyValuePair<float, Action>> due = pending.FindAll(p => p.Key <= Time.unscaledTime);
+            pending.RemoveAll(p => p.Key <= Time.unscaledTime);
             foreach (KeyValuePair<float, Action> p in due)
             {
                 p.Value();
