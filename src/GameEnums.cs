@@ -151,8 +151,6 @@ public enum enChef
 // スキルの種類 (キー ChefSkillType{0:000})
 public enum enChefSkillType
 {
-	ACTIVE = 1,
-	PASSIVE = 2,
 }
 
 // スキルの機能 (キー ChefSkillFuncType{0:000})
@@ -320,8 +318,6 @@ public enum enTutorialBalloonSize
 
 public enum enTutorialNarratorPos
 {
-	LEFT,
-	RIGHT,
 }
 #endregion
 
@@ -392,7 +388,5 @@ public enum enMoreGameTarget
 // コンテンツに必要なリソースの種類
 public enum enMoreGameDataType
 {
-	IMAGE,
-	MOVIE,
 }
 #endregion

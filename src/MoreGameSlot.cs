@@ -50,7 +50,6 @@ public class MoreGameSlot : MonoBehaviour
         // Online data is a movie by its material type, offline data when it names a movie.
         bool isMovie = data.IsOnlineData() ? data.IsMaterialTypeMovie() : !string.IsNullOrEmpty(data.GetMovieName());
         playMark.gameObject.SetActive(isMovie);
-        downloadButton.gameObject.SetActive(GetLinkUrl() != null);
 
         if (!data.IsOnlineData())
         {
@@ -74,11 +73,6 @@ public class MoreGameSlot : MonoBehaviour
         loadingIndicator.SetActive(false);
     }
 
-    string GetLinkUrl()
-    {
-        return YATAI.Common.GetOSType() == YATAI.enOSType.IOS ? data.GetLinkUrlIos() : data.GetLinkUrlAos();
-    }
-
     /// <summary>
     /// ダウンロードボタン: opens the game's store page.
     /// </summary>
@@ -91,7 +85,8 @@ public class MoreGameSlot : MonoBehaviour
             return;
         }
 
-        Application.OpenURL(System.Uri.EscapeUriString(GetLinkUrl()));
+        string url = (YATAI.Common.GetOSType() == YATAI.enOSType.IOS) ? data.GetLinkUrlIos() : data.GetLinkUrlAos();
+        Application.OpenURL(System.Uri.EscapeUriString(url));
 
         LogSender.GALogMoreGame(enMoreGameTarget.DOWNLOAD, data.GetAppId(), data.IsOnlineData(), isRecommend);
         LogSender.AFLogMoreGame(enMoreGameTarget.DOWNLOAD, data.GetAppId(), data.IsOnlineData(), isRecommend);

@@ -79,7 +79,7 @@ public class ShopMenu : BasePopup
 	{
 		SoundManager.GetInstance().PlaySE(UISEIndex.Button, BGMMode.KeepPlaying);
 
-		CommonPopup.Create(GET.TABLE().GetText("PurchaseFailed"), new string[] { GET.TABLE().GetText("CommonConfirm") }, new System.Action[] { null }, "PopupUI", 40);
+		CommonPopup.Create(GET.TABLE().GetText("PurchaseFailed"), new string[] { GET.TABLE().GetText("CommonConfirm") }, null, "PopupUI", 40);
 	}
 
 	/// <summary>

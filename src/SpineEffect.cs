@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Spine effects (smoke, steam, cooking, skill, gacha ...). Each factory builds a new object,
 /// loads the effect's skeleton from Prefab/Effect/SpineEffect/&lt;name&gt; and plays it.
-/// A finite effect fades out and destroys itself after its last play; a loop count of -1 keeps
-/// it playing until the owner destroys it.
+/// An effect plays once, then fades out and destroys itself; a loop count of -1 keeps it
+/// playing until the owner destroys it.
 /// </summary>
 public class SpineEffect : SpineObject
 {
@@ -19,7 +19,7 @@ public class SpineEffect : SpineObject
     /// </summary>
     public static SpineEffect CreateUseSkill(Vector3 position, float scale)
     {
-        return Create("UseSkill", position, scale, 1);
+        return Create("UseSkill", position, scale, false);
     }
 
     /// <summary>
@@ -27,22 +27,22 @@ public class SpineEffect : SpineObject
     /// </summary>
     public static SpineEffect CreateDuringSkill(Vector3 position)
     {
-        return Create("DuringSkill", position, 1.0f, -1);
+        return Create("DuringSkill", position, 1.0f, true);
     }
 
     public static SpineEffect CreateWarmEffect(Vector3 position, float scale, int loop)
     {
-        return Create("Warm", position, scale, loop);
+        return Create("Warm", position, scale, loop < 0);
     }
 
     public static SpineEffect CreateSteamEffect(Vector3 position, float scale, int loop)
     {
-        return Create("Steam", position, scale, loop);
+        return Create("Steam", position, scale, loop < 0);
     }
 
     public static SpineEffect CreateColdEffect(Vector3 position, float scale, int loop)
     {
-        return Create("Cold", position, scale, loop);
+        return Create("Cold", position, scale, loop < 0);
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ public class SpineEffect : SpineObject
     /// </summary>
     public static SpineEffect CreateCompleteEffect(Vector3 position, float scale)
     {
-        return Create("Complete", position, scale, 1);
+        return Create("Complete", position, scale, false);
     }
 
     /// <summary>
@@ -58,12 +58,12 @@ public class SpineEffect : SpineObject
     /// </summary>
     public static SpineEffect CreateSmokeEffect(Vector3 position, float scale, float speed)
     {
-        return Create("Smoke", position, scale, 1, speed);
+        return Create("Smoke", position, scale, false, speed);
     }
 
     public static SpineEffect CreateStarSmoke(Vector3 position, float scale)
     {
-        return Create("StarSmoke", position, scale, 1);
+        return Create("StarSmoke", position, scale, false);
     }
 
     /// <summary>
@@ -71,17 +71,21 @@ public class SpineEffect : SpineObject
     /// </summary>
     public static SpineEffect CreateGachaEffect(Vector3 position)
     {
-        return Create("Gacha", position, 1.0f, -1);
+        return Create("Gacha", position, 1.0f, true);
     }
 
-    private static SpineEffect Create(string effectName, Vector3 position, float scale, int loop, float speed = 1.0f)
+    private static SpineEffect Create(string effectName, Vector3 position, float scale, bool loop, float speed = 1.0f)
     {
         GameObject go = new GameObject("SpineEffect" + effectName);
         SpineEffect effect = go.AddComponent<SpineEffect>();
         effect.Initiate("Prefab/Effect/SpineEffect/" + effectName);
         go.transform.position = position;
         go.transform.localScale = new Vector3(scale, scale, scale);
-        effect.Play(loop, speed);
+        effect.StartAnimation(ANIMATION_NAME, loop, speed);
+        if (!loop)
+        {
+            effect.Invoke("FadeOut", PLAY_TIME / speed);
+        }
 
         return effect;
     }
@@ -93,22 +97,6 @@ public class SpineEffect : SpineObject
     {
         transform.SetParent(parent.transform);
         transform.localPosition = localPos;
-    }
-
-    private void Play(int loop, float speed)
-    {
-        StartAnimation(ANIMATION_NAME, loop < 0, speed);
-        if (loop < 0)
-        {
-            return;
-        }
-
-        // The further plays are queued behind the first one; the fade starts when the last ends.
-        for (int i = 1; i < loop; i++)
-        {
-            skelAni.state.AddAnimation(0, ANIMATION_NAME, false, 0f).timeScale = speed;
-        }
-        Invoke("FadeOut", PLAY_TIME * loop / speed);
     }
 
     private void FadeOut()

@@ -38,9 +38,7 @@ public class StateMachine<T>
 	/// </summary>
 	public void ChangeState(BaseState<T> newState)
 	{
-		if (curState != null)
-			curState.ExitState();
-
+		curState.ExitState();
 		curState = newState;
 		curState.EnterState();
 	}

@@ -38,13 +38,13 @@ public class TreasureHuntManager : MonoBehaviour
 	public void EnterShowingScene()
 	{
 		TreasureCatTableData cat = DrawCat();
-		List<int> spots = new List<int>(StageSelectScene.GetInstance().GetTreasurePosList().Keys);
-		if (cat == null || spots.Count == 0)
+		if (cat == null)
 		{
 			return;
 		}
 
 		catIndex = cat.GetIndex();
+		List<int> spots = new List<int>(StageSelectScene.GetInstance().GetTreasurePosList().Keys);
 		GameObject spot = StageSelectScene.GetInstance().GetTreasurePosObject(spots[UnityEngine.Random.Range(0, spots.Count)]);
 
 		catObject = Instantiate(Resources.Load("Prefab/StageSelectScene/TreasureCat")) as GameObject;
