@@ -94,17 +94,7 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) { return all.Find(g => g.name == name && g.activeInHierarchy); }
 
-		public T GetComponent<T>()
-		{
-			foreach (Component c in components)
-			{
-				if (c is T found && !c.destroyed)
-				{
-					return found;
-				}
-			}
-			return default(T);
-		}
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -188,9 +178,7 @@ namespace UnityEngine
 		public Transform transform { get { return go?.transform; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public bool CompareTag(string tag) { return go.tag == tag; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 	}
 
@@ -230,7 +218,7 @@ namespace UnityEngine
 				Host.behaviours.Add(this);
 				Host.Send(this, "Awake");
 			}
-			bool run = go.live && isEnabled && !destroyed;
+			bool run = go.live && isEnabled;
 			if (run != running)
 			{
 				running = run;

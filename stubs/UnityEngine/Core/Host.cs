@@ -84,7 +84,7 @@ namespace UnityEngine
 		public static void LoadScene(string name) { SceneManagement.SceneManager.LoadScene(name); }
 
 		// One frame of 1/frameRate seconds (Application.targetFrameRate, else 60): input edges, Start, FixedUpdate, 2D triggers,
-		// Update, coroutines, Invokes, FrameUpdate, LateUpdate, OnGUI, end-of-frame coroutines, destroys, a requested scene load.
+		// Update, coroutines, Invokes, FrameUpdate, OnGUI, end-of-frame coroutines, destroys, a requested scene load.
 		public static void Step()
 		{
 			inFrame = true;
@@ -119,7 +119,6 @@ namespace UnityEngine
 			RunCoroutines();
 			RunInvokes();
 			Guard(() => FrameUpdate?.Invoke());
-			SendAll("LateUpdate");
 			RunOnGUI();
 			endOfFrame = true;
 			RunCoroutines();
@@ -153,15 +152,14 @@ namespace UnityEngine
 			}
 		}
 
-		// Device input: the pointer in screen pixels (origin bottom left), button 0 and keys (Escape is the back key); the presses
-		// and releases show in Input on the next Step, for one frame.
-		public static void SetPointer(Vector2 screenPosition) { Input.mousePosition = screenPosition; }
+		// Device input: button 0 and keys (Escape is the back key); the presses and releases show in Input on the next Step, for
+		// one frame.
 		public static void PointerDown() { pointerHeld = pointerDown = true; }
 		public static void PointerUp() { pointerHeld = false; pointerUp = true; }
 		public static void PressKey(KeyCode key) { pendingKeys.Add(key); }
 
-		// Puts the pointer over the newest active object of that name (one with a Collider2D first), or over the n-th one for
-		// "name#n" (see Look). False if none.
+		// Puts the pointer (in screen pixels, origin bottom left) over the newest active object of that name (one with a
+		// Collider2D first), or over the n-th one for "name#n" (see Look). False if none.
 		public static bool PointAt(string name)
 		{
 			List<GameObject> found = GameObject.Live().FindAll(g => g.name == name);
@@ -171,7 +169,7 @@ namespace UnityEngine
 				return false;
 			}
 			Collider2D col = go.GetComponent<Collider2D>();
-			SetPointer(Camera.main.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position));
+			Input.mousePosition = (Vector2)Camera.main.WorldToScreenPoint(col != null ? col.bounds.center : go.transform.position);
 			return true;
 		}
 
@@ -454,10 +452,6 @@ namespace UnityEngine
 			if (c.wait is WaitForSeconds)
 			{
 				return Time.time >= c.until;
-			}
-			if (c.wait is Coroutine other)
-			{
-				return other.done;
 			}
 			// Frames are simulated, so the frame waits for the answer: it always arrives on the frame after the yield.
 			(c.wait as WWW)?.Wait();

@@ -28,10 +28,10 @@ namespace UnityEngine
 
 		private static bool Serializable(Type t)
 		{
-			Type element = t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+			Type element = LayoutLoader.ElementType(t);
 			if (element != null)
 			{
-				return !element.IsArray && !(element.IsGenericType && element.GetGenericTypeDefinition() == typeof(List<>)) && Serializable(element);
+				return LayoutLoader.ElementType(element) == null && Serializable(element);
 			}
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || (t.IsValueType && t.Namespace == "UnityEngine")
 				|| (!typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly);

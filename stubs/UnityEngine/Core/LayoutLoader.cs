@@ -6,32 +6,30 @@
 // An object:
 //   "name": "Ok"                      default: the file name (prefab root), the field name (inline object), else "GameObject"
 //   "active": false                   default true
-//   "tag": "Dish", "layer": 5         default "Untagged", 0
+//   "tag": "Dish"                     default "Untagged"
 //   "localPosition": [x, y, z]        or "position" (world, after the parent's); [x, y] means z = 0
-//   "rotation": [x, y, z]             local Euler angles; "scale": [x, y, z] local scale
+//   "scale": [x, y, z]                local scale
 //   "size": [w, h]                    makes the transform a RectTransform with this sizeDelta (UI components and Canvas
 //                                     make one anyway, 100 x 100)
 //   "components": ["Canvas", "CommonPopup"]   type names (simple or full) found in the game, the stand-ins and any loaded
 //                                     assembly that references them
 //   "collider": [w, h] or [w, h, offsetX, offsetY]   adds a Collider2D box of that size that is a trigger
-//   "fields": { "<member>": value }   a field (any visibility) or settable property of the first component that has it;
-//                                     "<Component>.<member>" picks the component
+//   "fields": { "<member>": value }   a field (any visibility) or settable property of the first component that has it
 //   "children": [objects]
 //   "onClick": "<handler>"            on a Button; "onValueChanged" on a Toggle or Slider; a string or an array of them
-// Values: numbers, strings, booleans; enums as a number or a member name; Vector2/Vector3/Color/Rect/Quaternion as arrays
-// of numbers (their constructor's arguments); arrays and List<T> as arrays; [Serializable] classes as objects; art
-// (Sprite, Texture, Font, AudioClip ...) as a path, giving a blank placeholder named after it. A GameObject, Transform or
+// Values: strings and other JSON values of the member's type; arrays and List<T> as arrays; art (Sprite, Texture, Font,
+// AudioClip ...) as a path, giving a blank placeholder named after it. A GameObject, Transform or
 // component reference is a path "a/b/c" of names from the layout's root ("." is a prefab's root; in a scene the first name
 // is a root object's) and gives the component of the field's type on that object; or an inline object, built as a child of
 // the current object (named after the field, in an array "<field><index>") with that component added if missing.
-// A handler is "[path:][Component.]Method[(arg)]": the method (any visibility, none or one parameter) on the object at
-// path, else on the nearest object from the control upward that has such a method (on that component). The argument is
-// converted to the parameter's type (int, float, string, bool, enum); with none written, a Toggle / Slider passes its new value.
+// A handler is "[path:]Method[(arg)]": the method (any visibility) on the object at path, else on the nearest object from
+// the control upward that has such a method; without an argument it takes no parameter, with one it takes one parameter
+// and gets the argument converted to its type (a number).
 // Left out of a layout, fields that the game's component classes serialize (public or [SerializeField]) are filled as
-// Unity would never leave them null: strings "", arrays and lists empty, [Serializable] classes default-constructed; a reference gets
-// a blank: a new child object named after the field (a GameObject, or an object with the field's component on it: active,
-// except for a game component, which is inactive until the game shows it and has its own fields filled the same way); art
-// gets a blank placeholder. Field values are set before Awake; a scene's objects wake after the whole scene is built.
+// Unity would never leave them null: strings "", arrays empty; a GameObject or component reference gets a blank: a new
+// child object named after the field (a GameObject, or an object with the field's component on it: active, except for a
+// game component, which is inactive until the game shows it and has its own fields filled the same way). Field values are
+// set before Awake; a scene's objects wake after the whole scene is built.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,8 +46,8 @@ namespace UnityEngine
 	internal static class LayoutLoader
 	{
 		private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		private static readonly HashSet<string> keys = new HashSet<string> { "name", "active", "tag", "layer", "localPosition", "position",
-			"rotation", "scale", "size", "components", "collider", "fields", "children", "onClick", "onValueChanged" };
+		private static readonly HashSet<string> keys = new HashSet<string> { "name", "active", "tag", "localPosition", "position",
+			"scale", "size", "components", "collider", "fields", "children", "onClick", "onValueChanged" };
 		private static Dictionary<string, Type> types;
 
 		internal static GameObject LoadPrefab(string file)
@@ -83,11 +81,6 @@ namespace UnityEngine
 			return !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 		}
 
-		internal static bool IsPlainSerializable(Type t)
-		{
-			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
-		}
-
 		internal static object New(Type t)
 		{
 			return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
@@ -95,7 +88,7 @@ namespace UnityEngine
 		}
 
 		// Fills the game-declared serialized fields left null (see the top comment); blanks for references only while building.
-		internal static void InitSerialized(object target, Build build, HashSet<Type> filling = null)
+		internal static void InitSerialized(Component target, Build build)
 		{
 			for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 			{
@@ -115,18 +108,9 @@ namespace UnityEngine
 					{
 						value = Array.CreateInstance(ft.GetElementType(), 0);
 					}
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					else if (build != null && IsReference(ft))
 					{
-						value = Activator.CreateInstance(ft);
-					}
-					else if (typeof(Object).IsAssignableFrom(ft))
-					{
-						value = build != null && target is Component owner ? build.Blank(owner.gameObject, f.Name, ft, filling ?? new HashSet<Type> { target.GetType() }) : null;
-					}
-					else if (IsPlainSerializable(ft))
-					{
-						value = New(ft);
-						InitSerialized(value, null);
+						value = build.Blank(target.gameObject, f.Name, ft);
 					}
 					if (value != null)
 					{
@@ -192,7 +176,7 @@ namespace UnityEngine
 			}
 		}
 
-		private static Type ElementType(Type t)
+		internal static Type ElementType(Type t)
 		{
 			return t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 		}
@@ -222,7 +206,7 @@ namespace UnityEngine
 				{
 					throw Error("unknown key '" + p.Name + "'");
 				}
-				var go = new GameObject((string)spec["name"] ?? defaultName, true) { tag = (string)spec["tag"] ?? "Untagged", layer = (int?)spec["layer"] ?? 0 };
+				var go = new GameObject((string)spec["name"] ?? defaultName, true) { tag = (string)spec["tag"] ?? "Untagged" };
 				go.SetActiveQuiet((bool?)spec["active"] ?? true);
 				foreach (string name in spec["components"] ?? new JArray())
 				{
@@ -249,10 +233,6 @@ namespace UnityEngine
 				if (spec["position"] != null)
 				{
 					t.position = V3(spec["position"]);
-				}
-				if (spec["rotation"] != null)
-				{
-					t.localEulerAngles = V3(spec["rotation"]);
 				}
 				if (spec["scale"] != null)
 				{
@@ -310,11 +290,9 @@ namespace UnityEngine
 				}
 			}
 
-			private KeyValuePair<Component, MemberInfo> Member(GameObject go, string key)
+			private KeyValuePair<Component, MemberInfo> Member(GameObject go, string name)
 			{
-				int dot = key.IndexOf('.');
-				string component = dot > 0 ? key.Substring(0, dot) : null, name = key.Substring(dot + 1);
-				foreach (Component c in go.components.Where(c => component == null || c.GetType().Name == component))
+				foreach (Component c in go.components)
 				{
 					MemberInfo m = FindMember(c.GetType(), name);
 					if (m != null)
@@ -322,16 +300,12 @@ namespace UnityEngine
 						return new KeyValuePair<Component, MemberInfo>(c, m);
 					}
 				}
-				throw Error("no field '" + key + "' on object '" + go.name + "'");
+				throw Error("no field '" + name + "' on object '" + go.name + "'");
 			}
 
 			private object Value(JToken v, Type t)
 			{
 				Type element = ElementType(t);
-				if (v.Type == JTokenType.Null)
-				{
-					return null;
-				}
 				if (IsReference(t))
 				{
 					GameObject go = v is JObject o ? inline[o] : Resolve((string)v);
@@ -340,10 +314,6 @@ namespace UnityEngine
 				if (typeof(Object).IsAssignableFrom(t))
 				{
 					return Resources.Load((string)v, t);
-				}
-				if (t.IsEnum)
-				{
-					return v.Type == JTokenType.String ? Enum.Parse(t, (string)v, true) : Enum.ToObject(t, (long)v);
 				}
 				if (element != null)
 				{
@@ -357,22 +327,6 @@ namespace UnityEngine
 					var list = (IList)Activator.CreateInstance(t);
 					Array.ForEach(items, x => list.Add(x));
 					return list;
-				}
-				if (v is JArray numbers && t.IsValueType)
-				{
-					ConstructorInfo ctor = t.GetConstructors().First(c => c.GetParameters().Length == numbers.Count && c.GetParameters().All(p => p.ParameterType == typeof(float)));
-					return ctor.Invoke(numbers.Select(n => (object)(float)n).ToArray());
-				}
-				if (v is JObject fields)
-				{
-					object target = New(t);
-					foreach (JProperty p in fields.Properties())
-					{
-						MemberInfo m = FindMember(t, p.Name) ?? throw Error("no field '" + p.Name + "' in " + t.Name);
-						SetMember(target, m, Value(p.Value, MemberType(m)));
-					}
-					InitSerialized(target, null);
-					return target;
 				}
 				return v.ToObject(t);
 			}
@@ -414,46 +368,26 @@ namespace UnityEngine
 					int paren = call.IndexOf('(');
 					if (paren >= 0)
 					{
-						string arg = call.Substring(paren + 1, call.LastIndexOf(')') - paren - 1).Trim().Trim('"', '\'');
-						wire.arg = arg.Length > 0 ? arg : null;
+						wire.arg = call.Substring(paren + 1, call.LastIndexOf(')') - paren - 1).Trim();
 						call = call.Substring(0, paren);
 					}
-					int dot = call.LastIndexOf('.');
-					wire.component = dot < 0 ? null : call.Substring(0, dot);
-					wire.method = call.Substring(dot + 1).Trim();
+					wire.method = call.Trim();
 					Attach(wire);
 				}
 			}
 
-			internal Object Blank(GameObject owner, string name, Type t, HashSet<Type> filling)
+			internal Object Blank(GameObject owner, string name, Type t)
 			{
-				if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+				var child = new GameObject(name, true);
+				child.SetActiveQuiet(t.Assembly == typeof(Object).Assembly);
+				child.transform.SetParentQuiet(owner.transform);
+				if (t == typeof(GameObject))
 				{
-					bool game = t.Assembly != typeof(Object).Assembly;
-					if (t.IsAbstract || filling.Contains(t))
-					{
-						return null;
-					}
-					var child = new GameObject(name, true);
-					child.SetActiveQuiet(!game);
-					child.transform.SetParentQuiet(owner.transform);
-					if (t == typeof(GameObject))
-					{
-						return child;
-					}
-					Component c = child.AddComponentQuiet(t);
-					filling.Add(t);
-					InitSerialized(c, this, filling);
-					filling.Remove(t);
-					return c;
+					return child;
 				}
-				if (t.IsAbstract || t.GetConstructor(Type.EmptyTypes) == null)
-				{
-					return null;
-				}
-				var art = (Object)Activator.CreateInstance(t);
-				art.name = name;
-				return art;
+				Component c = child.AddComponentQuiet(t);
+				InitSerialized(c, this);
+				return c;
 			}
 		}
 
@@ -462,24 +396,19 @@ namespace UnityEngine
 		internal sealed class Wire
 		{
 			public Component source;
-			public string evt, component, method, arg;
+			public string evt, method, arg;
 			public GameObject target;
 
-			internal void Call(object value)
+			internal void Call()
 			{
 				for (Transform t = (target ?? source.gameObject).transform; t != null; t = target != null ? null : t.parent)
 				{
 					foreach (Component c in t.gameObject.components.ToArray())
 					{
-						if (component != null && !Names(c.GetType()).Contains(component))
-						{
-							continue;
-						}
 						MethodInfo m = FindMethod(c.GetType());
 						if (m != null)
 						{
-							ParameterInfo[] ps = m.GetParameters();
-							object[] args = ps.Length == 0 ? null : new[] { arg == null ? value : Convert(arg, ps[0].ParameterType) };
+							object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
 							m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
 							return;
 						}
@@ -492,29 +421,13 @@ namespace UnityEngine
 			{
 				for (Type t = type; t != null; t = t.BaseType)
 				{
-					MethodInfo m = t.GetMethods(Members).Where(x => x.Name == method && x.GetParameters().Length <= 1)
-						.OrderBy(x => x.GetParameters().Length == (arg != null ? 1 : 0) ? 0 : 1).FirstOrDefault();
+					MethodInfo m = t.GetMethods(Members).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg != null ? 1 : 0));
 					if (m != null)
 					{
 						return m;
 					}
 				}
 				return null;
-			}
-
-			private static List<string> Names(Type type)
-			{
-				var names = new List<string>();
-				for (Type t = type; t != null; t = t.BaseType)
-				{
-					names.Add(t.Name);
-				}
-				return names;
-			}
-
-			private static object Convert(string s, Type t)
-			{
-				return t.IsEnum ? Enum.Parse(t, s, true) : t == typeof(string) ? s : System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -531,12 +444,12 @@ namespace UnityEngine
 			object e = Event(wire.source, wire.evt);
 			MethodInfo add = e.GetType().GetMethod("AddListener");
 			Type p = add.GetParameters()[0].ParameterType;
-			Delegate listener = p == typeof(UnityAction) ? new UnityAction(() => wire.Call(null))
+			Delegate listener = p == typeof(UnityAction) ? new UnityAction(wire.Call)
 				: (Delegate)typeof(LayoutLoader).GetMethod(nameof(Listener), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(p.GetGenericArguments()).Invoke(null, new object[] { wire });
 			add.Invoke(e, new object[] { listener });
 		}
 
-		private static UnityAction<T> Listener<T>(Wire wire) { return v => wire.Call(v); }
+		private static UnityAction<T> Listener<T>(Wire wire) { return v => wire.Call(); }
 
 		// Instantiate: the copy's controls call the same handlers, with targets inside the copied hierarchy mapped to the copies.
 		internal static void CopyWires(GameObject from, GameObject to, Dictionary<Object, Object> map)
@@ -546,7 +459,7 @@ namespace UnityEngine
 				Object target;
 				Attach(new Wire
 				{
-					source = (Component)map[w.source], evt = w.evt, component = w.component, method = w.method, arg = w.arg,
+					source = (Component)map[w.source], evt = w.evt, method = w.method, arg = w.arg,
 					target = w.target != null && map.TryGetValue(w.target, out target) ? (GameObject)target : w.target,
 				});
 			}

@@ -19,15 +19,12 @@ namespace UnityEngine
 			set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else objectName = value; }
 		}
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		// A destroyed object equals null, as in Unity.
 		private static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
 		public override int GetHashCode() { return id; }
 
@@ -37,7 +34,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			T copy = (T)Cloner.Clone(original);
-			Transform t = copy is GameObject g ? g.transform : ((Component)(Object)copy).transform;
+			Transform t = ((Component)(Object)copy).transform;
 			t.position = position;
 			t.rotation = rotation;
 			return copy;
@@ -187,7 +184,7 @@ namespace UnityEngine
 				result = list;
 				return true;
 			}
-			if (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly && !IsEvent(t))
+			if (t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly)
 			{
 				object copy = LayoutLoader.New(t);
 				CopyFields(v, copy, map);
@@ -197,42 +194,25 @@ namespace UnityEngine
 			// Anything else (events, delegates, dictionaries): the copy keeps its own fresh value.
 			return false;
 		}
-
-		private static bool IsEvent(Type t)
-		{
-			for (; t != null; t = t.BaseType)
-			{
-				if (t.Namespace == "UnityEngine.Events")
-				{
-					return true;
-				}
-			}
-			return false;
-		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal readonly float seconds;
 
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForEndOfFrame : YieldInstruction
+	public class WaitForEndOfFrame
 	{
 	}
 
-	// Returned by Resources.UnloadUnusedAssets; already done.
-	public class AsyncOperation : YieldInstruction
+	// Returned by Resources.UnloadUnusedAssets; already done (a yield of it waits one frame).
+	public class AsyncOperation
 	{
-		public bool isDone { get { return true; } }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -244,8 +224,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute(int lines = 3) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
 }

@@ -58,7 +58,6 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get; set; }
 		public static void Log(object message) { Console.Out.WriteLine("[Log] " + message); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("[Warning] " + message); }
 		public static void LogError(object message) { Console.Out.WriteLine("[Error] " + message); }
 	}
 
@@ -87,32 +86,24 @@ namespace UnityEngine
 	// Orthographic, 100 pixels to a unit on the 640 x 1136 screen, centred on the camera's position.
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
-		public float orthographicSize = 5.68f;
+		private const float UnitsPerPixel = 0.01f;
 
-		// The first active camera tagged "MainCamera", else one named "Main Camera".
+		// The first enabled camera on an active object tagged "MainCamera".
 		public static Camera main
 		{
 			get
 			{
-				Camera named = null;
 				foreach (GameObject go in GameObject.Live())
 				{
 					Camera cam = go.GetComponent<Camera>();
-					if (cam != null && cam.enabled)
+					if (cam != null && cam.enabled && go.tag == "MainCamera")
 					{
-						if (go.tag == "MainCamera")
-						{
-							return cam;
-						}
-						named = named ?? (go.name == "Main Camera" ? cam : null);
+						return cam;
 					}
 				}
-				return named;
+				return null;
 			}
 		}
-
-		private float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{

@@ -31,26 +31,20 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
 
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
-
-		public void SetParent(Transform parent, bool worldPositionStays)
+		// The world position, rotation and scale stay.
+		public void SetParent(Transform parent)
 		{
 			Vector3 p = position;
 			Quaternion r = rotation;
 			Vector3 s = lossyScale;
 			SetParentQuiet(parent);
-			if (worldPositionStays)
-			{
-				position = p;
-				rotation = r;
-				localScale = parent == null ? s : Divide(s, parent.lossyScale);
-			}
+			position = p;
+			rotation = r;
+			localScale = parent == null ? s : Divide(s, parent.lossyScale);
 			gameObject.Refresh();
 		}
 

@@ -8,9 +8,9 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	// GET, or POST when a body is given. The request starts at once; isDone turns true when the answer has come. error is null
-	// on success, else a message (for an answer that is not 2xx: "<code> <reason>"). With Host.ServerUrl set the request goes
-	// to ServerUrl + the original path and query; `url` stays as written. NotReachable fails at once.
+	// GET, or POST when a body is given. The request starts at once; a coroutine that yields it resumes with the answer. error
+	// is null on success, else a message (for an answer that is not 2xx: "<code> <reason>"). With Host.ServerUrl set the
+	// request goes to ServerUrl + the original path and query; `url` stays as written. NotReachable fails at once.
 	public class WWW
 	{
 		private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -53,9 +53,7 @@ namespace UnityEngine
 
 		public string url { get; }
 		public string text { get; private set; }
-		public byte[] bytes { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get { return task.IsCompleted; } }
 
 		// The downloaded image as a blank placeholder texture named after the address.
 		public Texture2D texture { get { return new Texture2D { name = url }; } }
@@ -68,8 +66,7 @@ namespace UnityEngine
 			{
 				using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false))
 				{
-					bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					text = Encoding.UTF8.GetString(bytes);
+					text = Encoding.UTF8.GetString(await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false));
 					error = response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
@@ -83,7 +80,6 @@ namespace UnityEngine
 		{
 			error = message;
 			text = "";
-			bytes = new byte[0];
 		}
 	}
 }

@@ -8,15 +8,10 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 	}
 
-	public class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text { get; set; } = "";
 		public Font font { get; set; }
@@ -25,7 +20,7 @@ namespace UnityEngine.UI
 		public TextAnchor alignment { get; set; }
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		private float fill = 1f;
 
@@ -41,7 +36,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		public Texture texture { get; set; }
 

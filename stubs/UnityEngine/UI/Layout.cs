@@ -5,11 +5,7 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour
 	{
 		public RectTransform content { get; set; }
-		public bool horizontal { get; set; } = true;
-		public bool vertical { get; set; } = true;
 		public float horizontalNormalizedPosition { get; set; }
-		public float verticalNormalizedPosition { get; set; }
-		public Vector2 velocity { get; set; }
 	}
 
 	public class GridLayoutGroup : UIBehaviour

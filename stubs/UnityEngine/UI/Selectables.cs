@@ -7,14 +7,13 @@ namespace UnityEngine.UI
 {
 	public struct ColorBlock
 	{
-		public Color normalColor;
 		public Color disabledColor;
 
 		public static ColorBlock defaultColorBlock
 		{
 			get
 			{
-				return new ColorBlock { normalColor = Color.white, disabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f) };
+				return new ColorBlock { disabledColor = new Color(200f / 255f, 200f / 255f, 200f / 255f, 128f / 255f) };
 			}
 		}
 	}
@@ -78,7 +77,7 @@ namespace UnityEngine.UI
 		}
 
 		// A change calls the listeners with the new value. Turning one on turns the rest of its group off (their
-		// listeners run first); the last toggle on in a group that does not allow switching off stays on.
+		// listeners run first); the last toggle on in a group stays on (groups do not allow switching off).
 		public bool isOn
 		{
 			get { return on; }
@@ -88,7 +87,7 @@ namespace UnityEngine.UI
 				{
 					return;
 				}
-				if (!value && toggleGroup != null && !toggleGroup.allowSwitchOff && !toggleGroup.AnyTogglesOn(this))
+				if (!value && toggleGroup != null && !toggleGroup.AnyTogglesOn(this))
 				{
 					return;
 				}
@@ -105,8 +104,6 @@ namespace UnityEngine.UI
 	public class ToggleGroup : UIBehaviour
 	{
 		[NonSerialized] internal readonly List<Toggle> toggles = new List<Toggle>();
-
-		public bool allowSwitchOff { get; set; }
 
 		internal bool AnyTogglesOn(Toggle except)
 		{
@@ -133,17 +130,15 @@ namespace UnityEngine.UI
 
 		private float current;
 
-		public float minValue { get; set; } = 0f;
-		public float maxValue { get; set; } = 1f;
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-		// Kept within minValue..maxValue; a change calls the listeners.
+		// Kept within 0..1 (the default range, which the game keeps); a change calls the listeners.
 		public float value
 		{
 			get { return current; }
 			set
 			{
-				float clamped = Mathf.Clamp(value, minValue, maxValue);
+				float clamped = Mathf.Clamp01(value);
 				if (clamped == current)
 				{
 					return;

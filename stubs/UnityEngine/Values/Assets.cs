@@ -4,7 +4,7 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		// A placeholder sprite measures 100 x 100 pixels.
-		public Rect rect { get; set; } = new Rect(0f, 0f, 100f, 100f);
+		public Rect rect { get; } = new Rect(0f, 0f, 100f, 100f);
 	}
 
 	public class Texture : Object

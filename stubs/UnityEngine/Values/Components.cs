@@ -1,6 +1,5 @@
-// Stand-in for Unity's renderers, Animator, AudioSource, ParticleSystem, Canvas and Handheld (engine stand-in): they hold their values; nothing is drawn or heard.
+// Stand-in for Unity's renderers, Animator, AudioSource, ParticleSystem, Canvas and Handheld (engine stand-in): renderers, AudioSource and Canvas hold their values; nothing is drawn, animated, emitted or heard.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -43,12 +42,10 @@ namespace UnityEngine
 		public string text { get; set; }
 	}
 
+	// Nothing is animated: parameters set are not kept.
 	public class Animator : Behaviour
 	{
-		private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-
-		public void SetBool(string name, bool value) { bools[name] = value; }
-		public bool GetBool(string name) { bool value; return bools.TryGetValue(name, out value) && value; }
+		public void SetBool(string name, bool value) { }
 
 		// A fixed 32-bit FNV-1a hash: equal names give equal ids, as the callers compare them.
 		public static int StringToHash(string name)
@@ -78,37 +75,22 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
+	// Nothing is emitted: Play, Stop and the emission rate change nothing.
 	public class ParticleSystem : Component
 	{
-		private MinMaxCurve rate = 10f;
+		public EmissionModule emission { get { return new EmissionModule(); } }
 
-		public bool isPlaying { get; private set; }
-		public EmissionModule emission { get { return new EmissionModule(this); } }
+		public void Play() { }
+		public void Stop() { }
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-
-		// A handle on the system's emission settings, as in Unity: setting through a copy changes the system.
 		public struct EmissionModule
 		{
-			private readonly ParticleSystem system;
-
-			internal EmissionModule(ParticleSystem system) { this.system = system; }
-
-			public MinMaxCurve rateOverTime
-			{
-				get { return system.rate; }
-				set { system.rate = value; }
-			}
+			public MinMaxCurve rateOverTime { set { } }
 		}
 
 		public struct MinMaxCurve
 		{
-			public float constant;
-
-			public MinMaxCurve(float constant) { this.constant = constant; }
-
-			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(); }
 		}
 	}
 

@@ -1,9 +1,8 @@
-// Stand-in for Unity's engine enums (engine stand-in): the members the game names, with Unity's numbers.
+// Stand-in for Unity's engine enums (engine stand-in): the members the game names (every SystemLanguage, which the device reports), with Unity's numbers.
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 	}
 
@@ -18,34 +17,31 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork,
+		ReachableViaLocalAreaNetwork = 2,
 	}
 
 	public enum RenderMode
 	{
-		ScreenSpaceOverlay,
-		ScreenSpaceCamera,
-		WorldSpace,
+		ScreenSpaceCamera = 1,
 	}
 
 	public enum TextAnchor
 	{
-		UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight,
+		UpperLeft, UpperRight = 2, MiddleLeft, MiddleRight = 5, LowerLeft, LowerRight = 8,
 	}
 
 	public enum ScreenOrientation
 	{
-		Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation,
+		Portrait = 1, LandscapeLeft = 3,
 	}
 
 	public enum FullScreenMovieControlMode
 	{
-		Full, Minimal, CancelOnInput, Hidden,
+		Minimal = 1,
 	}
 
 	public enum FullScreenMovieScalingMode
 	{
-		None, AspectFit, AspectFill, Fill,
+		AspectFit = 1,
 	}
 }

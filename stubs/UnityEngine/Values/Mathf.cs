@@ -22,7 +22,7 @@ namespace UnityEngine
 	// One static source. Tests may call InitState(seed); Host.Reset puts it back to the fixed seed, so runs repeat.
 	public static class Random
 	{
-		public const int DefaultSeed = 12345;
+		private const int DefaultSeed = 12345;
 		private static System.Random source = new System.Random(DefaultSeed);
 
 		static Random()
@@ -37,8 +37,6 @@ namespace UnityEngine
 
 		// The upper bound is excluded; an empty range gives min.
 		public static int Range(int min, int max) { return max > min ? source.Next(min, max) : min; }
-
-		public static float value { get { return (float)source.NextDouble(); } }
 	}
 
 	public struct LayerMask
