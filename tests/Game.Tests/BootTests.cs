@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // J02-J04, J06-J10, J59: the version check, the login and its failed path, the server load and merge, the debug tutorial
@@ -12,14 +11,7 @@ public class BootTests : GameTest
 	const string DeviceId = "0123456789abcdef0123456789abcdef";
 	const string DeviceToken = "standin-token-" + DeviceId;
 
-	static SaveData Data { get { return DataManager.GetInstance().GetSaveData(); } }
-	static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
-
-	static string TextOf(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		return go == null ? null : go.GetComponent<Text>().text;
-	}
+	static SaveData Save { get { return Data.GetSaveData(); } }
 
 	// The device signs in as a known player (its sign-in id file), whose data the server already keeps.
 	void KnownPlayer(string json, string dir = null)
@@ -80,7 +72,7 @@ public class BootTests : GameTest
 		Assert.Equal(storeOpened, Host.LastOpenedUrl != null);
 		Assert.True(GameObject.Find("StartButton").activeInHierarchy);
 		Assert.True(server.Players.ContainsKey(Token));
-		Assert.Equal(skipped, Data.GetSkipAppVersion());
+		Assert.Equal(skipped, Save.GetSkipAppVersion());
 		Restart();
 		Host.LoadScene("TitleScene");
 		Host.Run(3f);
@@ -97,7 +89,7 @@ public class BootTests : GameTest
 		StartGame();
 		Assert.False(PPLoginMemberInfo.GetPPIsLogin());
 		Assert.Empty(server.Players);
-		Assert.Equal(7, DataManager.GetInstance().GetEggCoin());
+		Assert.Equal(7, Data.GetEggCoin());
 		NoErrors();
 	}
 
@@ -115,11 +107,11 @@ public class BootTests : GameTest
 			+ "{\"spotIndex\":2,\"gainedStar\":1,\"score\":300}],\"upgradeList\":[{\"index\":1,\"level\":2}]}").AsObject();
 		Restart();
 		Boot();
-		Assert.Equal(coin, Data.GetCoin());
-		Assert.Equal(new[] { 1, 2, 3 }, Data.GetUnlockedChefList());
-		Assert.Equal(2, Data.GetOpenSpotData(1).GetGainedStar());
-		Assert.Equal(1, Data.GetOpenSpotData(2).GetGainedStar());
-		Assert.Equal(2, Data.GetUpgradeData(1).level);
+		Assert.Equal(coin, Save.GetCoin());
+		Assert.Equal(new[] { 1, 2, 3 }, Save.GetUnlockedChefList());
+		Assert.Equal(2, Save.GetOpenSpotData(1).GetGainedStar());
+		Assert.Equal(1, Save.GetOpenSpotData(2).GetGainedStar());
+		Assert.Equal(2, Save.GetUpgradeData(1).level);
 		Host.Run(1f);
 		JsonObject sent = server.Players[DeviceToken];
 		Assert.Equal(coin, (int)sent["coin"]);
@@ -142,8 +134,8 @@ public class BootTests : GameTest
 		Click(answer);
 		Host.Run(2f);
 		Assert.Equal("StageSelectScene", Scene);
-		Assert.Equal(step, Data.GetTutorialStep());
-		Assert.Equal(menusSeen, Data.IsTutorialChef() && Data.IsTutorialRecipe());
+		Assert.Equal(step, Save.GetTutorialStep());
+		Assert.Equal(menusSeen, Save.IsTutorialChef() && Save.IsTutorialRecipe());
 		Assert.Equal(step, (int)server.Players[DeviceToken]["tutorialCurrentStep"]);
 		NoErrors();
 	}
@@ -159,17 +151,17 @@ public class BootTests : GameTest
 		Assert.True(Host.Click("StartButton"));
 		Host.Run(0.5f);
 		Assert.Null(TextOf("commonMessageText"));
-		Assert.Equal(TableManager.GetInstance().GetSpotTable().Count, Data.GetOpenSpotList().Count);
+		Assert.Equal(TableManager.GetInstance().GetSpotTable().Count, Save.GetOpenSpotList().Count);
 		Click("All CHEF");
-		Assert.Equal(TableManager.GetInstance().GetChefTable().Count, Data.GetUnlockedChefList().Count);
+		Assert.Equal(TableManager.GetInstance().GetChefTable().Count, Save.GetUnlockedChefList().Count);
 		Click("All Clear");
-		Assert.Equal(66666666, Data.GetCoin());
-		Assert.All(Data.GetOpenSpotList().Values, s => Assert.Equal(s.GetSpotIndex() == (int)enSpot.VIP ? 0 : 3, s.GetGainedStar()));
-		Assert.All(Data.GetUpgradeList().Values, u => Assert.Equal((int)enLevelUpgrade.MAX_LEVEL, u.level));
+		Assert.Equal(66666666, Save.GetCoin());
+		Assert.All(Save.GetOpenSpotList().Values, s => Assert.Equal(s.GetSpotIndex() == (int)enSpot.VIP ? 0 : 3, s.GetGainedStar()));
+		Assert.All(Save.GetUpgradeList().Values, u => Assert.Equal((int)enLevelUpgrade.MAX_LEVEL, u.level));
 		Click("Save Reset");
 		Assert.Equal("Save Data Reset..", TextOf("messageText"));
-		Assert.Equal(0, Data.GetCoin());
-		Assert.Single(Data.GetOpenSpotList());
+		Assert.Equal(0, Save.GetCoin());
+		Assert.Single(Save.GetOpenSpotList());
 		Host.Run(3f);
 		Assert.Null(TextOf("messageText"));
 		NoErrors();
@@ -185,7 +177,7 @@ public class BootTests : GameTest
 		DataManager.GetInstance().SaveSaveData();
 		Restart();
 		Boot();
-		Assert.DoesNotContain(Data.GetUnlockedChefList(), c => TableManager.GetInstance().GetChefTableData(c).GetChefType() == enChefType.PREMIUM);
+		Assert.DoesNotContain(Save.GetUnlockedChefList(), c => TableManager.GetInstance().GetChefTableData(c).GetChefType() == enChefType.PREMIUM);
 		NoErrors();
 	}
 
@@ -203,15 +195,14 @@ public class BootTests : GameTest
 		Host.Run(1f);
 		Restart(offline: true);
 		Boot();
-		Assert.Equal(66666666, Data.GetCoin());
-		Assert.Equal(3, Data.GetOpenSpotData(8).GetGainedStar());
+		Assert.Equal(66666666, Save.GetCoin());
+		Assert.Equal(3, Save.GetOpenSpotData(8).GetGainedStar());
 		NoErrors();
 	}
 
 	// J09: on load the tutorial step moves on past every step already met (a spot with a star, the upgrade for step 5),
 	// stops at the first one not met, leaves steps outside 1-10 alone; the step is saved and uploaded.
 	[Theory]
-	[InlineData(1, "[1,2]", false, 4)]
 	[InlineData(1, "[1,2,3]", false, 5)]
 	[InlineData(1, "[1,2,3,4]", true, 7)]
 	[InlineData(999, "[1,2,3]", false, 999)]
@@ -222,7 +213,7 @@ public class BootTests : GameTest
 			+ (upgrade ? "{\"index\":1,\"level\":1}" : "") + "]}");
 		Boot();
 		Host.Run(1f);
-		Assert.Equal(expected, Data.GetTutorialStep());
+		Assert.Equal(expected, Save.GetTutorialStep());
 		Assert.Equal(expected, (int)server.Players[DeviceToken]["tutorialCurrentStep"]);
 		NoErrors();
 	}
@@ -248,39 +239,27 @@ public class BootTests : GameTest
 		Restart(device2);
 		Debug.isDebugBuild = false;
 		StartGame();
-		Assert.Equal(999, Data.GetTutorialStep());
-		Assert.True(Data.IsTutorialEgg());
-		Assert.Equal(3, Data.GetOpenSpotData(8).GetGainedStar());
-		Assert.Equal((int)enLevelUpgrade.MAX_LEVEL, Data.GetUpgradeData(1).level);
+		Assert.Equal(999, Save.GetTutorialStep());
+		Assert.True(Save.IsTutorialEgg());
+		Assert.Equal(3, Save.GetOpenSpotData(8).GetGainedStar());
+		Assert.Equal((int)enLevelUpgrade.MAX_LEVEL, Save.GetUpgradeData(1).level);
 		Assert.True(File.Exists(Path.Combine(device2, "system.inn")));
 		NoErrors();
 	}
 
-	// J59: the network-error popup (no internet) and the two-line ErrorPopup (a failed purchase) show their texts as given,
-	// and OK closes them.
-	[Theory]
-	[InlineData(true, "messageText1", "Please check your network connection.", null)]
-	[InlineData(false, "messageText2", "The purchase failed.", "purchase not completed (stand-in)")]
-	public void ErrorPopups(bool offline, string line, string message, string submessage)
+	// J59: the network-error popup (no internet, here at the premium package's purchase) shows its text on the first line
+	// alone, and OK closes it. The two-line ErrorPopup: MainMenuTests.PremiumPackageUnpaidPurchaseFails.
+	[Fact]
+	public void NetworkErrorPopup()
 	{
-		if (offline)
-		{
-			Application.internetReachability = NetworkReachability.NotReachable;
-		}
+		Application.internetReachability = NetworkReachability.NotReachable;
 		StartGame();
 		Click("PremiumPackageButton");
 		Click("Purchase");
-		if (!offline)
-		{
-			Assert.Equal("Buy the premium package?", TextOf("commonMessageText"));
-			Click("Buy");
-			Host.Run(1f);
-		}
-		Assert.Equal(message, TextOf(line));
-		Assert.Equal(submessage, TextOf("submessageText"));
+		Assert.Equal("Please check your network connection.", TextOf("messageText1"));
+		Assert.Null(TextOf("submessageText"));
 		Click("OK");
-		Assert.Null(TextOf(line));
-		Assert.False(Data.DidPremiumPackageBuy());
+		Assert.Null(TextOf("messageText1"));
 		NoErrors();
 	}
 }

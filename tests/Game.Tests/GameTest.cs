@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using PmangPlus.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +20,11 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Host.Reset();
+		// Not reset with the engine: a test that changes the region must not leave it to the next.
+		PPPlugController.StandInRegion = "JP";
+		// The game's own statics live as long as the app: each test is a new start of it.
+		IngredientDefines.forceXmulti = 1;
+		IngredientDefines.forceXList.Clear();
 		var probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -41,13 +49,25 @@ public abstract class GameTest : IDisposable
 		Assert.True(GameObject.Find("StartButton").activeInHierarchy);
 	}
 
-	// Boot, then tap to start: the stage select scene.
-	protected void StartGame()
+	// Boot, the save changed by setup (as earlier play left it), then tap to start: the stage select scene.
+	protected void StartGame(Action setup = null)
 	{
 		Boot();
+		setup?.Invoke();
 		Click("StartButton");
 		Host.Run(2f);
-		Assert.Equal("StageSelectScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("StageSelectScene", Scene);
+	}
+
+	// StartGame with the first-play and the main-menu tutorials behind.
+	protected void StartPastTutorials(Action setup = null)
+	{
+		StartGame(() =>
+		{
+			TutorialManager.GetInstance().CurrentStep = TutorialManager.TUTORIAL_STEP_COMPLETE;
+			TutorialManager.GetInstance().SaveAllMainMenuTutorial(true);
+			setup?.Invoke();
+		});
 	}
 
 	protected void Click(string name)
@@ -57,6 +77,52 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected string Token { get { return PPLoginMemberInfo.GetPPAccessToken(); } }
+
+	// This player's data as the game server keeps it.
+	protected JsonObject OnServer { get { return server.Players[Token]; } }
+
+	protected static DataManager Data { get { return DataManager.GetInstance(); } }
+
+	protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+	// The text of the active object of that name, null when none is active.
+	protected static string TextOf(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		return go == null ? null : go.GetComponent<Text>().text;
+	}
+
+	// The finger down over a world object of the play field, moved over another, lifted.
+	protected static void Press(string name)
+	{
+		Assert.True(Host.PointAt(name), "nothing to press named " + name);
+		Host.PointerDown();
+		Host.Step();
+	}
+
+	protected static void Move(string name)
+	{
+		Assert.True(Host.PointAt(name), "nothing to move over named " + name);
+		Host.Run(0.05f);
+	}
+
+	protected static void Release()
+	{
+		Host.PointerUp();
+		Host.Step();
+	}
+
+	// Captures the log lines (the GA, PmangPlus and other stand-ins only log) until the test's engine reset.
+	protected StringWriter CaptureLog()
+	{
+		var log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		Action restore = null;
+		restore = () => { Console.SetOut(console); Host.Resetting -= restore; };
+		Host.Resetting += restore;
+		return log;
+	}
 
 	protected void NoErrors()
 	{

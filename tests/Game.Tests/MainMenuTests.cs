@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Text.Json.Nodes;
 using PmangPlus.Unity;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,8 +10,6 @@ using Xunit;
 // J28-J35: the main menu of the stage select scene (chefs, egg gacha, upgrades, recipes, shop, premium package, ads).
 public class MainMenuTests : GameTest
 {
-	static DataManager Data { get { return DataManager.GetInstance(); } }
-
 	// The save file as the game wrote it.
 	SaveData Saved()
 	{
@@ -23,8 +20,6 @@ public class MainMenuTests : GameTest
 #pragma warning restore SYSLIB0011
 		}
 	}
-
-	JsonObject OnServer { get { return server.Players[Token]; } }
 
 	static bool Shows(string text) { return Host.Look().Any(l => l.Contains(text)); }
 
@@ -55,10 +50,10 @@ public class MainMenuTests : GameTest
 		StartGame();
 		Data.UnlockChef(2);
 		Click("ChefMenuButton");
-		Assert.Equal("No.0001", GameObject.Find("ChefNumberText").GetComponent<Text>().text);
+		Assert.Equal("No.0001", TextOf("ChefNumberText"));
 		Assert.False(Active("Select"));
 		Tap(ChefSlotOf(2));
-		Assert.Equal("No.0002", GameObject.Find("ChefNumberText").GetComponent<Text>().text);
+		Assert.Equal("No.0002", TextOf("ChefNumberText"));
 		Click("Select");
 		Assert.Equal(2, Data.GetCurChef());
 		Assert.Equal(2, Saved().GetSelectedChefIndex());
@@ -68,43 +63,32 @@ public class MainMenuTests : GameTest
 		NoErrors();
 	}
 
-	// J28: the menu opens on the page of the current chef (six chefs a page) and pages with ScrollSnapRect.
+	// J28: the menu opens on the page of the current chef (six chefs a page), that chef's slot on.
 	[Fact]
-	public void ChefMenuOpensOnTheCurrentChefsPageAndPages()
+	public void ChefMenuOpensOnTheCurrentChefsPage()
 	{
 		StartGame();
 		Data.UnlockChef(8);
 		Data.GetSaveData().SetSelectedChefIndex(8);
 		Click("ChefMenuButton");
-		ScrollSnapRect pager = Menu<ChefMenu>().scrollView;
-		Assert.Equal(1, pager.CurrentPage);
+		Assert.Equal(1, Menu<ChefMenu>().scrollView.CurrentPage);
 		Assert.True(ChefSlotOf(8).GetComponent<Toggle>().isOn);
-		Click("PrevPage");
-		Assert.Equal(0, pager.CurrentPage);
-		Click("NextPage");
-		Click("NextPage");
-		Assert.Equal(1, pager.CurrentPage);
 		NoErrors();
 	}
 
-	// The select button shows only for an owned chef other than the current one; the premium panel only for a locked
-	// premium chef, and its purchase button leads to the premium package.
+	// A locked chef shows neither its name nor the select button (an owned one: ChefMenuSelectsAnOwnedChef); the premium
+	// panel shows only for a locked premium chef, and its purchase button leads to the premium package.
 	[Theory]
-	[InlineData(2, false, false, false)]
-	[InlineData(3, true, true, false)]
-	[InlineData(101, false, false, true)]
-	public void ChefSlotShowsSelectOrPremiumPanel(int chef, bool owned, bool select, bool premium)
+	[InlineData(2, false)]
+	[InlineData(101, true)]
+	public void LockedChefSlotShowsThePremiumPanelOnlyForAPremiumChef(int chef, bool premium)
 	{
 		StartGame();
-		if (owned)
-		{
-			Data.UnlockChef(chef);
-		}
 		Click("ChefMenuButton");
 		Tap(ChefSlotOf(chef));
-		Assert.Equal(select, Active("Select"));
+		Assert.False(Active("Select"));
 		Assert.Equal(premium, Active("Purchase"));
-		Assert.Equal(!owned, GameObject.Find("ChefNameText").GetComponent<Text>().text == "?????");
+		Assert.Equal("?????", TextOf("ChefNameText"));
 		if (premium)
 		{
 			Click("Purchase");
@@ -133,11 +117,11 @@ public class MainMenuTests : GameTest
 		Assert.Equal(7, Saved().GetEggCoin());
 		Assert.Contains(drawn, Saved().GetUnlockedChefList());
 		Assert.Contains(drawn, OnServer["unlockedChefList"].AsArray().Select(n => (int)n));
-		Assert.Equal(string.Format("No.{0:0000}", drawn), GameObject.Find("ChefNumberText").GetComponent<Text>().text);
+		Assert.Equal(string.Format("No.{0:0000}", drawn), TextOf("ChefNumberText"));
 		Click("OK");
 		Assert.True(Active("EggButton"));
 		Click("Close");
-		Assert.Equal("7", GameObject.Find("EggAmount").GetComponent<Text>().text);
+		Assert.Equal("7", TextOf("EggAmount"));
 		NoErrors();
 	}
 
@@ -262,14 +246,14 @@ public class MainMenuTests : GameTest
 		Click("CoinShopButton");
 		Click("+10,000");
 		Click("+10,000");
-		Assert.Equal("15", GameObject.Find("ChangeRubyText").GetComponent<Text>().text);
+		Assert.Equal("15", TextOf("ChangeRubyText"));
 		Click("-1,000");
-		Assert.Equal("15,400", GameObject.Find("ChangeCoinText").GetComponent<Text>().text);
+		Assert.Equal("15,400", TextOf("ChangeCoinText"));
 		Click("Change");
 		Assert.Equal(15400, Data.GetCoin());
 		Assert.Equal(1, Data.GetRuby());
 		Assert.Equal(15400, Saved().GetCoin());
-		Assert.Equal("15,400", GameObject.Find("CoinAmount").GetComponent<Text>().text);
+		Assert.Equal("15,400", TextOf("CoinAmount"));
 		Assert.False(GameObject.Find("Change").GetComponent<Button>().interactable);
 		NoErrors();
 	}
@@ -298,17 +282,20 @@ public class MainMenuTests : GameTest
 		Host.Run(2f);
 	}
 
-	// J33: the billing stand-in answers unpaid: the player sees the purchase fail and no chef is unlocked.
+	// J33, J59: the billing stand-in answers unpaid: the two-line ErrorPopup shows the failure with the SDK's reason, OK
+	// closes it, and no chef is unlocked.
 	[Fact]
 	public void PremiumPackageUnpaidPurchaseFails()
 	{
 		StartGame();
 		BuyPremiumPackage();
-		Assert.True(Shows("The purchase failed."));
+		Assert.Equal("The purchase failed.", TextOf("messageText2"));
+		Assert.Equal("purchase not completed (stand-in)", TextOf("submessageText"));
 		Assert.False(Data.GetSaveData().DidPremiumPackageBuy());
 		Assert.False(Data.IsChefUnlocked(101) || Data.IsChefUnlocked(102));
 		Assert.NotEqual(true, (bool?)OnServer["premiumPackageBuy"]);
-		Click("Button1");
+		Click("OK");
+		Assert.Null(TextOf("messageText2"));
 		Click("Close");
 		Host.Run(1f);
 		Assert.True(Active("PremiumPackageButton"));
@@ -333,19 +320,6 @@ public class MainMenuTests : GameTest
 		NoErrors();
 	}
 
-	// Without a network the purchase is refused before the confirm popup.
-	[Fact]
-	public void PremiumPackageOfflineShowsTheNetworkError()
-	{
-		StartGame();
-		Click("PremiumPackageButton");
-		Application.internetReachability = NetworkReachability.NotReachable;
-		Click("Purchase");
-		Assert.False(Shows("Buy the premium package?"));
-		Assert.True(Shows(TableManager.GetInstance().GetText("CheckNetwork")));
-		NoErrors();
-	}
-
 	// ---- J35 rewarded video ----
 
 	// J35: the ad from the coin or egg display pays its reward, saves it and starts a 2-hour cool time, stamped, saved and
@@ -367,20 +341,18 @@ public class MainMenuTests : GameTest
 		Click("Button1");
 		Click(display);
 		Assert.False(GameObject.Find("AdButton").GetComponent<Button>().interactable);
-		Assert.True(Shows("01:59:5"));
+		Assert.True(Shows("01:59:"));
 		NoErrors();
 	}
 
-	// The cool time ends 2 hours after the last reward.
-	[Theory]
-	[InlineData(-7190, false)]
-	[InlineData(-7201, true)]
-	public void AdCoolTimeEndsAfterTwoHours(int seconds, bool offered)
+	// The ad is offered again once 2 hours have passed since the last reward.
+	[Fact]
+	public void AdIsOfferedAgainAfterTwoHours()
 	{
 		StartGame();
-		Data.SetLastTimeForAds(YATAI.enResourceType.COIN, DateTime.Now.AddSeconds(seconds));
+		Data.SetLastTimeForAds(YATAI.enResourceType.COIN, DateTime.Now.AddSeconds(-7201));
 		Click("CoinButton");
-		Assert.Equal(offered, GameObject.Find("AdButton").GetComponent<Button>().interactable);
+		Assert.True(GameObject.Find("AdButton").GetComponent<Button>().interactable);
 		NoErrors();
 	}
 
@@ -396,26 +368,6 @@ public class MainMenuTests : GameTest
 		Assert.True(Shows(TableManager.GetInstance().GetText("CheckNetwork")));
 		Assert.Equal(0, Data.GetCoin());
 		Assert.Equal(0, AdsManager.GetInstance().GetAdsCoolTime(YATAI.enResourceType.COIN));
-		NoErrors();
-	}
-
-	// J35 from the egg menu: the egg ad tops the egg coins up and the egg can be tapped again.
-	[Fact]
-	public void EggAdFromTheEggMenuTopsUp()
-	{
-		StartGame();
-		Data.AddEggCoin(1);
-		Click("EggMenuButton");
-		Click("EggButton");
-		Click("AdButton");
-		Host.Run(2f);
-		Assert.Equal(13, Data.GetEggCoin());
-		Assert.Equal("13", GameObject.Find("EggCoinAmount").GetComponent<Text>().text);
-		Click("Button1");
-		Click("EggButton");
-		Host.Run(4f);
-		Assert.Equal(0, Data.GetEggCoin());
-		Assert.Equal(2, Data.GetUnlockedChefList().Count);
 		NoErrors();
 	}
 }

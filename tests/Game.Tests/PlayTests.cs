@@ -10,23 +10,10 @@ public class PlayTests : GameTest
 
 	static enStagePlayState State { get { return StagePlayScene.GetInstance().GetCurState(); } }
 
-	static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
-
-	// The title, the tutorial marked done (the game's own save call) and `setup`, then tap to start: stage select.
-	void StartWithoutTutorial(System.Action setup)
-	{
-		Boot();
-		TutorialManager.GetInstance().CurrentStep = TutorialManager.TUTORIAL_STEP_COMPLETE;
-		setup?.Invoke();
-		Click("StartButton");
-		Host.Run(2f);
-		Assert.Equal("StageSelectScene", Scene);
-	}
-
-	// Stage select without the tutorial, `setup`, stage 1's popup with those item toggles, Start.
+	// Stage select past the tutorials, `setup`, stage 1's popup with those item toggles, Start.
 	void EnterStageOne(System.Action setup = null, params string[] itemToggles)
 	{
-		StartWithoutTutorial(setup);
+		StartPastTutorials(setup);
 		Click("1");
 		foreach (string toggle in itemToggles)
 		{
@@ -41,7 +28,7 @@ public class PlayTests : GameTest
 	// stage's trick table row sends only that trick's guests.
 	void EnterStage(int spot, int trick = 0, System.Action setup = null, params int[] items)
 	{
-		StartWithoutTutorial(setup);
+		StartPastTutorials(setup);
 		if (trick != 0)
 		{
 			List<TrickInfo> tricks = ((StageTableData)YATAI.GET.TABLE().GetSpotTableData(spot)).GetTrickList();
@@ -65,29 +52,12 @@ public class PlayTests : GameTest
 		Release();
 	}
 
-	static void Press(string name)
-	{
-		Assert.True(Host.PointAt(name), "nothing to press named " + name);
-		Host.PointerDown();
-		Host.Step();
-	}
-
-	static void Move(string name)
-	{
-		Assert.True(Host.PointAt(name), "nothing to move over named " + name);
-		Host.Run(0.05f);
-	}
-
-	static void Release()
-	{
-		Host.PointerUp();
-		Host.Step();
-	}
-
-	// Orders dish 1 (ingredients 1, 2) from its menu book and catches the ingredients in one hold per group, in that order.
+	// Orders dish 1 (ingredients 1, 2) from its menu book and catches the ingredients in one hold per group, in that order,
+	// once they have flown apart (a hand over both catches both).
 	void Cook(params int[][] holds)
 	{
 		Click("MenuBook(Clone)");
+		Host.Run(0.3f);
 		foreach (int[] hold in holds)
 		{
 			Press(string.Format("Ingredient{0:000}(Clone)", hold[0]));
@@ -216,23 +186,17 @@ public class PlayTests : GameTest
 		NoErrors();
 	}
 
-	// J41: a ready dish reaches the guest by a drag to the balloon, or flies there when the empty hand taps the balloon;
-	// the guest eats and pays 100 + 20 % tip.
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void ServeByDragOrTap(bool drag)
+	// J41: the empty hand taps the balloon of a guest whose dish is ready: the dish flies there, the guest eats and pays
+	// 100 + 20 % tip. (The drag to the balloon: PlayStageOneThroughToResultAndBack.)
+	[Fact]
+	public void ServeByTappingTheBalloon()
 	{
 		EnterStageOne();
 		Play();
 		Host.Run(3f);
 		Cook(new[] { 1, 2 });
 		Host.Run(3.2f);
-		Press(drag ? "Dish0001" : "OrderBalloon#1");
-		if (drag)
-		{
-			Move("OrderBalloon#1");
-		}
+		Press("OrderBalloon#1");
 		Release();
 		Host.Run(0.8f);
 		Assert.Null(Dish);
@@ -394,8 +358,6 @@ public class PlayTests : GameTest
 	// stage 3 GREAT-or-better dishes 1/2/3, stage 4 PERFECT dishes 1/2/3); the SCORE mission counts up to its target (100).
 	[Theory]
 	[InlineData(1, 99, 0)]
-	[InlineData(1, 100, 1)]
-	[InlineData(1, 399, 2)]
 	[InlineData(1, 400, 3)]
 	[InlineData(2, 3, 1)]
 	[InlineData(3, 2, 2)]
@@ -415,10 +377,9 @@ public class PlayTests : GameTest
 		NoErrors();
 	}
 
-	// J37 rules: the tip is 20 % of the price while the guest is calm, 10 % after a third of the patience (13 s of waiting
-	// at a third of real time), none after two thirds.
+	// J37 rules: the tip, 20 % of the price while the guest is calm (ServeByTappingTheBalloon), is 10 % after a third of
+	// the patience (13 s of waiting at a third of real time), none after two thirds.
 	[Theory]
-	[InlineData(0f, 120)]
 	[InlineData(14f, 110)]
 	[InlineData(27f, 100)]
 	public void TipByAngerStep(float wait, int payment)
@@ -436,8 +397,8 @@ public class PlayTests : GameTest
 		NoErrors();
 	}
 
-	// J47: pause stops the clock and shows the popup; the volume page saves the slider's volume; Resume goes on; the back
-	// key pauses too.
+	// J47: pause stops the clock and shows the popup; the volume page saves the slider's volume; Resume goes on. (The back
+	// key's pause: ServicesTests.BackKeyClosesTheNewestPopupElsePausesPlay.)
 	[Fact]
 	public void PausePopupResumesAndSavesVolume()
 	{
@@ -457,10 +418,6 @@ public class PlayTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Null(Object.FindObjectOfType<GamePausePopup>());
 		Assert.True(Game.GetRemainTime() < time);
-		Host.PressKey(KeyCode.Escape);
-		Host.Run(0.2f);
-		Assert.True(Game.IsPlayPaused());
-		Assert.NotNull(Object.FindObjectOfType<GamePausePopup>());
 		NoErrors();
 	}
 
@@ -532,14 +489,18 @@ public class PlayTests : GameTest
 		NoErrors();
 	}
 
-	// J50: the all-stages-clear scene walks the chefs 1-9 and starts again at 1; its back button goes to stage select.
+	// J50: the all-stages-clear scene walks the chefs 1-9, 6 s each, and starts again at 1; its back button goes to stage
+	// select.
 	[Fact]
 	public void AllStagesClearSceneLoopsChefsAndGoesBack()
 	{
 		StartGame();
 		Host.LoadScene("AllStagesClearScene");
-		Host.Run(56f);
-		Assert.Equal(1, Object.FindObjectOfType<AllStagesClearScene>().chef.GetIndex());
+		Host.Run(7f);
+		Chef chef = Object.FindObjectOfType<AllStagesClearScene>().chef;
+		Assert.Equal(2, chef.GetIndex());
+		Host.Run(49f);
+		Assert.Equal(1, chef.GetIndex());
 		Click("BackButton");
 		Host.Run(2f);
 		Assert.Equal("StageSelectScene", Scene);

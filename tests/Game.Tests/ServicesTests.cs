@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using PmangPlus.Unity;
@@ -9,26 +8,6 @@ using Xunit;
 public class ServicesTests : GameTest
 {
 	const string PremiumId = "com.neowizgames.game.go.cookpanic.premiumpackage.aos";
-	readonly StringWriter log = new StringWriter();
-
-	// Captures the log lines (the GA and PmangPlus stand-ins only log) until the test's engine reset.
-	void CaptureLog()
-	{
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut(log);
-		System.Action restore = null;
-		restore = () => { System.Console.SetOut(console); Host.Resetting -= restore; };
-		Host.Resetting += restore;
-	}
-
-	// The stage select scene with every tutorial seen.
-	void StartDone()
-	{
-		Boot();
-		TutorialManager.GetInstance().SaveAllMainMenuTutorial(true);
-		Click("StartButton");
-		Host.Run(2f);
-	}
 
 	static void Back()
 	{
@@ -43,8 +22,8 @@ public class ServicesTests : GameTest
 	[Fact]
 	public void PremiumPriceIsTheDefaultUntilTheStoreAnswers()
 	{
-		CaptureLog();
-		StartDone();
+		var log = CaptureLog();
+		StartPastTutorials();
 		Click("PremiumPackageButton");
 		Assert.Contains("$1.99", GameObject.Find("UIPremiumPackageMenu(Clone)").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Aggregate((a, b) => a + b));
 		Assert.DoesNotContain("GetPriceLocalization", log.ToString());
@@ -61,7 +40,7 @@ public class ServicesTests : GameTest
 	[InlineData(false)]
 	public void RetriedPurchaseIsCheckedWithTheServer(bool paid)
 	{
-		StartDone();
+		StartPastTutorials();
 		if (paid) PPPlugController.StandInReportPurchase(PremiumId);
 		string payload = paid ? "standin-receipt-" + PremiumId : "unpaid";
 		var retry = (System.Action<string>)typeof(PPPlugController).GetField("OnRetryPurchase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PPPlugController.Instance);
@@ -69,7 +48,7 @@ public class ServicesTests : GameTest
 			+ "\",\"purchase_token\":\"standin-token-" + PremiumId + "-1\"}}");
 		Host.Run(2f);
 		Assert.Equal(paid, YATAI.GET.DATA().GetSaveData().DidPremiumPackageBuy());
-		Assert.Equal(paid, server.Players[Token]["premiumPackageBuy"] != null && (bool)server.Players[Token]["premiumPackageBuy"]);
+		Assert.Equal(paid, OnServer["premiumPackageBuy"] != null && (bool)OnServer["premiumPackageBuy"]);
 		Assert.Equal(paid, Object.FindObjectOfType<CommonPopup>() != null);
 		Assert.Equal(!paid, Object.FindObjectOfType<ErrorPopup>() != null);
 		Assert.True(AndroidBackKeyChecker.GetInstance().GetBackKeyEnable());
@@ -81,8 +60,8 @@ public class ServicesTests : GameTest
 	[Fact]
 	public void LogsReachGaAppsFlyerAndPmangPlus()
 	{
-		CaptureLog();
-		StartDone();
+		var log = CaptureLog();
+		StartPastTutorials();
 		var login = AppsFlyer.Events.Last(e => e.Key == "Login").Value;
 		Assert.Equal(PPLoginMemberInfo.GetPPMemberId(), login["user"]);
 		Assert.Equal("1.6.1", login["version"]);
@@ -146,7 +125,7 @@ public class ServicesTests : GameTest
 	[Fact]
 	public void BackKeyClosesTheNewestPopupElsePausesPlay()
 	{
-		StartDone();
+		StartPastTutorials();
 		Click("MissionButton");
 		Assert.Equal(1, Popups);
 		Back();

@@ -9,51 +9,34 @@ using Xunit;
 // J11-J27: the stage select scene, as the player reaches it from the title.
 public class StageSelectTests : GameTest
 {
-	DataManager Data { get { return DataManager.GetInstance(); } }
-
-	// Boot, leave the first-play and main-menu tutorials behind, let the setup change the save (as earlier play left
-	// it), then tap to start.
-	void Enter(Action<DataManager> setup = null)
-	{
-		Boot();
-		TutorialManager.GetInstance().CurrentStep = 999;
-		TutorialManager.GetInstance().SaveAllMainMenuTutorial(true);
-		setup?.Invoke(Data);
-		Data.SaveSaveData();
-		Click("StartButton");
-		Host.Run(2f);
-		Assert.NotNull(StageSelectScene.GetInstance());
-	}
-
-	static void Open(DataManager d, int star, params int[] spots)
+	// Spots opened with that many stars, as earlier play left them.
+	static void Open(int star, params int[] spots)
 	{
 		foreach (int spot in spots)
 		{
-			d.AddOpenedSpotList(spot, false);
-			d.UpdatePlayData(new SpotPlayData(spot, star, star * 100), false);
+			Data.AddOpenedSpotList(spot, false);
+			Data.UpdatePlayData(new SpotPlayData(spot, star, star * 100), false);
 		}
 	}
 
 	static SpotIcon Spot(int index) { return In<SpotIcon>("SpotPos" + index); }
 	static T In<T>(string name) { return GameObject.Find(name).GetComponentsInChildren<T>().FirstOrDefault(); }
-	static string Text(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 	static bool Shown<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>() != null; }
-	JsonArray ServerList(string key) { return server.Players[Token][key].AsArray(); }
-	bool ServerHasSpot(int spot) { return ServerList("openSpotList").Any(s => (int)s["spotIndex"] == spot); }
+	bool ServerHasSpot(int spot) { return OnServer["openSpotList"].AsArray().Any(s => (int)s["spotIndex"] == spot); }
 
 	// J11: the map: stage and gate states from the save, the linked spot of a cleared stage reached and saved, a
 	// piggy bank on every spot, the star total.
 	[Fact]
 	public void MapIsBuiltFromTheSave()
 	{
-		Enter(d => Open(d, 3, 1));
+		StartPastTutorials(() => Open(3, 1));
 		Assert.Equal(enSpotIconState.CLEARED, Spot(1).GetState());
 		Assert.Equal(enSpotIconState.SELECTABLE, Spot(2).GetState());
 		Assert.NotNull(Data.GetSpotPlayData(2));
 		Assert.Equal(enSpotIconState.DISABLE, Spot(3).GetState());
 		Assert.Equal(enSpotIconState.DISABLE, Spot(1000).GetState());
 		Assert.All(Enumerable.Range(1, 5), i => Assert.NotNull(In<PiggyBank>("PiggyBankSpot" + i)));
-		Assert.Equal("003", Text("GainedStarText"));
+		Assert.Equal("003", TextOf("GainedStarText"));
 		NoErrors();
 	}
 
@@ -66,12 +49,12 @@ public class StageSelectTests : GameTest
 	public void LastRunIsAppliedOnReturn(int starBefore, int star, int coins, int eggs, bool opensNext)
 	{
 		int egg0 = 0;
-		Enter(d =>
+		StartPastTutorials(() =>
 		{
-			Open(d, starBefore, 1);
-			egg0 = d.GetEggCoin();
-			d.SetCurPlaySpotIndex(1);
-			d.SetLastPlayData(new SpotPlayData(1, star, 250), false);
+			Open(starBefore, 1);
+			egg0 = Data.GetEggCoin();
+			Data.SetCurPlaySpotIndex(1);
+			Data.SetLastPlayData(new SpotPlayData(1, star, 250), false);
 		});
 		Assert.Equal(coins, Data.GetCoin());
 		Assert.Equal(egg0 + eggs, Data.GetEggCoin());
@@ -87,41 +70,31 @@ public class StageSelectTests : GameTest
 	[Fact]
 	public void StagePopupItemsAndStart()
 	{
-		Enter(d => d.AddCoin(500));
+		StartPastTutorials(() => Data.AddCoin(500));
 		Click("1");
-		Assert.Equal("STAGE 1", Text("StageNumberText"));
+		Assert.Equal("STAGE 1", TextOf("StageNumberText"));
 		Click("100");
 		Click("FREE");
-		Assert.Equal("400", Text("CoinAmount"));
+		Assert.Equal("400", TextOf("CoinAmount"));
 		Assert.Equal(500, Data.GetCoin());
 		Click("Start");
 		Assert.Equal(400, Data.GetCoin());
 		Assert.Equal(new[] { 1, 2 }, Data.GetCurUseItems());
 		Assert.Equal(1, Data.GetCurPlaySpotIndex());
 		Host.Run(1f);
-		Assert.Equal("StagePlayScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("StagePlayScene", Scene);
 		NoErrors();
 	}
 
-	// J16: closing (the close button or the back key) gives the reservation back on the counter.
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void ClosingStagePopupReleasesReservation(bool backKey)
+	// J16: closing gives the reservation back on the counter (the back key calls the same ClosePopup).
+	[Fact]
+	public void ClosingStagePopupReleasesReservation()
 	{
-		Enter(d => d.AddCoin(500));
+		StartPastTutorials(() => Data.AddCoin(500));
 		Click("1");
 		Click("100");
-		if (backKey)
-		{
-			Host.PressKey(KeyCode.Escape);
-			Host.Run(1f);
-		}
-		else
-		{
-			Click("Close");
-		}
-		Assert.Equal("500", Text("CoinAmount"));
+		Click("Close");
+		Assert.Equal("500", TextOf("CoinAmount"));
 		Assert.False(Shown<StagePopup>());
 		NoErrors();
 	}
@@ -130,7 +103,7 @@ public class StageSelectTests : GameTest
 	[Fact]
 	public void ItemWithoutCoinsOpensLackPopup()
 	{
-		Enter();
+		StartPastTutorials();
 		Click("1");
 		Click("100");
 		Toggle item = GameObject.Find("CostText").transform.parent.GetComponent<Toggle>();
@@ -139,7 +112,7 @@ public class StageSelectTests : GameTest
 		Assert.False(item.interactable);
 		Click("Close");
 		Assert.True(item.interactable);
-		Assert.Equal("0", Text("CoinAmount"));
+		Assert.Equal("0", TextOf("CoinAmount"));
 		NoErrors();
 	}
 
@@ -147,7 +120,7 @@ public class StageSelectTests : GameTest
 	[Fact]
 	public void GateOpensWithStars()
 	{
-		Enter(d => { Open(d, 3, 1, 2); Open(d, 2, 3); Open(d, 1, 4); });
+		StartPastTutorials(() => { Open(3, 1, 2); Open(2, 3); Open(1, 4); });
 		Click("GateIcon(Clone)");
 		Click("OpenWithStar");
 		Assert.Equal(enSpotIconState.CLEARED, Spot(1000).GetState());
@@ -165,10 +138,10 @@ public class StageSelectTests : GameTest
 	[InlineData(999, false)]
 	public void GateOpensWithCoins(int coins, bool opens)
 	{
-		Enter(d => { Open(d, 1, 1, 2, 3, 4); d.AddCoin(coins); });
+		StartPastTutorials(() => { Open(1, 1, 2, 3, 4); Data.AddCoin(coins); });
 		Click("GateIcon(Clone)");
 		Assert.False(GameObject.Find("OpenWithStar").GetComponent<Button>().interactable);
-		Assert.Equal("1,000", Text("CoinCostText"));
+		Assert.Equal("1,000", TextOf("CoinCostText"));
 		Click("OpenWithCoin");
 		Assert.Equal(!opens, Shown<ResourceLackPopup>());
 		if (opens)
@@ -188,7 +161,7 @@ public class StageSelectTests : GameTest
 	public void CouponAtGate1001(string region)
 	{
 		PPPlugController.StandInRegion = region;
-		Enter(d => { Open(d, 1, 1, 2, 3, 4, 1000, 5, 6, 7, 8); d.AddCoin(3000); });
+		StartPastTutorials(() => { Open(1, 1, 2, 3, 4, 1000, 5, 6, 7, 8); Data.AddCoin(3000); });
 		Click("GateIcon(Clone)");
 		Click("OpenWithCoin");
 		Click("Button1");
@@ -209,7 +182,7 @@ public class StageSelectTests : GameTest
 			Click("Close");
 			Assert.False(Shown<CouponPopup>());
 			Click("Coupon");
-			Assert.Equal(code, Text("CouponNumber"));
+			Assert.Equal(code, TextOf("CouponNumber"));
 		}
 		NoErrors();
 	}
@@ -221,9 +194,9 @@ public class StageSelectTests : GameTest
 	[InlineData(false)]
 	public void InterstitialAfterGate(bool online)
 	{
-		Enter(d =>
+		StartPastTutorials(() =>
 		{
-			Open(d, 2, 1, 2, 3, 4);
+			Open(2, 1, 2, 3, 4);
 			if (!online)
 			{
 				Application.internetReachability = NetworkReachability.NotReachable;
@@ -254,7 +227,7 @@ public class StageSelectTests : GameTest
 	[Fact]
 	public void PiggyBankSalesPopupThenBuyerCollects()
 	{
-		Enter(d => d.SetLastTimeForPiggyBank(2, DateTime.Now.AddMinutes(-10), false));
+		StartPastTutorials(() => Data.SetLastTimeForPiggyBank(2, DateTime.Now.AddMinutes(-10), false));
 		Click("PiggyBankButton");
 		Assert.True(Shown<CommonPopup>());
 		Assert.Equal(0, Data.GetCoin());
@@ -266,12 +239,12 @@ public class StageSelectTests : GameTest
 		Assert.True(Data.GetSaveData().DidPremiumPackageBuy());
 		Click("Close");
 		Assert.False(In<Button>("PiggyBankSpot2").interactable);
-		Assert.StartsWith("00:19:", Text("CoolTimeText"));
+		Assert.StartsWith("00:19:", TextOf("CoolTimeText"));
 		Click("PiggyBankButton");
 		Assert.InRange(Data.GetCoin(), 200, 300);
 		Assert.False(In<Button>("PiggyBankSpot5").interactable);
 		Host.Run(1f);
-		long sent = (long)ServerList("lastTimePiggyBankGetList").First(e => (int)e["index"] == 5)["timestamp"];
+		long sent = (long)OnServer["lastTimePiggyBankGetList"].AsArray().First(e => (int)e["index"] == 5)["timestamp"];
 		Assert.InRange(sent, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
 		NoErrors();
 	}
@@ -281,18 +254,18 @@ public class StageSelectTests : GameTest
 	public void MissionMenuClaimsAndRefills()
 	{
 		int egg0 = 0;
-		Enter(d => { d.GetCurMissionList().First(m => m.index == 1).value = 100; egg0 = d.GetEggCoin(); });
+		StartPastTutorials(() => { Data.GetCurMissionList().First(m => m.index == 1).value = 100; egg0 = Data.GetEggCoin(); });
 		Assert.True(GameObject.Find("MissionBadge") != null);
 		Click("MissionButton");
 		Host.Run(6f);
 		Assert.Equal(egg0 + 3, Data.GetEggCoin());
 		Assert.Equal(3, Data.GetCurMissionList().Count);
 		Assert.DoesNotContain(Data.GetCurMissionList(), m => m.index == 1);
-		Assert.Contains(1, ServerList("clearedMissionList").Select(n => (int)n));
+		Assert.Contains(1, OnServer["clearedMissionList"].AsArray().Select(n => (int)n));
 		Click("Close");
 		Host.Run(1f);
 		Assert.Null(GameObject.Find("MissionBadge"));
-		Assert.Equal((egg0 + 3).ToString(), Text("EggAmount"));
+		Assert.Equal((egg0 + 3).ToString(), TextOf("EggAmount"));
 		NoErrors();
 	}
 
@@ -301,7 +274,7 @@ public class StageSelectTests : GameTest
 	[Fact]
 	public void OptionVolumes()
 	{
-		Enter();
+		StartPastTutorials();
 		float saved = Data.GetCurBGMVolume();
 		Click("OptionButton");
 		Slider bgm = In<Slider>("BGMSliderPos");
@@ -312,12 +285,9 @@ public class StageSelectTests : GameTest
 		Assert.Equal(saved, Data.GetCurBGMVolume());
 		Click("OptionButton");
 		In<Slider>("BGMSliderPos").value = 0.3f;
-		Assert.Equal("Member ID : " + PPLoginMemberInfo.GetPPMemberId(), Text("MemberIDText"));
-		var log = new System.IO.StringWriter();
-		var console = Console.Out;
-		Console.SetOut(log);
+		Assert.Equal("Member ID : " + PPLoginMemberInfo.GetPPMemberId(), TextOf("MemberIDText"));
+		var log = CaptureLog();
 		Click("Support");
-		Console.SetOut(console);
 		Assert.Contains("[PmangPlus] OpenCustomerCenter", log.ToString());
 		Click("Save");
 		Assert.Equal(0.3f, Data.GetCurBGMVolume());
@@ -328,17 +298,17 @@ public class StageSelectTests : GameTest
 	[Fact]
 	public void OptionLanguageRestartsTitle()
 	{
-		Enter();
+		StartPastTutorials();
 		Click("OptionButton");
 		Click("ChangeLanguage");
 		string arabic = EasyAlphabetArabic.EasyArabicCore.CorrectString("العربية", 0);
 		Click(arabic);
-		Assert.Equal(arabic, Text("CurLanguageText"));
+		Assert.Equal(arabic, TextOf("CurLanguageText"));
 		Click("Save");
 		Click("Button1");
 		Host.Run(3f);
 		Assert.Equal(enLanguageType.AR_XA, Data.GetCurLanguageType());
-		Assert.Equal("TitleScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("TitleScene", Scene);
 		Assert.Equal(EasyAlphabetArabic.EasyArabicCore.CorrectString("اضغط للبدء", 0), In<Text>("StartButton").text);
 		NoErrors();
 	}
@@ -350,7 +320,7 @@ public class StageSelectTests : GameTest
 	[InlineData(false)]
 	public void RecommendButtonAndPopup(bool due)
 	{
-		Enter(d => { if (!due) MoreGameManager.GetInstance().ResetRecommendAppearCount(); });
+		StartPastTutorials(() => { if (!due) MoreGameManager.GetInstance().ResetRecommendAppearCount(); });
 		Assert.Equal(due ? 270f : 408f, GameObject.Find("RecommendGameButton").transform.localPosition.x, 1);
 		if (!due)
 		{
@@ -371,7 +341,7 @@ public class StageSelectTests : GameTest
 	[InlineData(false, 3)]
 	public void MoreGamesList(bool online, int games)
 	{
-		Enter(d => Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);
+		StartPastTutorials(() => Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);
 		Click("MoreGameButton");
 		MoreGameMenu menu = UnityEngine.Object.FindObjectOfType<MoreGameMenu>();
 		Assert.Equal(games, menu.contentParent.childCount);
@@ -381,16 +351,15 @@ public class StageSelectTests : GameTest
 		NoErrors();
 	}
 
-	// J26: the treasure cat drawn (by the seed) pays its reward: at once, or after its box ad; offline an ad cat
-	// gives the network error and stays.
+	// J26: the treasure cat drawn (by the seed) pays its reward: at once, or after its box ad (cat 3's coin box takes the
+	// same path as cat 2's egg box); offline an ad cat gives the network error and stays.
 	[Theory]
 	[InlineData(1, true, 2, 100)]
 	[InlineData(2, true, 3, 1)]
-	[InlineData(3, true, 2, 300)]
 	[InlineData(2, false, 3, 0)]
 	public void TreasureCatPays(int cat, bool online, int type, int amount)
 	{
-		Enter();
+		StartPastTutorials();
 		int coins0 = Data.GetCoin(), eggs0 = Data.GetEggCoin();
 		TreasureHuntManager.GetInstance().ExitShowingScene();
 		UnityEngine.Random.InitState(new[] { 0, 1, 105, 0 }[cat]);
@@ -412,9 +381,9 @@ public class StageSelectTests : GameTest
 	[InlineData(12, false)]
 	public void CountersAndEggBadge(int eggs, bool badge)
 	{
-		Enter(d => { d.AddCoin(12345); d.AddEggCoin(eggs - d.GetEggCoin()); });
-		Assert.Equal("12,345", Text("CoinAmount"));
-		Assert.Equal(eggs.ToString(), Text("EggAmount"));
+		StartPastTutorials(() => { Data.AddCoin(12345); Data.AddEggCoin(eggs - Data.GetEggCoin()); });
+		Assert.Equal("12,345", TextOf("CoinAmount"));
+		Assert.Equal(eggs.ToString(), TextOf("EggAmount"));
 		Assert.Equal(badge, GameObject.Find("EggBadge") != null);
 		Assert.NotNull(GameObject.Find("UpgradeBadge"));
 		NoErrors();

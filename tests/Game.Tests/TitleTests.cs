@@ -20,12 +20,12 @@ public class TitleTests : GameTest
 		}
 		Assert.True(waiter);
 		Assert.True(PPLoginMemberInfo.GetPPIsLogin());
-		Assert.True(DataManager.GetInstance().IsJapanStore());
+		Assert.True(Data.IsJapanStore());
 		Assert.True(server.Players.ContainsKey(Token));
-		Assert.Equal("Ver. 1.6.1", GameObject.Find("versionText").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("Ver. 1.6.1", TextOf("versionText"));
 		Click("StartButton");
 		Host.Run(2f);
-		Assert.Equal("StageSelectScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("StageSelectScene", Scene);
 		NoErrors();
 	}
 }

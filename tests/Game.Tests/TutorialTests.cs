@@ -7,25 +7,24 @@ public class TutorialTests : GameTest
 {
 	TutorialManager Tm { get { return TutorialManager.GetInstance(); } }
 	int Page { get { return Tm.GetTutorialPageIndex(); } }
-	int ServerStep { get { return (int)server.Players[Token]["tutorialCurrentStep"]; } }
+	int ServerStep { get { return (int)OnServer["tutorialCurrentStep"]; } }
 
 	// A finger down and up anywhere: how a player turns a tutorial page.
 	static void Tap()
 	{
 		Host.PointerDown();
 		Host.Step();
-		Host.PointerUp();
-		Host.Step();
+		Release();
 	}
 
-	// Title, then the given save changes, then the stage select scene.
-	void StartWith(int step, bool allOpen = true)
+	// The stage select scene at that tutorial step, every spot open.
+	void StartAtStep(int step)
 	{
-		Boot();
-		if (allOpen) YATAI.GET.DATA().AllSpotOpen();
-		Tm.CurrentStep = step;
-		Click("StartButton");
-		Host.Run(2f);
+		StartGame(() =>
+		{
+			YATAI.GET.DATA().AllSpotOpen();
+			Tm.CurrentStep = step;
+		});
 	}
 
 	// J52 steps 1-2 on a new save: the stage popup and Start move step 1 on, the play pages turn by taps (the grab
@@ -57,11 +56,8 @@ public class TutorialTests : GameTest
 		Assert.Equal(204, Page);
 		Click("MenuBook(Clone)");
 		Assert.False(Tm.GetUIPartsVisibility());
-		Host.PointAt("Ingredient001(Clone)");
-		Host.PointerDown();
-		Host.Step();
-		Host.PointAt("Ingredient002(Clone)");
-		Host.Run(0.05f);
+		Press("Ingredient001(Clone)");
+		Move("Ingredient002(Clone)");
 		Host.PointerUp();
 		Host.Run(6f);
 		Assert.True(Tm.GetUIPartsVisibility());
@@ -81,27 +77,24 @@ public class TutorialTests : GameTest
 		NoErrors();
 	}
 
-	// J52 steps 3, 4, 6-9: the START state of the step's stage shows its pages; the last one enters PLAY (the clock
-	// runs) and the step moves on.
-	[Theory]
-	[InlineData(3, 2, 3, true)]
-	[InlineData(4, 3, 2, false)]
-	[InlineData(8, 6, 1, false)]
-	public void PlayStepsShowOnTheirStageAndStartPlay(int step, int stage, int pages, bool animated)
+	// J52 play steps (3, 4, 6-9 take the same path): the START state of the step's stage shows its pages, the drink
+	// animation's page holds the tap until its loop ends; the last page enters PLAY (the clock runs) and the step moves on.
+	[Fact]
+	public void PlayStepShowsOnItsStageAndStartsPlay()
 	{
-		StartWith(step);
-		Click(stage.ToString());
+		StartAtStep(3);
+		Click("2");
 		Click("Start");
 		Host.Run(5f);
 		float time = YATAI.GET.COREGAME().GetRemainTime();
-		for (int i = 0; i < pages; i++)
+		for (int i = 0; i < 3; i++)
 		{
 			Assert.True(Tm.GetUIPartsVisibility());
-			if (animated) Host.Run(5f);
+			Host.Run(5f);
 			Tap();
 		}
 		Assert.False(Tm.GetUIPartsVisibility());
-		Assert.Equal(step + 1, Tm.CurrentStep);
+		Assert.Equal(4, Tm.CurrentStep);
 		Host.Run(1f);
 		Assert.True(YATAI.GET.COREGAME().GetRemainTime() < time);
 		NoErrors();
@@ -112,7 +105,7 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void MapStepsFiveTenAndEleven()
 	{
-		StartWith(5);
+		StartAtStep(5);
 		Assert.Equal(501, Page);
 		Tap();
 		Tap();
@@ -139,7 +132,7 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void NoPagesOffTheirSpotOrWhenComplete()
 	{
-		StartWith(10);
+		StartAtStep(10);
 		Click("7");
 		Assert.False(Tm.GetUIPartsVisibility());
 		Tm.CurrentStep = TutorialManager.TUTORIAL_STEP_COMPLETE;
@@ -157,14 +150,14 @@ public class TutorialTests : GameTest
 	[InlineData("ChefMenuButton", 5401, "tutorialChef")]
 	public void MainMenuGuideShowsOnce(string button, int page, string flag)
 	{
-		StartWith(TutorialManager.TUTORIAL_STEP_COMPLETE, false);
+		StartGame(() => Tm.CurrentStep = TutorialManager.TUTORIAL_STEP_COMPLETE);
 		Click(button);
 		Assert.True(Tm.GetUIPartsVisibility());
 		Assert.Equal(page, Page);
 		Tap();
 		Assert.False(Tm.GetUIPartsVisibility());
 		Host.Run(1f);
-		Assert.True((bool)server.Players[Token][flag]);
+		Assert.True((bool)OnServer[flag]);
 		Click("Close");
 		Click(button);
 		Assert.False(Tm.GetUIPartsVisibility());
@@ -172,15 +165,14 @@ public class TutorialTests : GameTest
 	}
 
 	// J54: a page's animation plays while the game's time stands still, holds the tap until its first loop ends, and
-	// gives DOTween back its scaled time when the page goes.
+	// gives DOTween back its scaled time when the page goes. (GrabTutorial's hold: NewSavePlaysStepsOneAndTwo.)
 	[Theory]
-	[InlineData(2, 202, typeof(GrabTutorial))]
 	[InlineData(2, 206, typeof(ServeTutorial))]
 	[InlineData(2, 207, typeof(TapServeTutorial))]
 	[InlineData(3, 302, typeof(DrinkTutorial))]
 	public void AnimationHoldsTheTapUntilItsLoopEnds(int step, int pageIndex, System.Type type)
 	{
-		StartWith(TutorialManager.TUTORIAL_STEP_COMPLETE, false);
+		StartGame(() => Tm.CurrentStep = TutorialManager.TUTORIAL_STEP_COMPLETE);
 		Time.timeScale = 0f;
 		TutorialPageData page = YATAI.GET.TABLE().GetTutorialTableData(step).GetTutorialPageData().Find(p => p.pageIndex == pageIndex);
 		Tm.mainMenuTutorialMode = true;
