@@ -8,7 +8,7 @@
 //   --offline        PLAYER_OFFLINE=1    internet not reachable
 //   --region CODE    PLAYER_REGION       the sign-in region, reg_nation (JP)
 //   --language NAME  PLAYER_LANGUAGE     Application.systemLanguage (English)
-// Input lines: click <name or label> | press <name> | move <name> | release | back | wait <seconds> | look | quit
+// Input lines: click <name or label> | drag <slider> <0..1> | press <name> | move <name> | release | back | wait <seconds> | look | quit
 using System;
 using System.IO;
 using PmangPlus.Unity;
@@ -61,6 +61,11 @@ public static class Program
 				Report(Host.Click(arg), arg);
 				Frames(0.1f);
 				break;
+			case "drag":
+				int space = arg.LastIndexOf(' ');
+				Report(space > 0 && Host.Drag(arg.Substring(0, space), float.Parse(arg.Substring(space + 1), System.Globalization.CultureInfo.InvariantCulture)), arg);
+				Frames(0.1f);
+				break;
 			case "press":
 				Report(Host.PointAt(arg), arg);
 				Host.PointerDown();
@@ -90,7 +95,7 @@ public static class Program
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("[Player] commands: click <name>, press <name>, move <name>, release, back, wait <seconds>, look, quit");
+				Console.WriteLine("[Player] commands: click <name>, drag <slider> <0..1>, press <name>, move <name>, release, back, wait <seconds>, look, quit");
 				break;
 		}
 		return true;

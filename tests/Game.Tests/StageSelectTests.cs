@@ -277,14 +277,13 @@ public class StageSelectTests : GameTest
 		StartPastTutorials();
 		float saved = Data.GetCurBGMVolume();
 		Click("OptionButton");
-		Slider bgm = In<Slider>("BGMSliderPos");
-		bgm.value = 0.3f;
+		Assert.True(Host.Drag("Slider#1", 0.3f)); // the BGM slider
 		Click("Close");
 		Assert.True(Shown<CommonPopup>());
 		Click("Button1");
 		Assert.Equal(saved, Data.GetCurBGMVolume());
 		Click("OptionButton");
-		In<Slider>("BGMSliderPos").value = 0.3f;
+		Assert.True(Host.Drag("Slider#1", 0.3f));
 		Assert.Equal("Member ID : " + PPLoginMemberInfo.GetPPMemberId(), TextOf("MemberIDText"));
 		var log = CaptureLog();
 		Click("Support");

@@ -213,7 +213,23 @@ namespace UnityEngine
 			return hit != null || guiHit;
 		}
 
-		// The screen as text: active texts, buttons, toggles, objects with a Collider2D, and the GUI buttons of the last frame.
+		// A finger dragging a slider's handle to value (0..1): the newest active, interactable Slider of that name (or "name#n").
+		public static bool Drag(string name, float value)
+		{
+			GameObject numbered = Numbered(name);
+			Slider hit = GameObject.Live().Where(go => numbered != null ? go == numbered : go.name == name)
+				.SelectMany(go => go.components.OfType<Slider>()).LastOrDefault(s => s.running && s.interactable);
+			if (hit != null)
+			{
+				bool wasInFrame = inFrame;
+				inFrame = true;
+				Guard(() => hit.value = value);
+				inFrame = wasInFrame;
+			}
+			return hit != null;
+		}
+
+		// The screen as text: active texts, buttons, toggles, sliders, objects with a Collider2D, and the GUI buttons of the last frame.
 		// Where several active objects share a name, a button, toggle or object shows as "name#n" (the n-th active object of that
 		// name, from 1, oldest first), which Click and PointAt take.
 		public static List<string> Look()
@@ -237,6 +253,10 @@ namespace UnityEngine
 					else if (c is Toggle g)
 					{
 						lines.Add("toggle " + name + " \"" + OneLine(Label(g)) + "\" " + (g.isOn ? "on" : "off"));
+					}
+					else if (c is Slider sl)
+					{
+						lines.Add("slider " + name + " " + sl.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 					}
 					else if (c is Collider2D col && col.running)
 					{
