@@ -229,7 +229,8 @@ namespace UnityEngine
 			return hit != null;
 		}
 
-		// The screen as text: active texts, buttons, toggles, sliders, objects with a Collider2D, and the GUI buttons of the last frame.
+		// The screen as text (and the speaker): active texts, buttons, toggles, sliders, audio sources with their last clip, objects
+		// with a Collider2D, and the GUI buttons of the last frame.
 		// Where several active objects share a name, a button, toggle or object shows as "name#n" (the n-th active object of that
 		// name, from 1, oldest first), which Click and PointAt take.
 		public static List<string> Look()
@@ -253,6 +254,10 @@ namespace UnityEngine
 					else if (c is Toggle g)
 					{
 						lines.Add("toggle " + name + " \"" + OneLine(Label(g)) + "\" " + (g.isOn ? "on" : "off"));
+					}
+					else if (c is AudioSource a && a.clip != null)
+					{
+						lines.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "sound  {0}: {1} volume {2:0.00}{3}", name, a.clip.name, a.volume, a.isPlaying ? " playing" : ""));
 					}
 					else if (c is Slider sl)
 					{
