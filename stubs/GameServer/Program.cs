@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: starts GameServer.Server on 127.0.0.1 and waits.
 // Usage: GameServer [port (5080)] [data file (none: kept in memory only)]
-// The version check's answer: GAMESERVER_VERSION_ACCEPTED=0 refuses every version, GAMESERVER_LATEST_VERSION=x.y.z offers a newer one.
+// The version check: GAMESERVER_MIN_VERSION=x.y.z is the lowest playable version (1.0.0), GAMESERVER_LATEST_VERSION=x.y.z the
+// newest one (1.6.1). It registers no paid receipt, so every receipt check is refused.
 using System;
 using System.Threading;
 
@@ -12,7 +13,7 @@ namespace GameServer
 		{
 			int port = args.Length > 0 ? int.Parse(args[0]) : 5080;
 			var server = new Server(args.Length > 1 ? args[1] : null);
-			server.VersionAccepted = Environment.GetEnvironmentVariable("GAMESERVER_VERSION_ACCEPTED") != "0";
+			server.MinVersion = Environment.GetEnvironmentVariable("GAMESERVER_MIN_VERSION") ?? server.MinVersion;
 			server.LatestVersion = Environment.GetEnvironmentVariable("GAMESERVER_LATEST_VERSION") ?? server.LatestVersion;
 			server.Start(port);
 			Console.WriteLine("Game server stand-in on http://127.0.0.1:" + port + "/ (Ctrl+C stops it)");

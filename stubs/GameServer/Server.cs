@@ -26,9 +26,13 @@ namespace GameServer
 
 	public class Server
 	{
-		// The version check's answer.
-		public bool VersionAccepted = true;
+		// The version check: a version at least MinVersion may be played; LatestVersion is the newest in the store.
+		public string MinVersion = "1.0.0";
 		public string LatestVersion = "1.6.1";
+
+		// Receipts the store would confirm. The stand-in cannot ask a store, so it refuses every other one; only a test's own
+		// call adds one (the program never does).
+		public readonly HashSet<string> PaidReceipts = new HashSet<string>();
 
 		// Each player's save data (the game's SaveDataJson keys) by access token.
 		public readonly Dictionary<string, JsonObject> Players = new Dictionary<string, JsonObject>();
@@ -39,9 +43,6 @@ namespace GameServer
 
 		// Tokens the sign-in stand-in hands out; anything else is unknown.
 		static readonly Regex PlayerToken = new Regex("^standin-token-[0-9a-f]{32}$");
-
-		// The billing stand-in's paid answer: receipt "standin-receipt-<productId>", token "standin-token-<productId>-<n>".
-		static readonly Regex PaidReceipt = new Regex("^standin-receipt-(.+)$");
 
 		// A 1 x 1 PNG for every icon and image.
 		static readonly byte[] Png = Convert.FromBase64String(
@@ -150,7 +151,11 @@ namespace GameServer
 		{
 			if (method == "GET" && path == "/appversion")
 			{
-				return Response.Json(200, new JsonObject { ["accepted"] = VersionAccepted, ["latestVersion"] = LatestVersion });
+				if (!Version.TryParse(query.GetValueOrDefault("version"), out Version version))
+				{
+					return Error(400, "no version");
+				}
+				return Response.Json(200, new JsonObject { ["accepted"] = version >= Version.Parse(MinVersion), ["latestVersion"] = LatestVersion });
 			}
 			if (method == "GET" && path.EndsWith("-moregame"))
 			{
@@ -196,17 +201,23 @@ namespace GameServer
 			}
 			if (path.EndsWith("-gamedata"))
 			{
-				// The keys present replace the stored ones; the premium flag comes only from a receipt check.
+				// The keys present replace the stored ones, but the spots sent are merged into the stored list; the premium flag
+				// comes only from a receipt check.
 				foreach (KeyValuePair<string, JsonNode> pair in sent.Where(p => p.Key != "premiumPackageBuy"))
 				{
-					data[pair.Key] = pair.Value?.DeepClone();
+					if (pair.Key == "openSpotList" && data[pair.Key] is JsonArray stored && pair.Value is JsonArray spots)
+					{
+						MergeSpots(stored, spots);
+					}
+					else
+					{
+						data[pair.Key] = pair.Value?.DeepClone();
+					}
 				}
 			}
 			else
 			{
-				Match receipt = PaidReceipt.Match(sent["premiumPackageReceipt"]?.ToString() ?? "");
-				string paymentToken = sent["premiumPackageToken"]?.ToString() ?? "";
-				if (!receipt.Success || !Regex.IsMatch(paymentToken, "^standin-token-" + Regex.Escape(receipt.Groups[1].Value) + "-[0-9]+$"))
+				if (!PaidReceipts.Contains(sent["premiumPackageReceipt"]?.ToString() ?? ""))
 				{
 					return Error(403, "receipt refused");
 				}
@@ -214,6 +225,22 @@ namespace GameServer
 			}
 			Save();
 			return Response.Json(200, data);
+		}
+
+		// A spot not yet stored is added; a stored one keeps the higher stars and the higher score; spots not sent stay.
+		static void MergeSpots(JsonArray stored, JsonArray sent)
+		{
+			foreach (JsonNode spot in sent)
+			{
+				JsonNode old = stored.FirstOrDefault(s => (int)s["spotIndex"] == (int)spot["spotIndex"]);
+				if (old == null)
+				{
+					stored.Add(spot.DeepClone());
+					continue;
+				}
+				old["gainedStar"] = Math.Max((int)old["gainedStar"], (int)spot["gainedStar"]);
+				old["score"] = Math.Max((int)old["score"], (int)spot["score"]);
+			}
 		}
 
 		static Response Error(int status, string message)

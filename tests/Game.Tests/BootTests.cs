@@ -39,11 +39,11 @@ public class BootTests : GameTest
 		}
 	}
 
-	// J02: a refused version leaves the player at a popup that only leads to the store, and nothing is loaded.
+	// J02: a version below the server's lowest playable one leaves the player at a popup that only leads to the store, and nothing is loaded.
 	[Fact]
 	public void RefusedVersionLeadsOnlyToTheStore()
 	{
-		server.VersionAccepted = false;
+		server.MinVersion = "1.6.2";
 		Host.LoadScene("TitleScene");
 		Host.Run(3f);
 		Assert.Equal("Please update the game to keep playing.", TextOf("commonMessageText"));
@@ -63,6 +63,7 @@ public class BootTests : GameTest
 	[InlineData("No", false, "1.7.0")]
 	public void NewerVersionIsOffered(string answer, bool storeOpened, string skipped)
 	{
+		server.MinVersion = "1.6.1";   // the game's own version: still playable
 		server.LatestVersion = "1.7.0";
 		Host.LoadScene("TitleScene");
 		Host.Run(3f);

@@ -76,6 +76,15 @@ public abstract class GameTest : IDisposable
 		Host.Run(0.5f);
 	}
 
+	// The store has been paid for the premium package: the test's own calls to the billing stand-in and to the server
+	// stand-in, which then accepts that receipt.
+	protected void PremiumPackagePaid()
+	{
+		string id = IAPManager.GetInstance().GetIapID(enIAPGoodsType.PREMIUM_PACKAGE);
+		PPPlugController.StandInReportPurchase(id);
+		server.PaidReceipts.Add("standin-receipt-" + id);
+	}
+
 	protected string Token { get { return PPLoginMemberInfo.GetPPAccessToken(); } }
 
 	// This player's data as the game server keeps it.

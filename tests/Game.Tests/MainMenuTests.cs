@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
-using PmangPlus.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -307,7 +306,7 @@ public class MainMenuTests : GameTest
 	public void PremiumPackagePaidPurchaseUnlocksThePremiumChefs()
 	{
 		StartGame();
-		PPPlugController.StandInReportPurchase(IAPManager.GetInstance().GetIapID(enIAPGoodsType.PREMIUM_PACKAGE));
+		PremiumPackagePaid();
 		BuyPremiumPackage();
 		Assert.True(Shows("Thank you for buying the premium package!"));
 		Assert.True(Data.IsChefUnlocked(101) && Data.IsChefUnlocked(102));

@@ -7,7 +7,7 @@ using Xunit;
 // J55-J58: the IAP price and retried purchases, the analytics and attribution logs, sound, the back key and the TapBlocker.
 public class ServicesTests : GameTest
 {
-	const string PremiumId = "com.neowizgames.game.go.cookpanic.premiumpackage.aos";
+	static string PremiumId { get { return IAPManager.GetInstance().GetIapID(enIAPGoodsType.PREMIUM_PACKAGE); } }
 
 	static void Back()
 	{
@@ -34,17 +34,17 @@ public class ServicesTests : GameTest
 	}
 
 	// J55: a purchase left over from an earlier run comes back through the retry callback set at login; its receipt is
-	// checked with the server, which unlocks the package only for a paid receipt (else the purchase-failed popup).
+	// checked with the server, which unlocks the package only for a receipt the store confirms (else the purchase-failed
+	// popup); a receipt of the paid shape that was never paid is refused.
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
 	public void RetriedPurchaseIsCheckedWithTheServer(bool paid)
 	{
 		StartPastTutorials();
-		if (paid) PPPlugController.StandInReportPurchase(PremiumId);
-		string payload = paid ? "standin-receipt-" + PremiumId : "unpaid";
+		if (paid) PremiumPackagePaid();
 		var retry = (System.Action<string>)typeof(PPPlugController).GetField("OnRetryPurchase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PPPlugController.Instance);
-		retry("{\"value\":{\"transaction_id\":\"t1\",\"pay_id\":\"p1\",\"store_product_id\":\"" + PremiumId + "\",\"developer_payload\":\"" + payload
+		retry("{\"value\":{\"transaction_id\":\"t1\",\"pay_id\":\"p1\",\"store_product_id\":\"" + PremiumId + "\",\"developer_payload\":\"standin-receipt-" + PremiumId
 			+ "\",\"purchase_token\":\"standin-token-" + PremiumId + "-1\"}}");
 		Host.Run(2f);
 		Assert.Equal(paid, YATAI.GET.DATA().GetSaveData().DidPremiumPackageBuy());

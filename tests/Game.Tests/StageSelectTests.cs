@@ -53,8 +53,7 @@ public class StageSelectTests : GameTest
 		{
 			Open(starBefore, 1);
 			egg0 = Data.GetEggCoin();
-			Data.SetCurPlaySpotIndex(1);
-			Data.SetLastPlayData(new SpotPlayData(1, star, 250), false);
+			LastRun(1, star, 250);
 		});
 		Assert.Equal(coins, Data.GetCoin());
 		Assert.Equal(egg0 + eggs, Data.GetEggCoin());
@@ -63,6 +62,32 @@ public class StageSelectTests : GameTest
 		Assert.Equal(star > 0, Data.GetSaveData().IsLastPlayDataApplied());
 		Assert.Equal(opensNext, ServerHasSpot(2));
 		NoErrors();
+	}
+
+	// J12 with the server: each return sends only the spots it changed, and a repeat sends its own run; the server keeps
+	// the other spots and each spot's best, so every stage's stars reach the player's other devices.
+	[Fact]
+	public void ServerKeepsEverySpotAndItsBest()
+	{
+		StartPastTutorials(() => { Open(0, 1); LastRun(1, 2, 250); });
+		foreach (SpotPlayData run in new[] { new SpotPlayData(2, 1, 200), new SpotPlayData(1, 1, 100) })
+		{
+			Host.Run(1f);
+			LastRun(run.GetSpotIndex(), run.GetGainedStar(), run.GetScore());
+			Host.LoadScene("StageSelectScene");
+			Host.Run(2f);
+		}
+		var spots = OnServer["openSpotList"].AsArray().ToDictionary(s => (int)s["spotIndex"], s => ((int)s["gainedStar"], (int)s["score"]));
+		Assert.Equal((2, 250), spots[1]);
+		Assert.Equal((1, 200), spots[2]);
+		Assert.Equal((0, 0), spots[3]);
+		NoErrors();
+	}
+
+	static void LastRun(int spot, int star, int score)
+	{
+		Data.SetCurPlaySpotIndex(spot);
+		Data.SetLastPlayData(new SpotPlayData(spot, star, score), false);
 	}
 
 	// J13, J14, J15: the stage popup, a coin item reserved (shown, not charged), a free item, then the start pays,
@@ -232,7 +257,7 @@ public class StageSelectTests : GameTest
 		Assert.True(Shown<CommonPopup>());
 		Assert.Equal(0, Data.GetCoin());
 		Click("Button1");
-		PPPlugController.StandInReportPurchase(IAPManager.GetInstance().GetIapID(enIAPGoodsType.PREMIUM_PACKAGE));
+		PremiumPackagePaid();
 		Click("Purchase");
 		Click("Button1");
 		Host.Run(2f);
