@@ -250,7 +250,7 @@ public class GamePausePopup : BasePopup
                 (ExecuteCancel),
                 null};
             CommonPopup.Create(confText, buttonText, actions,
-                            "PopupUI", 10, true);
+                            "PopupUI", 10, false);
         }
         else
         {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -47,7 +48,7 @@ public class MoreGameManager : MonoBehaviour
 	//---------------------------------------
 	public List<MoreGameListData> GetMoreGameList()
 	{
-		return moreGameList ?? GetTableList();
+		return moreGameList ?? GetTableList("moregame");
 	}
 
 	public void GetMoreGameListFromServer()
@@ -73,7 +74,7 @@ public class MoreGameManager : MonoBehaviour
 	public MoreGameListData CheckInHouseAds(string place, int index)
 	{
 		List<MoreGameListData> candidates = new List<MoreGameListData>();
-		foreach (MoreGameListData data in inHouseAdsList ?? GetTableList())
+		foreach (MoreGameListData data in inHouseAdsList ?? GetTableList("inhouseads"))
 		{
 			if (place.Equals(data.GetLinkText()) && data.GetIndex() == index)
 			{
@@ -206,9 +207,10 @@ public class MoreGameManager : MonoBehaviour
 	//---------------------------------------
 	// Server
 	//---------------------------------------
-	private List<MoreGameListData> GetTableList()
+	// The table's rows of one kind (material_category, as in the server's lists): "moregame" or "inhouseads".
+	private List<MoreGameListData> GetTableList(string category)
 	{
-		return new List<MoreGameListData>(YATAI.GET.TABLE().GetMoreGameTable().Values);
+		return new List<MoreGameListData>(YATAI.GET.TABLE().GetMoreGameTable().Values.Where(data => data.GetMaterialCategory() == category));
 	}
 
 	private IEnumerator RequestList(string type, System.Action<List<MoreGameListData>> onReceived)

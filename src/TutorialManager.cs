@@ -191,6 +191,9 @@ public class TutorialManager : MonoBehaviour
 
     public int GetTutorialPageIndex()
     {
+        // With no current page (none loaded, or past the last) the answer matches no page.
+        if (tutorialPageData == null || currentPage >= tutorialPageData.Count)
+            return -1;
         return tutorialPageData[currentPage].pageIndex;
     }
 

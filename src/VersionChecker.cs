@@ -80,6 +80,7 @@ public class VersionChecker : MonoBehaviour
 				}
 			};
 			CommonPopup.Create(YATAI.GET.TABLE().GetText("UpdateAvailable"), buttonText, callbacks, "PopupUI", 40);
+			AndroidBackKeyChecker.GetInstance().SetBackKeyEnable(false);
 			return;
 		}
 
@@ -103,10 +104,13 @@ public class VersionChecker : MonoBehaviour
 			}
 		};
 		CommonPopup.Create(YATAI.GET.TABLE().GetText("UpdateRequired"), buttonText, callbacks, "PopupUI", 40);
+		AndroidBackKeyChecker.GetInstance().SetBackKeyEnable(false);
 	}
 
+	// The back key is off while a version popup waits for the player's answer; it works again once the check is passed.
 	private void Passed()
 	{
+		AndroidBackKeyChecker.GetInstance().SetBackKeyEnable(true);
 		if (passedCallback != null)
 		{
 			passedCallback();

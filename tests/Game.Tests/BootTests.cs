@@ -39,25 +39,28 @@ public class BootTests : GameTest
 		}
 	}
 
-	// J02: a version below the server's lowest playable one leaves the player at a popup that only leads to the store, and nothing is loaded.
+	// J02: a version below the server's lowest playable one leaves the player at a popup that only leads to the store (the
+	// back key does not close it), and nothing is loaded.
 	[Fact]
 	public void RefusedVersionLeadsOnlyToTheStore()
 	{
 		server.MinVersion = "1.6.2";
 		Host.LoadScene("TitleScene");
 		Host.Run(3f);
+		Back();
 		Assert.Equal("Please update the game to keep playing.", TextOf("commonMessageText"));
 		Click("OK");
 		Assert.StartsWith("https://play.google.com/store/apps/details?id=", Host.LastOpenedUrl);
 		Host.Run(1f);
+		Back();
 		Assert.Equal("Please update the game to keep playing.", TextOf("commonMessageText"));
 		Assert.Null(GameObject.Find("StartButton"));
 		Assert.Empty(server.Players);
 		NoErrors();
 	}
 
-	// J02: a newer version is offered; Yes opens the store, No remembers the version so it is not offered again; both go on
-	// to the login.
+	// J02: a newer version is offered and only its buttons answer it (not the back key); Yes opens the store, No remembers
+	// the version so it is not offered again; both go on to the login, where the back key works again.
 	[Theory]
 	[InlineData("Yes", true, "")]
 	[InlineData("No", false, "1.7.0")]
@@ -67,6 +70,7 @@ public class BootTests : GameTest
 		server.LatestVersion = "1.7.0";
 		Host.LoadScene("TitleScene");
 		Host.Run(3f);
+		Back();
 		Assert.Equal("A new version is out. Update now?", TextOf("commonMessageText"));
 		Click(answer);
 		Host.Run(2f);
@@ -74,6 +78,7 @@ public class BootTests : GameTest
 		Assert.True(GameObject.Find("StartButton").activeInHierarchy);
 		Assert.True(server.Players.ContainsKey(Token));
 		Assert.Equal(skipped, Save.GetSkipAppVersion());
+		Assert.True(AndroidBackKeyChecker.GetInstance().GetBackKeyEnable());
 		Restart();
 		Host.LoadScene("TitleScene");
 		Host.Run(3f);

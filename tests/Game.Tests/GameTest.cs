@@ -101,6 +101,13 @@ public abstract class GameTest : IDisposable
 		return go == null ? null : go.GetComponent<Text>().text;
 	}
 
+	// The Android back key.
+	protected static void Back()
+	{
+		Host.PressKey(KeyCode.Escape);
+		Host.Run(0.5f);
+	}
+
 	// The finger down over a world object of the play field, moved over another, lifted.
 	protected static void Press(string name)
 	{

@@ -397,8 +397,9 @@ public class PlayTests : GameTest
 		NoErrors();
 	}
 
-	// J47: pause stops the clock and shows the popup; the volume page saves the slider's volume; Resume goes on. (The back
-	// key's pause: ServicesTests.BackKeyClosesTheNewestPopupElsePausesPlay.)
+	// J47: pause stops the clock and shows the popup; the volume page saves the slider's volume, and its Cancel of a
+	// changed volume asks first: Yes puts the saved volume back and closes the confirm; Resume goes on. (The back key's
+	// pause: ServicesTests.BackKeyClosesTheNewestPopupElsePausesPlay.)
 	[Fact]
 	public void PausePopupResumesAndSavesVolume()
 	{
@@ -414,6 +415,14 @@ public class PlayTests : GameTest
 		Click("SaveButton");
 		Host.Run(1f);
 		Assert.Equal(0.3f, YATAI.GET.DATA().GetCurBGMVolume());
+		Click("OptionButton");
+		Host.Run(1f);
+		Object.FindObjectOfType<SliderController>().slider.value = 0.2f;
+		Click("CancelButton");
+		Click("Yes");
+		Host.Run(1f);
+		Assert.Null(Object.FindObjectOfType<CommonPopup>());
+		Assert.Equal(0.3f, SoundManager.GetInstance().bgmAudioSource.volume);
 		Click("ResumeButton");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Null(Object.FindObjectOfType<GamePausePopup>());

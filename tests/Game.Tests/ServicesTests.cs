@@ -9,12 +9,6 @@ public class ServicesTests : GameTest
 {
 	static string PremiumId { get { return IAPManager.GetInstance().GetIapID(enIAPGoodsType.PREMIUM_PACKAGE); } }
 
-	static void Back()
-	{
-		Host.PressKey(KeyCode.Escape);
-		Host.Run(0.5f);
-	}
-
 	static int Popups { get { return AndroidBackKeyChecker.GetInstance().popupList.Count; } }
 
 	// J55: on Android no price is asked for, so the premium menu shows the default price; a price answer from the store

@@ -359,10 +359,10 @@ public class StageSelectTests : GameTest
 		NoErrors();
 	}
 
-	// J25: the more-games list comes from the server; offline the table stands in.
+	// J25: the more-games list comes from the server; offline the table's game rows stand in (not its in-house ad rows).
 	[Theory]
 	[InlineData(true, 2)]
-	[InlineData(false, 3)]
+	[InlineData(false, 2)]
 	public void MoreGamesList(bool online, int games)
 	{
 		StartPastTutorials(() => Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);

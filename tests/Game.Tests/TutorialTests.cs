@@ -128,13 +128,17 @@ public class TutorialTests : GameTest
 		NoErrors();
 	}
 
-	// The stage popup of another stage at step 10, and a finished tutorial, show nothing.
+	// The stage popup of another stage at step 10 shows nothing, and with no page loaded its paid item is reserved as
+	// without the tutorial; a finished tutorial shows nothing.
 	[Fact]
 	public void NoPagesOffTheirSpotOrWhenComplete()
 	{
 		StartAtStep(10);
+		Data.AddCoin(500);
 		Click("7");
 		Assert.False(Tm.GetUIPartsVisibility());
+		Click("100");
+		Assert.Equal("400", TextOf("CoinAmount"));
 		Tm.CurrentStep = TutorialManager.TUTORIAL_STEP_COMPLETE;
 		Tm.StartTutorial();
 		Assert.False(Tm.GetUIPartsVisibility());
