@@ -368,6 +368,10 @@ public enum enCatAdType
 public enum enIAPGoodsType
 {
 	PREMIUM_PACKAGE,
+	// ルビー: one per ShopMenu slot, in slot order
+	RUBY_10,
+	RUBY_55,
+	RUBY_120,
 }
 
 // 読み込み時間の計測対象

@@ -105,6 +105,11 @@ public class IAPManager : MonoBehaviour
                 iapID = "com.neowizgames.game.go.cookpanic.premiumpackage";
             }
         }
+        else if (goodsType >= enIAPGoodsType.RUBY_10)
+        {
+            // A ruby slot's product is named by its amount.
+            iapID = "ruby" + ShopMenuDefine.RUBY_AMOUNT[goodsType - enIAPGoodsType.RUBY_10] + ((os == YATAI.enOSType.AOS) ? ".aos" : "");
+        }
 
         return iapID;
     }
@@ -205,8 +210,8 @@ public class IAPManager : MonoBehaviour
     // End
     private void DoProcessSuccess()
     {
-        // Only the premium package id for the current OS unlocks anything; any other product id
-        // still closes the blocker and resets.
+        // Only the premium package id or a ruby slot's id for the current OS grants anything; any
+        // other product id still closes the blocker and resets.
         if (string.Equals(receivedIapID, GetIapID(enIAPGoodsType.PREMIUM_PACKAGE)))
         {
             LogSender.AFLogPremiumPackage(isRestore);
@@ -242,6 +247,19 @@ public class IAPManager : MonoBehaviour
                                40,
                                true
                               );
+        }
+        else
+        {
+            // A ruby slot's product adds that slot's rubies and closes the shop.
+            for (int i = 0; i < ShopMenuDefine.RUBY_AMOUNT.Length; i++)
+            {
+                if (string.Equals(receivedIapID, GetIapID(enIAPGoodsType.RUBY_10 + i)))
+                {
+                    YATAI.GET.DATA().AddRuby(ShopMenuDefine.RUBY_AMOUNT[i]);
+                    PmangPlus.Unity.PPPlugController.Instance.FinishPurchase(receiptID, payID, null);
+                    if (buyMenu != null) buyMenu.ClosePopup();
+                }
+            }
         }
 
         KillTapBlocker();

@@ -71,15 +71,19 @@ public class ShopMenu : BasePopup
 	}
 
 	/// <summary>
-	/// Rubies are sold for real money, but the store has no ruby product (IAPManager sells only
-	/// the premium package), so nothing can be bought and nothing is granted: the tap ends with
-	/// the purchase-failed message.
+	/// 購入する: buys the slot's ruby product from the store, as the premium package is bought;
+	/// IAPManager adds the rubies once the receipt is accepted.
 	/// </summary>
 	public void OnRubyBuy(int slotIndex)
 	{
 		SoundManager.GetInstance().PlaySE(UISEIndex.Button, BGMMode.KeepPlaying);
 
-		CommonPopup.Create(GET.TABLE().GetText("PurchaseFailed"), new string[] { GET.TABLE().GetText("CommonConfirm") }, null, "PopupUI", 40);
+		if (IAPManager.GetInstance().CanPurchase() == false)
+		{
+			Common.ShowNetworkErrorPopup();
+			return;
+		}
+		IAPManager.GetInstance().DoPurchase(enIAPGoodsType.RUBY_10 + slotIndex, this);
 	}
 
 	/// <summary>

@@ -30,9 +30,9 @@ namespace GameServer
 		public string MinVersion = "1.0.0";
 		public string LatestVersion = "1.6.1";
 
-		// Receipts the store would confirm. The stand-in cannot ask a store, so it refuses every other one; only a test's own
-		// call adds one (the program never does).
-		public readonly HashSet<string> PaidReceipts = new HashSet<string>();
+		// Receipts the store would confirm, each with whether it pays for the premium package (true) or for rubies. The stand-in
+		// cannot ask a store, so it refuses every other one; only a test's own call adds one (the program never does).
+		public readonly Dictionary<string, bool> PaidReceipts = new Dictionary<string, bool>();
 
 		// Each player's save data (the game's SaveDataJson keys) by access token.
 		public readonly Dictionary<string, JsonObject> Players = new Dictionary<string, JsonObject>();
@@ -217,11 +217,14 @@ namespace GameServer
 			}
 			else
 			{
-				if (!PaidReceipts.Contains(sent["premiumPackageReceipt"]?.ToString() ?? ""))
+				if (!PaidReceipts.TryGetValue(sent["premiumPackageReceipt"]?.ToString() ?? "", out bool premium))
 				{
 					return Error(403, "receipt refused");
 				}
-				data["premiumPackageBuy"] = true;
+				if (premium)
+				{
+					data["premiumPackageBuy"] = true;
+				}
 			}
 			Save();
 			return Response.Json(200, data);

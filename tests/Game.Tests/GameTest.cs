@@ -76,13 +76,13 @@ public abstract class GameTest : IDisposable
 		Host.Run(0.5f);
 	}
 
-	// The store has been paid for the premium package: the test's own calls to the billing stand-in and to the server
-	// stand-in, which then accepts that receipt.
-	protected void PremiumPackagePaid()
+	// The store has been paid for that product: the test's own calls to the billing stand-in and to the server stand-in,
+	// which then accepts that receipt.
+	protected void Paid(enIAPGoodsType goods = enIAPGoodsType.PREMIUM_PACKAGE)
 	{
-		string id = IAPManager.GetInstance().GetIapID(enIAPGoodsType.PREMIUM_PACKAGE);
+		string id = IAPManager.GetInstance().GetIapID(goods);
 		PPPlugController.StandInReportPurchase(id);
-		server.PaidReceipts.Add("standin-receipt-" + id);
+		server.PaidReceipts.Add("standin-receipt-" + id, goods == enIAPGoodsType.PREMIUM_PACKAGE);
 	}
 
 	protected string Token { get { return PPLoginMemberInfo.GetPPAccessToken(); } }

@@ -257,15 +257,35 @@ public class MainMenuTests : GameTest
 		NoErrors();
 	}
 
-	// J32: rubies have no store product: a ruby slot ends in the purchase-failed message and grants nothing.
+	// J32: a ruby slot buys that slot's product from the store: offline, the network error shows; unpaid, the purchase-failed
+	// popup shows the store's message and no ruby is added; paid (the test's own calls), the slot's rubies are added and
+	// saved, the shop closes, and the premium package stays unbought.
 	[Fact]
-	public void ShopRubyBuyFails()
+	public void ShopRubyBuyAsksTheStore()
 	{
 		StartGame();
+		var log = CaptureLog();
 		Click("RubyShopButton");
-		Click("BuyButton");
-		Assert.True(Shows("The purchase failed."));
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Click("BuyButton#2");
+		Assert.True(Shows(TableManager.GetInstance().GetText("CheckNetwork")));
+		Assert.DoesNotContain("[PmangPlus] Purchase", log.ToString());
+		Click("OK");
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Click("BuyButton#2");
+		Host.Run(2f);
+		Assert.Contains("[PmangPlus] Purchase " + IAPManager.GetInstance().GetIapID(enIAPGoodsType.RUBY_55), log.ToString());
+		Assert.Equal("The purchase failed.", TextOf("messageText2"));
+		Assert.Equal("purchase not completed (stand-in)", TextOf("submessageText"));
 		Assert.Equal(0, Data.GetRuby());
+		Click("OK");
+		Paid(enIAPGoodsType.RUBY_55);
+		Click("BuyButton#2");
+		Host.Run(2f);
+		Assert.Equal(55, Saved().GetRuby());
+		Assert.Null(Menu<ShopMenu>());
+		Assert.False(Data.GetSaveData().DidPremiumPackageBuy());
+		Assert.NotEqual(true, (bool?)OnServer["premiumPackageBuy"]);
 		NoErrors();
 	}
 
@@ -306,7 +326,7 @@ public class MainMenuTests : GameTest
 	public void PremiumPackagePaidPurchaseUnlocksThePremiumChefs()
 	{
 		StartGame();
-		PremiumPackagePaid();
+		Paid();
 		BuyPremiumPackage();
 		Assert.True(Shows("Thank you for buying the premium package!"));
 		Assert.True(Data.IsChefUnlocked(101) && Data.IsChefUnlocked(102));

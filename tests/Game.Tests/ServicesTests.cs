@@ -36,7 +36,7 @@ public class ServicesTests : GameTest
 	public void RetriedPurchaseIsCheckedWithTheServer(bool paid)
 	{
 		StartPastTutorials();
-		if (paid) PremiumPackagePaid();
+		if (paid) Paid();
 		var retry = (System.Action<string>)typeof(PPPlugController).GetField("OnRetryPurchase", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(PPPlugController.Instance);
 		retry("{\"value\":{\"transaction_id\":\"t1\",\"pay_id\":\"p1\",\"store_product_id\":\"" + PremiumId + "\",\"developer_payload\":\"standin-receipt-" + PremiumId
 			+ "\",\"purchase_token\":\"standin-token-" + PremiumId + "-1\"}}");

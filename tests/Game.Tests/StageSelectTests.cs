@@ -257,7 +257,7 @@ public class StageSelectTests : GameTest
 		Assert.True(Shown<CommonPopup>());
 		Assert.Equal(0, Data.GetCoin());
 		Click("Button1");
-		PremiumPackagePaid();
+		Paid();
 		Click("Purchase");
 		Click("Button1");
 		Host.Run(2f);
