@@ -905,6 +905,8 @@ public class CoreGame : MonoBehaviour
 
     public void CheckPostProcessTrick(float deltaTime)
     {
+        // A collected guest may leave its seat before the countdown ends.
+        postTrickGuest.RemoveAll(i => guestCounter[i] == null);
         if(postTrickGuest.Count == 0)
         {
             return;
@@ -1204,9 +1206,12 @@ public class CoreGame : MonoBehaviour
             // offset "location" covers grabbed items location/2 through location/2 + length/2 - 1.
             // For example, a perfect string "0307" found at offset 4 claims grabbed items 2 and 3.
             var location = checkString.IndexOf(perfectCheckString);
-            // A match can straddle two entries, for instance at an odd offset. The code does not
-            // reject that case, so the index mapping below assumes the match lands on an even
-            // offset.
+            // A match at an odd offset straddles two entries, so the search goes on to the next
+            // match on an even offset.
+            while (location % 2 == 1)
+            {
+                location = checkString.IndexOf(perfectCheckString, location + 1);
+            }
             if (location <= -1)
             {
                 continue;

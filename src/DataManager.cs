@@ -155,8 +155,20 @@ public class DataManager : MonoBehaviour
 		BinaryFormatter bf = new BinaryFormatter();
 		FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", SaveDataDefines.saveFileName), FileMode.Open);
 		saveData = null;
-		saveData = (SaveData)bf.Deserialize(file);
-		file.Close();
+		try
+		{
+			saveData = (SaveData)bf.Deserialize(file);
+		}
+		catch (Exception)
+		{
+			// A save file that can't be read starts a new save, as on a new device.
+			saveData = new SaveData();
+			return false;
+		}
+		finally
+		{
+			file.Close();
+		}
 
 		return true;
 	}
@@ -214,8 +226,14 @@ public class DataManager : MonoBehaviour
 	{
 		BinaryFormatter bf = new BinaryFormatter();
 		FileStream file = File.Open(Application.persistentDataPath + string.Format("/{0}", SaveDataDefines.saveFileName), FileMode.Create);
-		bf.Serialize(file, saveData);
-		file.Close();
+		try
+		{
+			bf.Serialize(file, saveData);
+		}
+		finally
+		{
+			file.Close();
+		}
 	}
 
 
@@ -507,7 +525,7 @@ public class DataManager : MonoBehaviour
 		UpgradeTableData tableData = YATAI.GET.TABLE().GetUpgradeTableData(upgradeIndex);
 		UpgradeLevelData levelData = tableData.GetLevelData(upgradeLevel);
 
-		this.PayCost(levelData.cost, levelData.cost.amount, true);
+		this.PayCost(levelData.cost, levelData.cost.amount, save);
 
 		UpgradeData existData = this.GetSaveData().GetUpgradeData(upgradeIndex);
 		if (existData == null)

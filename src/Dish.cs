@@ -210,8 +210,7 @@ public class Dish : MonoBehaviour, ITappableObject
     public void AddReadyEffect()
     {
         MenuTableData menuData = GET.TABLE().GetMenuTableData(menuIndex);
-        // For any other effect type readyEffect stays unset and the following lines dereference
-        // it.
+        // Any other effect type shows no ready effect.
         switch (menuData.GetEffectType())
         {
             case enDishEffectType.STEAM:
@@ -224,7 +223,7 @@ public class Dish : MonoBehaviour, ITappableObject
                 readyEffect = SpineEffect.CreateColdEffect(effectPos.transform.position, 1.0f, -1);
                 break;
             default:
-                break;
+                return;
         }
 
         readyEffect.transform.SetParent(effectPos.transform);

@@ -37,7 +37,7 @@ public class ExplodeEffect : MonoBehaviour
 		mySequence.AppendCallback( () =>
 		{
 			//!< 少し縮小
-			transform.DOScale( randomSize * 0.8f, 0.3f ).SetEase( Ease.OutCubic );
+			transform.DOScale( randomSize * baseScale * 0.8f, 0.3f ).SetEase( Ease.OutCubic );
 			//!< 花火が萎んでいき、最後に消える。
 			sr.DOFade( 0.0f, 0.3f ).SetEase( Ease.OutQuad ).OnComplete( () =>
 				{

@@ -224,13 +224,15 @@ public class IAPManager : MonoBehaviour
             PmangPlus.Unity.PPPlugController.Instance.FinishPurchase(receiptID, payID, null);
 
             // Each restored transaction comes back through this path; only the last one, when the
-            // count reaches zero, shows the popup. With a count of 3, the first two return early.
+            // count reaches zero, shows the popup. With a count of 3, the first two return early and
+            // wait in SEND for the next transaction and its receipt check.
             if (isRestore)
             {
                 needRestoreCount--;
                 if (needRestoreCount > 0)
                 {
                     // 팝업을 띄우지 않는다.
+                    nextState = enState.SEND;
                     return;
                 }
             }

@@ -223,9 +223,8 @@ public class Ingredient : FlyingObject,ITappableObject
         var forceX = IngredientDefines.forceXList[Random.Range(0, IngredientDefines.forceXList.Count)]* IngredientDefines.forceXmulti;
 
         IngredientDefines.forceXmulti *= -1;//forceXを正負ひっくり返しとくよ
-        // Remove looks for the multiplied value, so it only takes the entry out of the pool when
-        // that value matches an entry in the pool.
-        IngredientDefines.forceXList.Remove(forceX);
+        // The pool holds the values before the multiplier, whose sign has just been flipped.
+        IngredientDefines.forceXList.Remove(forceX * -IngredientDefines.forceXmulti);
         base.DoFire(forceX,
             IngredientDefines.forceYRange.GetRandom(),
             IngredientDefines.gravityRange.GetRandom()

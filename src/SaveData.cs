@@ -140,7 +140,12 @@ public class SaveData
         }
         catch(Exception)
         {
+            // Banks missing from the stored list get the default time; the stored times stay.
+            Dictionary<int, DateTime> storedList = lastTimePiggyBankGetList;
             InitLastTimePiggyBankGet();
+            if (storedList != null)
+                foreach (KeyValuePair<int, DateTime> pair in storedList)
+                    lastTimePiggyBankGetList[pair.Key] = pair.Value;
             return lastTimePiggyBankGetList[index];
         }
     }
@@ -440,6 +445,8 @@ public class SaveData
             {
                 if (curMissionList.Count >= 3)
                     break;
+                if (clearedMissionList.Contains(playData.index) || GetCurMission(playData.index) != null)
+                    continue;
                 curMissionList.Add(playData);
             }
         }

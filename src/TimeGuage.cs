@@ -47,18 +47,16 @@ public class TimeGuage : MonoBehaviour {
 			autoSkillArrow.transform.localPosition = arrowPos;
 		}
 
-		SetTime (initTime);
-
-		// Original colours are saved after SetTime, which may already start the blink from the
-		// current alpha.
+		// Original colours are saved before SetTime, which may already start the blink from them.
 		arrowColorOrigin = autoSkillArrow.color;
 		textColorOrigin = autoSkillText.color;
+
+		SetTime (initTime);
 	}
 
 	public void SetTime(float newTime) {
-		// Times above maxTime skip both branches, so the text and clock check are not updated for
-		// them.
-		if (newTime > 0 && newTime <= maxTime) {
+		// A time above maxTime raises maxTime.
+		if (newTime > 0) {
 			if (newTime > maxTime) {
 				maxTime = newTime;
 			}

@@ -188,7 +188,7 @@ public class BootTests : GameTest
 	}
 
 	// J08: the first start writes system.inn; what the player changes is written to it and read back on the next start,
-	// even offline.
+	// even offline; a file that can't be read starts a new save.
 	[Fact]
 	public void SaveFileIsWrittenAndReadBack()
 	{
@@ -203,6 +203,10 @@ public class BootTests : GameTest
 		Boot();
 		Assert.Equal(66666666, Save.GetCoin());
 		Assert.Equal(3, Save.GetOpenSpotData(8).GetGainedStar());
+		Restart(offline: true);
+		File.WriteAllText(Path.Combine(saveDir, "system.inn"), "not a save");
+		Boot();
+		Assert.Equal(0, Save.GetCoin());
 		NoErrors();
 	}
 

@@ -274,22 +274,28 @@ public class PlayTests : GameTest
 	}
 
 	// J43: a post-process trick guest changes every thrown ingredient 0.25 s after the throw: 101 pulses in size and red,
-	// 102 fades, 103 turns small and red.
+	// 102 fades, 103 turns small and red; a guest that leaves before then changes nothing (0).
 	[Theory]
 	[InlineData(101)]
 	[InlineData(102)]
 	[InlineData(103)]
+	[InlineData(0)]
 	public void PostProcessTrickChangesIngredients(int trick)
 	{
-		EnterStage(4, trick);
+		EnterStage(4, trick == 0 ? 101 : trick);
 		Host.Run(3.5f);
-		Click("MenuBook(Clone)#1");
+		Assert.True(Host.Click("MenuBook(Clone)#1"));
+		if (trick == 0)
+		{
+			for (Guest guest; (guest = Object.FindObjectOfType<Guest>()) != null; Host.Step()) guest.DestroyGuest();
+		}
+		Host.Run(0.5f);
 		foreach (string name in new[] { "Ingredient001(Clone)", "Ingredient002(Clone)" })
 		{
 			GameObject ing = GameObject.Find(name);
 			Color color = ing.GetComponent<SpriteRenderer>().color;
-			Assert.True(trick == 102 ? color.a < 1f : color.g < 1f, name + " " + color);
-			Assert.True(trick == 102 || ing.transform.localScale.x < 1f, name + " " + ing.transform.localScale);
+			Assert.True(trick == 0 ? color.g == 1f && color.a == 1f : trick == 102 ? color.a < 1f : color.g < 1f, name + " " + color);
+			Assert.True(trick == 0 || trick == 102 || ing.transform.localScale.x < 1f, name + " " + ing.transform.localScale);
 		}
 		NoErrors();
 	}
