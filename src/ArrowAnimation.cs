@@ -22,6 +22,10 @@ public class ArrowAnimation : MonoBehaviour
 		targetTransform.rotation = Quaternion.Euler( rotation );
 
 		gameObject.SetActive( true );
+		if( tweener != null )
+		{
+			tweener.Kill();
+		}
 		// SetRelative makes the bob go from the position set above to that position plus
 		// moveYValue, looping back and forth until Inactivate.
 		tweener = transform.DOLocalMoveY( moveYValue, duration ).SetRelative().SetEase( Ease.Unset ).SetLoops( -1, LoopType.Yoyo );

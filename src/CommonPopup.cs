@@ -21,6 +21,7 @@ public class CommonPopup : BasePopup {
     string                      layerName;
     int                         layerOrder;
     bool                        doAnimation;
+    bool                        clicked;
 
     Action<object>[] argCallBacks;
     object[] argList;
@@ -172,6 +173,11 @@ public class CommonPopup : BasePopup {
 
     public void OnClick(int buttonId)
     {
+        // Only the first tap counts; later taps during the close animation are ignored.
+        if (clicked)
+            return;
+        clicked = true;
+
         SoundManager.GetInstance().PlaySE(UISEIndex.Button);
         // The plain callbacks take priority. argCallBacks are used only when no plain callbacks
         // were given.

@@ -178,7 +178,6 @@ public class CouponPopup : BasePopup
     public void OnInputCoupon()
     {
         SoundManager.GetInstance().PlaySE(UISEIndex.Button, BGMMode.KeepPlaying);
-        SoundManager.GetInstance().PlaySE(UISEIndex.Button, BGMMode.KeepPlaying);
 
         // ネットに繋がっていないときは次に進まない
         if (Application.internetReachability == NetworkReachability.NotReachable)

@@ -110,7 +110,7 @@ public class DrinkTutorial : TutorialAnimation {
     public override void StopAllAnimation() {
         all.Pause();
         // Pause comes before Kill so no pending callback fires during teardown.
-        DOTween.Kill(all);
+        all.Kill();
         ResetAll();
         DOTween.defaultTimeScaleIndependent = false;
     }
@@ -146,12 +146,12 @@ public class DrinkTutorial : TutorialAnimation {
 
     //タップする
     void TapServer(float showTime) {
-        server.transform.DOScale(1.1f, showTime);
+        server.transform.DOScale(1.1f * serverScale, showTime);
         hand.DOColor(new Color(0.6f, 1f, 0.6f, 1f), showTime);  //緑がかる
         // The release steps (server 0.2 s, hand 0.2 s) start after the press ends and overlap the
         // next step.
         hand.transform.DOScale(1.2f, showTime).OnComplete(() => {
-            server.transform.DOScale(1f, 0.2f);
+            server.transform.DOScale(serverScale, 0.2f);
             hand.color = Color.white;
             hand.transform.DOScale(5f, 0.2f);
             hand.DOFade(0f, 0.2f).OnComplete(() => {

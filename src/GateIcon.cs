@@ -54,9 +54,8 @@ public class GateIcon : SpotIcon {
             break;
             case enSpotIconState.SELECTABLE:
                 button.interactable = true;
+                DOTween.Kill( this.gameObject.transform );
                 transform.localScale = Vector3.one;
-                // The running tweens are not killed here, so calling SELECTABLE twice stacks pulse
-                // tweens.
                 this.gameObject.transform.DOScale( 1.1f, 0.5f ).SetLoops( -1, LoopType.Yoyo );
                 couponText.gameObject.SetActive( false );
             break;

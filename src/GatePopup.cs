@@ -272,7 +272,7 @@ public class GatePopup : BasePopup {
         // 確認ポップアップ生成
         string str = string.Format( YATAI.GET.TABLE().GetText( gameText ), cost );
         string[] buttonName =  { YATAI.GET.TABLE().GetText( "CommonPositive" ), YATAI.GET.TABLE().GetText( "CommonNegative" ) };
-        Action[] buttonAction = { OpenWithRuby, null };
+        Action[] buttonAction = { OpenWithRuby, () => { rubyOpenButton.interactable = true; } };
         CommonPopup.Create( str, buttonName, buttonAction, "PopupUI", 10, true );
 
         return;

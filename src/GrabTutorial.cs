@@ -153,7 +153,7 @@ public class GrabTutorial : TutorialAnimation
     public override void StopAllAnimation()
     {
         all.Pause();
-        DOTween.Kill(all, false);
+        all.Kill();
         ResetAll();
 
         DOTween.defaultTimeScaleIndependent = false;

@@ -205,11 +205,11 @@ public class InterstitialPopup : BasePopup
             // The offline image comes from Resources even for movies, where it serves as the
             // thumbnail under the play mark.
             content.texture = Resources.Load<Texture>("Sprite/MainMenu/MoreGame/"+data.GetImageName());
+        }
 
-            if (dataType == enTargetType.MOVIE)
-            {
-                playMark.gameObject.SetActive(true);
-            }
+        if (dataType == enTargetType.MOVIE)
+        {
+            playMark.gameObject.SetActive(true);
         }
     }
 

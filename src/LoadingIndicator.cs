@@ -37,7 +37,7 @@ public class LoadingIndicator : MonoBehaviour
 	public void StopLoadingIndicator()
 	{
 		rotateAnimation.Stop();
-		// RotateAnimation pauses without going back, so the angle is reset here to leave the
+		// RotateAnimation stops without going back, so the angle is reset here to leave the
 		// indicator upright.
 		transform.rotation = Quaternion.Euler( Vector3.zero );
 	}

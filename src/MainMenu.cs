@@ -191,7 +191,7 @@ public class MainMenu : MonoBehaviour {
 		{
 			// Kills the looping pulse and clears the reference, so the next time the badge shows
 			// it starts a fresh tween.
-			DOTween.Kill(eggBadgeAni);
+			DOTween.Kill(eggBadge.transform);
 			eggBadgeAni = null;
 			eggBadge.gameObject.SetActive(false);
 		}
@@ -232,7 +232,7 @@ public class MainMenu : MonoBehaviour {
 		}
 		else
 		{
-			DOTween.Kill(upgradeBadgeAni);
+			DOTween.Kill(upgradeBadge.transform);
 			upgradeBadgeAni = null;
 			upgradeBadge.gameObject.SetActive(false);
 		}

@@ -100,10 +100,11 @@ public class MissionSlot : MonoBehaviour {
 	public void StartMoveUp(MissionMenu menu, int targetRow)
 	{
 		moving = true;
-		// Clears the old row before claiming the target row; the slot keeps its old slotIndex
-		// field, which later moves read.
+		// Clears the old row before claiming the target row, then keeps the target row as the
+		// slot's row for later moves.
 		menu.SetMissionSlot(slotIndex, null);
 		menu.SetMissionSlot(targetRow, this);
+		slotIndex = targetRow;
 
 		transform.DOMoveY(menu.slotPos[targetRow].transform.position.y, 0.15f).OnComplete(()=>{moving = false;});
 	}

@@ -129,6 +129,7 @@ public class ResultPopupClear : BasePopup {
 				seq.AppendCallback (() => {
 					var star = starImages [YATAI.GET.COREGAME ().GetCurClearStar ()];
 					SetFillAnimationParams (star, CalculateFillValue ());
+					nextScore.transform.DOScale (1f, 0.3f).SetEase (Ease.OutElastic);
 				});
 			}
 

@@ -19,12 +19,11 @@ public class RotateAnimation : MonoBehaviour
 
 	public void Play()
 	{
-		// The flag is set only in OnStart, so calling Play twice before the first update can
-		// create two tweens.
 		if( isRotateAnimPlaying )
 		{
 			return;
 		}
+		isRotateAnimPlaying = true;
 
 		// FastBeyond360 turns a full -360 each loop, clockwise, instead of taking the shortest
 		// path, which would be no turn at all.
@@ -33,7 +32,7 @@ public class RotateAnimation : MonoBehaviour
 			{
 				isRotateAnimPlaying = true;
 			})
-			.OnPause( () =>
+			.OnKill( () =>
 			{
 				isRotateAnimPlaying = false;
 			})
@@ -44,9 +43,8 @@ public class RotateAnimation : MonoBehaviour
 	{
 		if( tweener != null )
 		{			
-			// Pausing clears the playing flag, so the next Play builds a new tween rather than
-			// resuming this one.
-			tweener.Pause();
+			// Killing clears the playing flag, so the next Play builds a new tween.
+			tweener.Kill();
 		}
 	}
 }

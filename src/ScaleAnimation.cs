@@ -38,6 +38,7 @@ public class ScaleAnimation : MonoBehaviour {
 		{
 			return;
 		}
+		isScaleAnimPlaying = true;
 
 		// Each loop grows to maxScaleUpSize and shrinks back, with animDuration per half.
 		tweener = transform.gameObject.transform.DOScale( maxScaleUpSize, animDuration)

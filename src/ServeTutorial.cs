@@ -103,7 +103,7 @@ public class ServeTutorial : TutorialAnimation
     public override void StopAllAnimation()
     {
         all.Pause();
-        DOTween.Kill(all, false);
+        all.Kill();
         ResetAll();
 
         DOTween.defaultTimeScaleIndependent = false;

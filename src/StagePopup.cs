@@ -451,9 +451,10 @@ public class StagePopup : BasePopup
 
 	public void RecalculateItemCost()
 	{
-		// Only coins are rebuilt from the saved balance, then each ticked item's coin reservation
-		// is reapplied; gem reservations are not reset.
+		// Coins and gems are rebuilt from the saved balance, then each ticked item's reservation is
+		// reapplied.
 		this.tempCoin = YATAI.GET.DATA().GetCoin();
+		this.tempRuby = YATAI.GET.DATA().GetRuby();
 
 		foreach(PlayItemSlot slot in itemSlotList)
 		{

@@ -413,8 +413,8 @@ public class StageSelectScene : SceneManager
 				YATAI.GET.DATA().GetSaveData().SetHighestClearStageIndex(YATAI.GET.DATA().GetCurPlaySpotIndex());
 			}
 
-			//unlock again - spot animation over
-			isShowingSpotOpen = false;
+			//unlock again - spot animation over (the smoke plays 2 s at speed 0.5)
+			DOTween.Sequence().AppendInterval(2f).AppendCallback(() => { isShowingSpotOpen = false; });
 		}
 
 		//after the last play data is applied, change the flag status

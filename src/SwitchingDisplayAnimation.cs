@@ -11,6 +11,8 @@ public class SwitchingDisplayAnimation : MonoBehaviour {
 
 	// Use this for initialization
 	public void StartAnimation () {
+		// A loop already running is stopped, so only one loop runs.
+		DOTween.Kill (this);
 		foreach (GameObject target in targetList) {
 			target.SetActive( false );
 		}
@@ -22,7 +24,7 @@ public class SwitchingDisplayAnimation : MonoBehaviour {
 	}
 
 	public void SwitchingAnimation(){
-		Sequence mySequence = DOTween.Sequence ();
+		Sequence mySequence = DOTween.Sequence ().SetId (this);
 
 		mySequence.AppendInterval (delay);
 		// A flip squashes Y to 0, swaps to the next target in cycle order, then expands it from Y
@@ -34,10 +36,15 @@ public class SwitchingDisplayAnimation : MonoBehaviour {
 			targetList[ currentTarget ].SetActive(true);
 			targetList[ currentTarget ].transform.localScale = new Vector3( 1, 0, 1);
 
-			Sequence mySequence2 = DOTween.Sequence();
+			Sequence mySequence2 = DOTween.Sequence().SetId (this);
 			mySequence2.Append( targetList[ currentTarget ].transform.DOScaleY( 1, flipSpeed ).SetEase( Ease.OutElastic ) );
-			// The loop goes on through a new sequence each round and has no stop.
+			// The loop goes on through a new sequence each round, until StartAnimation or OnDestroy
+			// kills it.
 			mySequence2.AppendCallback( ()=>SwitchingAnimation() );
 		});
+	}
+
+	void OnDestroy () {
+		DOTween.Kill (this);
 	}
 }

@@ -131,7 +131,7 @@ public class TapServeTutorial : TutorialAnimation
     public override void StopAllAnimation()
     {
         all.Pause();
-        DOTween.Kill(all, false);
+        all.Kill();
 
         ResetAll();
 

@@ -176,6 +176,7 @@ public class TitleScene : SceneManager
                 // Any fade still running on messageText is killed first, so a repeated reset
                 // restarts the 3 s fade from full.
                 DOTween.Kill(messageText);
+                messageText.color = new Color(messageText.color.r, messageText.color.g, messageText.color.b, 1f);
                 messageText.gameObject.SetActive(true);
                 messageText.text = "Save Data Reset..";
                 messageText.DOFade(0f, 3f).SetEase(Ease.InOutQuart).OnComplete(() => {

@@ -125,6 +125,7 @@ public class PlayTests : GameTest
 		Host.Run(1f);
 		Assert.Equal("StagePlayScene", Scene); // no tap before 5 s
 		Host.Run(4.5f);
+		Assert.Equal(Vector3.one, Object.FindObjectOfType<ResultPopupClear>().nextScore.transform.localScale); // the next star's score shows
 		Release();
 		Host.Run(3f);
 		Assert.Equal("StageSelectScene", Scene);

@@ -124,20 +124,28 @@ public class StageSelectTests : GameTest
 		NoErrors();
 	}
 
-	// J14 error path: an item the coins do not cover opens the lack popup and stays off until it closes.
+	// J14 error path: an item the coins do not cover opens the lack popup and stays off until it closes; the closing
+	// recount keeps a ticked gem item's reservation once (stage 1's gem item sold here for the 1 ruby held).
 	[Fact]
 	public void ItemWithoutCoinsOpensLackPopup()
 	{
-		StartPastTutorials();
+		StartPastTutorials(() => Data.AddRuby(1));
+		((StageTableData)TableManager.GetInstance().GetSpotTableData(1)).GetPlayItemUse()[1].use = enPlayItemUseFlag.ENABLE;
 		Click("1");
+		Click("PlayItemSlot(Clone)#2");
 		Click("100");
-		Toggle item = GameObject.Find("CostText").transform.parent.GetComponent<Toggle>();
+		Toggle[] items = UnityEngine.Object.FindObjectOfType<StagePopup>().GetComponentsInChildren<Toggle>();
+		Toggle item = items[0], gemItem = items[1];
 		Assert.True(Shown<ResourceLackPopup>());
 		Assert.False(item.isOn);
 		Assert.False(item.interactable);
 		Click("Close");
 		Assert.True(item.interactable);
 		Assert.Equal("0", TextOf("CoinAmount"));
+		Click("PlayItemSlot(Clone)#2");
+		Click("PlayItemSlot(Clone)#2");
+		Assert.True(gemItem.isOn);
+		Assert.False(Shown<ResourceLackPopup>());
 		NoErrors();
 	}
 
@@ -212,8 +220,8 @@ public class StageSelectTests : GameTest
 		NoErrors();
 	}
 
-	// J20: after gate 1000 the in-house ad: online from the server (download link), offline the table's movie with
-	// its play mark.
+	// J20: after gate 1000 the in-house ad, a movie with its play mark: online from the server (download link), offline
+	// the table's.
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -235,13 +243,10 @@ public class StageSelectTests : GameTest
 			Click("Download");
 			Assert.Equal("https://play.google.com/store/apps/details?id=example.standin.runner", Host.LastOpenedUrl);
 		}
-		else
-		{
-			Click("PlayMark");
-			Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
-			Host.Run(2.5f);
-			Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
-		}
+		Click("PlayMark");
+		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+		Host.Run(2.5f);
+		Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
 		Click("Close");
 		Assert.False(Shown<InterstitialPopup>());
 		NoErrors();
