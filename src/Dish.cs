@@ -141,7 +141,7 @@ public class Dish : MonoBehaviour, ITappableObject
 
         // Rank bonus is treated as a percentage: price 200 with bonus 150 gives round(200 * 150 *
         // 0.01) = 300 before skill and item bonuses.
-        int price = Mathf.RoundToInt((float)TableManager.GetInstance().GetMenuTableData(menuIndex).GetFinalPrice()
+        int price = Mathf.RoundToInt(TableManager.GetInstance().GetMenuTableData(menuIndex).GetFinalPrice()
             * GET.COREGAME().CalculateFinalRankBonus(cookRank) * 0.01f);
         price = GET.COREGAME().buffEffectManager.CalculateSkillAndItemScoreBonus(price);
 
