@@ -571,7 +571,7 @@ public class CoreGame : MonoBehaviour
         // The star count is the number of thresholds reached, in order, from 0 to 3. For example,
         // values of 100, 200 and 300 with a check value of 250 give 2 stars. The thresholds are
         // assumed to be ascending.
-        var i = 0;
+        int i;
         for (i = 0; i < 3; i++)
         {
             if (checkValue < clearCondition.value[i])
@@ -1132,8 +1132,7 @@ public class CoreGame : MonoBehaviour
             }
             // Only plates that are gathering and not yet perfect compete for grabbed ingredients.
             // A perfect dish keeps the ingredients it has already claimed.
-            var checkNeedIng = dish.MakeCheckNeedIngList();
-            ingNeedCheckList.Add(checkNeedIng);
+            ingNeedCheckList.Add(dish.MakeCheckNeedIngList());
         }
 
         foreach(var ing in hand.GetGrabbedList())

@@ -81,8 +81,7 @@ namespace YATAI
             {
                 return LoadPlayItemIcon(reward.index);
             }
-            Sprite sprite = Resources.Load<Sprite>(path);
-            return sprite;
+            return Resources.Load<Sprite>(path);
         }
 
         public static Sprite LoadResourceIcon(enResourceType type)
@@ -119,7 +118,7 @@ namespace YATAI
         {
             enPlayOptionType optionType = tableData.GetOptionType();
             string key = string.Format("PlayOptionType{0:00}", (int)optionType);
-            string value = string.Empty;
+            string value;
             // Menu options show the localized menu name, and all other options show the number
             // itself.
             if (optionType == enPlayOptionType.ADD_MENU || optionType == enPlayOptionType.ADD_DRINK)
@@ -245,7 +244,7 @@ namespace YATAI
         /// </summary>
         public static string ConvertArabicNumberToLatin(string input, bool isPersian = false)
         {
-            char[] digits = null;
+            char[] digits;
             if (isPersian)
             {
                 digits = new char[] { '۰', '۱', '۲', '۳', '۴', '۵', '۶', '۷', '۸', '۹' };
