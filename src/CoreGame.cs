@@ -1633,7 +1633,7 @@ public class CoreGame : MonoBehaviour
         else
         {
             touchGuage.gameObject.SetActive(true);
-            touchGuage.text = string.Format("{0:0.00}", time); ;
+            touchGuage.text = string.Format("{0:0.00}", time);
             touchGugageBack.gameObject.SetActive(true);
         }
     }
