@@ -215,7 +215,7 @@ public class CoreGame : MonoBehaviour
 
         // There are always four counter seats. GetRandomVacantCounter also loops over exactly
         // four.
-        guestCounter = new Guest[4] { null, null, null, null };
+        guestCounter = new Guest[PlayDefine.GUEST_COUNTER_NUM] { null, null, null, null };
 
         hand = Hand.Create(Vector3.zero);
 
@@ -264,7 +264,7 @@ public class CoreGame : MonoBehaviour
             timeOverImage.sprite = Resources.Load<Sprite>("Sprite/CoreGame/TextImage/TimeOverText_JP");
         }
 
-        if (stageData.GetSpotIndex() == 1)
+        if (stageData.GetSpotIndex() == (int)enSpot.RESTAURANT)
         {
             protectNovice = true;
         }
@@ -305,7 +305,7 @@ public class CoreGame : MonoBehaviour
             remainTime = stageData.GetPlayTime();
             // The number of plates is 1 plus the upgrade count. cookTableBlock and refCookingPlate
             // must have at least that many entries.
-            cookingPlateNum = 1 + YATAI.GET.DATA().GetUpgradeEffect().cookingPlateNumber;
+            cookingPlateNum = PlayDefine.BASE_COOKINGPLATE_NUM + YATAI.GET.DATA().GetUpgradeEffect().cookingPlateNumber;
             clearCondition = stageData.GetClearCondition();
 
             uiStarGuage.gameObject.SetActive(true);
@@ -409,7 +409,7 @@ public class CoreGame : MonoBehaviour
         playPaused = false;
         // The first guest spawns immediately, and later guests arrive every 3 seconds of unscaled
         // time while a counter seat is free.
-        guestSpawnTime = 3f;
+        guestSpawnTime = PlayDefine.GUEST_SPAWN_TIME;
         SpawnGuest();
     }
 
@@ -465,7 +465,7 @@ public class CoreGame : MonoBehaviour
         guestSpawnTime -= Time.deltaTime;
         if (guestSpawnTime < 0)
         {
-            guestSpawnTime = 3f;
+            guestSpawnTime = PlayDefine.GUEST_SPAWN_TIME;
 
             SpawnGuest();
         }
@@ -538,7 +538,7 @@ public class CoreGame : MonoBehaviour
         curOverGreatRankNum += addAmount;
         CheckClearCondition();
 
-        UpdateMisstionData(enMissionType.DISH_RANK, 2, addAmount);
+        UpdateMisstionData(enMissionType.DISH_RANK, (int)enCookRank.GREAT, addAmount);
     }
 
     public void AddPerfectRankNum(int addAmount = 1)
@@ -546,7 +546,7 @@ public class CoreGame : MonoBehaviour
         curPerfectRankNum += addAmount;
         CheckClearCondition();
 
-        UpdateMisstionData(enMissionType.DISH_RANK, 3, addAmount);
+        UpdateMisstionData(enMissionType.DISH_RANK, (int)enCookRank.PERFECT, addAmount);
     }
 
     public void CheckClearCondition()
@@ -694,7 +694,7 @@ public class CoreGame : MonoBehaviour
         var tutorialManager = TutorialManager.GetInstance();
         // During the tutorial, on the first spot up to page 207, the guest always takes counter 1.
         // If that seat is taken, no guest spawns, even when other seats are free.
-        if (tutorialManager.CurrentStep == 2 && tutorialManager.GetTutorialPageIndex() <= 207 && GetStageData().GetSpotIndex() == 1)
+        if (tutorialManager.CurrentStep == 2 && tutorialManager.GetTutorialPageIndex() <= 207 && GetStageData().GetSpotIndex() == (int)enSpot.RESTAURANT)
         {
             guestCounterIndex = 1;
 
@@ -726,7 +726,7 @@ public class CoreGame : MonoBehaviour
     {
         List<int> vacantCounter = new List<int>();
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < PlayDefine.GUEST_COUNTER_NUM; i++)
         {
             if (guestCounter[i] == null)
             {
@@ -992,7 +992,7 @@ public class CoreGame : MonoBehaviour
     {
         FireIngredient(plate.GetDish(), posX);
         // This arms the post-process trick to fire 0.25 s after the ingredients are launched.
-        postTrickUpdateTime = 0.25f;
+        postTrickUpdateTime = PlayDefine.POSTPROCESSING_TRICK_TIME;
     }
 
     #endregion

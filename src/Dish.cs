@@ -200,7 +200,7 @@ public class Dish : MonoBehaviour, ITappableObject
         // Advances the tutorial only at that step and page, and only on spot 1.
         if (tm.CurrentStep == 2 && tm.GetTutorialPageIndex() == 205)
         {
-            if(GET.COREGAME().GetStageData().GetSpotIndex() == 1)
+            if(GET.COREGAME().GetStageData().GetSpotIndex() == (int)enSpot.RESTAURANT)
             {
                 tm.NextStepAfterPlayerAction();
             }            

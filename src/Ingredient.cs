@@ -73,7 +73,7 @@ public class Ingredient : FlyingObject,ITappableObject
         collider2d = gameObject.GetComponent<Collider2D>();
         // Starts at 0.1; a trick in DoPostProcessTrick raises it to 1.0 while the ingredient is
         // still flying.
-        timeScale = 0.1f;
+        timeScale = PlayDefine.INGREDIENT_SLOW_SCALE;
     }
 
     /// <summary>
