@@ -289,15 +289,15 @@ public class CoreGame : MonoBehaviour
         {
             stageData = (StageTableData)YATAI.GET.TABLE().GetSpotTableData(YATAI.GET.DATA().GetCurPlaySpotIndex());
 
-            foreach (var data in stageData.GetMenuList())
+            foreach (var menuIndex in stageData.GetMenuList())
             {
-                if (YATAI.GET.TABLE().GetMenuTableData(data).GetMenuType() == enMenuType.DISH)
+                if (YATAI.GET.TABLE().GetMenuTableData(menuIndex).GetMenuType() == enMenuType.DISH)
                 {
-                    dishMenuList.Add(data);
+                    dishMenuList.Add(menuIndex);
                 }
                 else
                 {
-                    drinkMenuList.Add(data);
+                    drinkMenuList.Add(menuIndex);
                 }
             }
 
@@ -319,11 +319,11 @@ public class CoreGame : MonoBehaviour
         // Re-running setup destroys dishes left on the old plates before the list is rebuilt.
         if (cookingPlate != null)
         {
-            foreach (var data in cookingPlate)
+            foreach (var plate in cookingPlate)
             {
-                if (data.GetDish() != null)
+                if (plate.GetDish() != null)
                 {
-                    data.GetDish().DestroyDish();
+                    plate.GetDish().DestroyDish();
                 }
             }
             cookingPlate.Clear();
@@ -335,8 +335,8 @@ public class CoreGame : MonoBehaviour
         for (int i = 0; i < cookingPlateNum; i++)
         {
             var sortingOrder = cookTableBlock[i].GetComponent<SpriteRenderer>().sortingOrder;
-            var data = CookingPlate.Create(refCookingPlate[i].transform.position, i, YATAI.GET.DATA().GetUpgradeEffect().cookingPlateLevel, sortingOrder);
-            cookingPlate.Add(data);
+            var plate = CookingPlate.Create(refCookingPlate[i].transform.position, i, YATAI.GET.DATA().GetUpgradeEffect().cookingPlateLevel, sortingOrder);
+            cookingPlate.Add(plate);
 
             // Each active plate hides the blocking sprite that covers its table slot.
             cookTableBlock[i].gameObject.SetActive(false);
@@ -353,11 +353,11 @@ public class CoreGame : MonoBehaviour
 
         if (drinkServer != null)
         {
-            foreach (var data in drinkServer)
+            foreach (var server in drinkServer)
             {
-                if (data.GetDish() != null)
+                if (server.GetDish() != null)
                 {
-                    data.GetDish().DestroyDish();
+                    server.GetDish().DestroyDish();
                 }
             }
             drinkServer.Clear();
@@ -366,22 +366,22 @@ public class CoreGame : MonoBehaviour
 
         menuBook = new List<MenuBook>();
         var i = 0;
-        foreach (var dish in dishMenuList)
+        foreach (var menuIndex in dishMenuList)
         {
             // Menu books and drink servers are placed by their order in the stage menu list. The
             // reference arrays must be at least as long as the dish and drink lists.
-            var data = MenuBook.Create(dish, refMenuBook[i].transform.position + Vector3.up * 0.2f);
-            data.transform.SetParent(menuButtons.transform);
-            data.transform.localScale = Vector3.one * 0.95f;
-            menuBook.Add(data);
+            var book = MenuBook.Create(menuIndex, refMenuBook[i].transform.position + Vector3.up * 0.2f);
+            book.transform.SetParent(menuButtons.transform);
+            book.transform.localScale = Vector3.one * 0.95f;
+            menuBook.Add(book);
             i++;
         }
 
         drinkServer = new List<DrinkServer>();
         i = 0;
-        foreach (var drink in drinkMenuList)
+        foreach (var menuIndex in drinkMenuList)
         {
-            drinkServer.Add(DrinkServer.Create(drink, refDrinkServer[i].transform.position, i));
+            drinkServer.Add(DrinkServer.Create(menuIndex, refDrinkServer[i].transform.position, i));
             i++;
         }
     }
@@ -658,11 +658,11 @@ public class CoreGame : MonoBehaviour
 
         if (curMode == enPlayMode.STAGE)
         {
-            var getSec = buffEffectManager.GetPerfectTimeBonus((int)rank);
-            AddTime(getSec);
-            if(getSec > 0f)
+            var bonusTime = buffEffectManager.GetPerfectTimeBonus((int)rank);
+            AddTime(bonusTime);
+            if(bonusTime > 0f)
             {
-                TimeGetEffect.CreateEffect(uiTimeGuage.transform.position, getSec);
+                TimeGetEffect.CreateEffect(uiTimeGuage.transform.position, bonusTime);
             }
         }
 
@@ -813,17 +813,17 @@ public class CoreGame : MonoBehaviour
         var firePos = refFirePos.transform.position;
         firePos.x = posX;
 
-        foreach (var ingredient in menuData.GetIngredientList())
+        foreach (var ingIndex in menuData.GetIngredientList())
         {
-            var singleIng = Ingredient.Create(ingredient, firePos);
+            var singleIng = Ingredient.Create(ingIndex, firePos);
             singleIng.DoFire(-999f, -999f , -999f);
         }
 
         if (coinList == null)
             coinList = new List<BonusCoin>();
 
-        float padding = refFirePos.rectTransform.rect.width / 100f;
-        buffEffectManager.CreateBonusCoin(padding, flyingObjects, ref firePos, ref coinList);
+        float fireWidth = refFirePos.rectTransform.rect.width / 100f;
+        buffEffectManager.CreateBonusCoin(fireWidth, flyingObjects, ref firePos, ref coinList);
     }
 
     public void CheckFireTrick()
@@ -836,13 +836,13 @@ public class CoreGame : MonoBehaviour
         }
 
         var firePos = refFirePos.transform.position;
-        var padding = refFirePos.rectTransform.rect.width / 100f;
+        var fireWidth = refFirePos.rectTransform.rect.width / 100f;
         // The launch x is random within the fire position's width, centred on it. The rect width
         // is divided by 100 to turn UI units into world units, matching the 0.01 scale used for
         // cookSpace.
-        firePos.x = refFirePos.transform.position.x + padding * 0.5f - UnityEngine.Random.Range(0f, padding);
+        firePos.x = refFirePos.transform.position.x + fireWidth * 0.5f - UnityEngine.Random.Range(0f, fireWidth);
 
-        List<int> perfectObjectiveCase = new List<int>();
+        List<int> objectTrickGuest = new List<int>();
 
         for (int i = 0; i < guestCounter.Length; i++)
         {
@@ -855,16 +855,16 @@ public class CoreGame : MonoBehaviour
                 continue;
             }
 
-            var tIndex = guestCounter[i].GetTrickIndex();
+            var trickIndex = guestCounter[i].GetTrickIndex();
 
-            if (tIndex == 0)
+            if (trickIndex == 0)
                 continue;
 
-            if(YATAI.GET.TABLE().GetTrickTableData(tIndex).GetTrickType() == enTrickType.OBJECT)
+            if(YATAI.GET.TABLE().GetTrickTableData(trickIndex).GetTrickType() == enTrickType.OBJECT)
             {
-                perfectObjectiveCase.Add(i);
+                objectTrickGuest.Add(i);
             }
-            else if(YATAI.GET.TABLE().GetTrickTableData(tIndex).GetTrickType() == enTrickType.POSTPROCESSING)
+            else if(YATAI.GET.TABLE().GetTrickTableData(trickIndex).GetTrickType() == enTrickType.POSTPROCESSING)
             {
                 // Post-process trick guests are only collected here. CheckPostProcessTrick fires
                 // them once the post-trick countdown set by FireIngredientsFromDish runs out.
@@ -872,13 +872,13 @@ public class CoreGame : MonoBehaviour
             }
         }
 
-        if(perfectObjectiveCase.Count == 0)
+        if(objectTrickGuest.Count == 0)
         {
             //can not found vaild objective case for period
             return;
         }
 
-        var guest = guestCounter[perfectObjectiveCase[UnityEngine.Random.Range(0, perfectObjectiveCase.Count)]];
+        var guest = guestCounter[objectTrickGuest[UnityEngine.Random.Range(0, objectTrickGuest.Count)]];
         // Only trick indices 1 to 5 create a flying object. Any other object-type index still
         // shows the guest effect but launches nothing.
         switch (guest.GetTrickIndex())
@@ -1218,19 +1218,19 @@ public class CoreGame : MonoBehaviour
             plate.GetDish().SetCookRank(enCookRank.PERFECT);
             var ingNeedStart = location / 2;
             var ingNeedEnd = ingNeedStart + perfectCheckString.Length / 2 - 1;
-            var ccArray = checkString.ToCharArray();
+            var checkChars = checkString.ToCharArray();
             for (var i = ingNeedStart; i <= ingNeedEnd; i++)
             {
                 grabbedList[i].SetDish(plate.GetDish());
                 // Claimed slots are overwritten with '#', so a later plate cannot match the same
                 // grabbed ingredients a second time.
-                ccArray[i * 2] = '#';
-                ccArray[i * 2 + 1] = '#';
+                checkChars[i * 2] = '#';
+                checkChars[i * 2 + 1] = '#';
             }
 
             YATAI.GET.DATA().AddPerfectOrderKnownList(plate.GetDish().GetMenuIndex());
 
-            checkString = new string(ccArray);
+            checkString = new string(checkChars);
         }
 
         // Any ingredient still tied to a dish that did not reach perfect is released here. A
@@ -1394,7 +1394,7 @@ public class CoreGame : MonoBehaviour
         // The icons are centred on x = 0, spaced 1 unit apart. For example, three items start at
         // -1 and end at 1. Each icon's animation is staggered by 0.1.
         var startX = 1f * (YATAI.GET.DATA().GetCurUseItems().Count - 1) * -0.5f;
-        var startY = 0f;
+        var delay = 0f;
 
         foreach (var index in YATAI.GET.DATA().GetCurUseItems())
         {
@@ -1403,22 +1403,22 @@ public class CoreGame : MonoBehaviour
 
             newIcon.transform.localPosition = new Vector3(startX, 0f, 0f);
 
-            newIcon.StartShowAnimation(startY);
+            newIcon.StartShowAnimation(delay);
 
             startX += 1f;
-            startY += 0.1f;
+            delay += 0.1f;
         }
     }
 
     public void MovePlayItemIcons()
     {
-        var startY = 0f;
+        var delay = 0f;
         foreach (var icon in playItemIconList)
         {
             // The show-position index is the function type minus one, so function types are
             // expected to start at 1.
-            icon.StartMoveAnimation(startY, playItemShowPos[(int)icon.GetFunction().type - 1].transform.position);
-            startY += 0.1f;
+            icon.StartMoveAnimation(delay, playItemShowPos[(int)icon.GetFunction().type - 1].transform.position);
+            delay += 0.1f;
         }
     }
 
@@ -1532,18 +1532,18 @@ public class CoreGame : MonoBehaviour
     public void ConfirmRetire()
     {
         string description = YATAI.GET.TABLE().GetText("ConfirmRetire");
-        string[] menu = new string[] {
+        string[] buttonText = new string[] {
             YATAI.GET.TABLE().GetText("CommonPositive"),
             YATAI.GET.TABLE().GetText("CommonNegative"),
         };
 
-        System.Action[] action = new System.Action[]
+        System.Action[] callbacks = new System.Action[]
         {
             ExecuteRetire,
             null,
         };
 
-        CommonPopup.Create(description, menu, action, "PopupUI", 100, false);
+        CommonPopup.Create(description, buttonText, callbacks, "PopupUI", 100, false);
     }
 
     private void ExecuteRetire()
@@ -1581,11 +1581,11 @@ public class CoreGame : MonoBehaviour
 
             var chefTop = GetChef().heightTop.transform.position;
             var offset = chefTop.y - GetChef().transform.position.y;
-            var effect = GetChef().transform.position;
+            var effectPos = GetChef().transform.position;
             // The skill effect is placed at 85% of the chef's height above its position.
-            effect.y += offset * 0.85f;
+            effectPos.y += offset * 0.85f;
 
-            SpineEffect.CreateUseSkill(effect, 0.4f);
+            SpineEffect.CreateUseSkill(effectPos, 0.4f);
             duringSkillEffect = SpineEffect.CreateDuringSkill(GetChef().transform.position);
         }
     }
