@@ -28,7 +28,7 @@ public class BuffEffectController
     List<PlayItemTableData> selectedItemBuffData;
     int protectionCount = 0;
 
-    bool initialize = false;
+    bool isInitialized = false;
 
     #endregion
 
@@ -41,7 +41,7 @@ public class BuffEffectController
     /// </summary>
     public void OnUpdate()
     {
-        if (!initialize)
+        if (!isInitialized)
             return;
 
         UpdateActiveSkillDuration();
@@ -71,7 +71,7 @@ public class BuffEffectController
 
         protectionCount = 0;
 
-        initialize = true;
+        isInitialized = true;
     }
 
     #endregion
@@ -401,9 +401,9 @@ public class BuffEffectController
             ChefSkillFunction function = passiveSkillBuffData.GetChefSkillFunction();
             if (function.type == enChefSkillFunctionType.PS_CHANGEPRICE_FROMINGREDIENT)
             {
-                foreach (var tempIndex in ingList)
+                foreach (var ingIndex in ingList)
                 {
-                    if (function.value1 == tempIndex)
+                    if (function.value1 == ingIndex)
                     {
                         tempResult = (int)function.value2;
                         break;

@@ -393,9 +393,9 @@ public class Dish : MonoBehaviour, ITappableObject
 
         // Remove drops one occurrence per gathered entry, so duplicate ingredients in a recipe are
         // counted individually.
-        foreach (int finishIngIndex in gatheredList)
+        foreach (int gatheredIngIndex in gatheredList)
         {
-            newList.needList.Remove(finishIngIndex);
+            newList.needList.Remove(gatheredIngIndex);
         }
 
         newList.needIngNumber = newList.needList.Count;
