@@ -13,8 +13,8 @@ public class Harisenbon : Trick {
     // ---------------------------------------------------------
     public static Harisenbon Create(Vector3 pos) {
         string filePath = string.Format("Prefab/CoreGame/Trick/Harisenbon");
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
-        Harisenbon component = prefab.GetComponent<Harisenbon>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(filePath));
+        Harisenbon component = obj.GetComponent<Harisenbon>();
         component.gameObject.transform.position = pos;
         component.Initialize(3);
         component.DoFire();
