@@ -402,8 +402,8 @@ public class AdsManager : MonoBehaviour
             LogSender.AFLogWatchAD(false, requestedAdUnit, popupEntrance, entranceIndex, adReward); 
             LogSender.GALogGetADReward(adReward, requestedAdUnit, popupEntrance, entranceIndex);
 
-            // Reward index 2 selects the coin message; any other index shows the egg message.
-            string msgString = (adReward.index == 2) ? "GotAdsRewardCoin" : "GotAdsRewardEgg";
+            // A coin reward selects the coin message; any other index shows the egg message.
+            string msgString = (adReward.index == (int)YATAI.enResourceType.COIN) ? "GotAdsRewardCoin" : "GotAdsRewardEgg";
             var strList = new string[] { YATAI.GET.TABLE().GetText("CommonConfirm") };
 
             CommonPopup popup = CommonPopup.Create(string.Format(YATAI.GET.TABLE().GetText(msgString), adReward.amount), strList, null);

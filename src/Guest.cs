@@ -167,7 +167,7 @@ public class Guest : SpineObject, ITappableObject
     public static float GetFinalWaitingTime()
     {
         // The base wait is 13 plus the upgrade bonus. With a bonus of 2 the wait is 15.
-        return YATAI.GET.DATA().GetUpgradeEffect().guestWaitingTime + 13;
+        return YATAI.GET.DATA().GetUpgradeEffect().guestWaitingTime + GuestDefines.BASE_WAITING_TIME;
     }
 
     public void FlipDir()
@@ -383,7 +383,7 @@ public class Guest : SpineObject, ITappableObject
         {
             updateTime += Time.deltaTime;
             // eat time
-            if (updateTime > 1.5f)
+            if (updateTime > GuestDefines.EATING_TIME)
             {
                 // check remained order
                 if (owner.orderList.Count == 0)
@@ -438,7 +438,7 @@ public class Guest : SpineObject, ITappableObject
                 EmoticonEffect.CreateEffect(owner.angryStep, owner.orderBalloonPos.transform.position);
                 YATAI.GET.COREGAME().SetProtectNoviceOff();
             }
-            else if (owner.servedState == default(enGuestServedState))
+            else if (owner.servedState == enGuestServedState.NONE)
             {
                 EmoticonEffect.CreateEffect(owner.angryStep, owner.orderBalloonPos.transform.position);
             }
@@ -516,7 +516,7 @@ public class Guest : SpineObject, ITappableObject
         public override void UpdateState()
         {
             if (YATAI.GET.COREGAME().IsPlayPaused()) { return; }
-            if (owner.angryStep == 3) { return; } // already full angry state've done
+            if (owner.angryStep == GuestDefines.ANGRY_STEP_MAX) { return; } // already full angry state've done
 
             float deltaTime = Time.deltaTime;
             if (YATAI.GET.COREGAME().GetHand().GetState() == enHandState.GATHERING)
@@ -540,7 +540,7 @@ public class Guest : SpineObject, ITappableObject
                 owner.angryStep++;
                 // Only STAGE mode sends a guest out at full anger. In other modes the guest stays
                 // at step 3 and keeps waiting with the bar frozen.
-                if (owner.angryStep >= 3 && YATAI.GET.COREGAME().GetCurMode() == enPlayMode.STAGE)
+                if (owner.angryStep >= GuestDefines.ANGRY_STEP_MAX && YATAI.GET.COREGAME().GetCurMode() == enPlayMode.STAGE)
                 {
                     owner.FSM.ChangeState(new EXITState(owner));
                     return;

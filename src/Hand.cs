@@ -96,7 +96,7 @@ public class Hand : MonoBehaviour
                 gameObject.transform.localScale = Vector3.one;
                 spriteRenderer.color = Color.white;
                 blocked = false;
-                touchTime = 2.5f + YATAI.GET.DATA().GetUpgradeEffect().touchTimeBonus;
+                touchTime = PlayDefine.BASE_TOUCH_GUAGE + YATAI.GET.DATA().GetUpgradeEffect().touchTimeBonus;
                 break;
             case enHandState.GRAP_DISH:
                 gameObject.SetActive(true);

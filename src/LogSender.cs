@@ -289,7 +289,7 @@ public class LogSender {
         Dictionary<string, string> data = new Dictionary<string, string>();
         // Sent after the egg-coin cost is already spent, so the fixed gacha cost of 13 is added
         // back to report the balance before the purchase.
-        data.Add("preEggCoin", (CurEgg() + 13).ToString() ); // 에그코인 소비후 전송이라 에그코인 비용을 보냄
+        data.Add("preEggCoin", (CurEgg() + EggMenuDefine.EGGCOST).ToString() ); // 에그코인 소비후 전송이라 에그코인 비용을 보냄
         data.Add("chef", gainedChefIndex.ToString());
         data.Add("chefNumber", CurChefNumber().ToString() );
         SendAFLog("EggGacha", data );
@@ -342,9 +342,8 @@ public class LogSender {
     public static void AFLogTreasureCat(int catIndex, enCatAdType adType, YATAI.Reward reward) {
         Dictionary<string, string> data = new Dictionary<string, string>();
         data.Add("catIndex", catIndex.ToString() );
-        // Assumes enum value 0 means no ad, as with enCatAdType.NONE in GALogGetCat. Every other
-        // value is reported as "ad".
-        data.Add("type", (int)adType == 0 ? "normal" : "ad" );
+        // enCatAdType.NONE is reported as "normal"; every other value is reported as "ad".
+        data.Add("type", adType == enCatAdType.NONE ? "normal" : "ad" );
         data.Add("rewardType", reward.index.ToString() );
         data.Add("rewardAmount", reward.amount.ToString() );
         SendAFLog("TreasureCat" , data );
