@@ -196,10 +196,9 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public double GetAdsCoolTime(YATAI.enResourceType resourceType)
     {
-        // Default is only a placeholder; unsupported types return 0 before it is used.
-        System.DateTime lastRewardedTime = System.DateTime.Now;
+        System.DateTime lastRewardedTime;
 
-        double coolTimeSec = 0f;
+        double coolTimeSec;
 
         switch (resourceType)
         {
@@ -406,7 +405,7 @@ public class AdsManager : MonoBehaviour
             string msgString = (adReward.index == (int)YATAI.enResourceType.COIN) ? "GotAdsRewardCoin" : "GotAdsRewardEgg";
             var strList = new string[] { YATAI.GET.TABLE().GetText("CommonConfirm") };
 
-            CommonPopup popup = CommonPopup.Create(string.Format(YATAI.GET.TABLE().GetText(msgString), adReward.amount), strList, null);
+            CommonPopup.Create(string.Format(YATAI.GET.TABLE().GetText(msgString), adReward.amount), strList, null);
             // The reward is granted before the cooldown is stamped, and only when OnAdRewarded ran
             // before close.
             YATAI.GET.DATA().GetReward(adReward);

@@ -560,7 +560,6 @@ public class DataManager : MonoBehaviour
 			upgradeEffect.menuPriceEffect.Clear();
 			upgradeEffect.menuCooktimeEffect.Clear();
 		}
-		upgradeEffect = null;
 		upgradeEffect = new UpgradeEffect();
 
 		foreach (KeyValuePair<int, UpgradeData> data in this.GetSaveData().GetUpgradeList())
