@@ -345,10 +345,10 @@ public class AdsManager : MonoBehaviour
             case enAdsUnit.EGGBOX:
             case enAdsUnit.COINBOX:
                 //-- 재료 획득
-                TreasureCatTableData treasureCatalog = YATAI.GET.TABLE().GetTreasureCatData(requestedAdUnitArg);
-                // For box units requestedAdUnitArg is the treasure catalog index passed as
+                TreasureCatTableData treasureCat = YATAI.GET.TABLE().GetTreasureCatData(requestedAdUnitArg);
+                // For box units requestedAdUnitArg is the treasure cat index passed as
                 // catIndex.
-                adReward = new YATAI.Reward(YATAI.enRewardType.RESOURCE, (int)treasureCatalog.GetRewardType(), treasureCatalog.GetRewardAmount());
+                adReward = new YATAI.Reward(YATAI.enRewardType.RESOURCE, (int)treasureCat.GetRewardType(), treasureCat.GetRewardAmount());
                 break;
 
         }

@@ -179,9 +179,9 @@ public class DataManager : MonoBehaviour
 
 		Debug.Log("@@@@@@@@@@ to gameserver : request data @@@@@@@@@@");
 
-		SaveDataJsonImporter exporter = new SaveDataJsonImporter(GetGameServerURL(), PPLoginMemberInfo.GetPPAccessToken(), SucceedLoadFromServer, FailedLoadFromServer);
+		SaveDataJsonImporter importer = new SaveDataJsonImporter(GetGameServerURL(), PPLoginMemberInfo.GetPPAccessToken(), SucceedLoadFromServer, FailedLoadFromServer);
 
-		StartCoroutine(exporter.Import());
+		StartCoroutine(importer.Import());
 	}
 
 	private void SucceedLoadFromServer(WWW www, SaveDataJson data)

@@ -159,9 +159,9 @@ public class Guest : SpineObject, ITappableObject
 
     public void OnCompleteBalloonAnimation()
     {
-        GameObject bobj = YATAI.GET.COREGAME().waitingBars[counterIndex];
+        GameObject waitingBarObj = YATAI.GET.COREGAME().waitingBars[counterIndex];
         YATAI.GET.COREGAME().SetWaitingBarVisibility(counterIndex, true);
-        bobj.GetComponent<WaitingBar>().Initiate(this, GetFinalWaitingTime());
+        waitingBarObj.GetComponent<WaitingBar>().Initiate(this, GetFinalWaitingTime());
     }
 
     public static float GetFinalWaitingTime()

@@ -522,10 +522,10 @@ public class LogSender {
         return string.Format("{0:000}", starNumber );
     }
 
-    private static string UpgradeString(int uIndex, int ulv) {
+    private static string UpgradeString(int upgradeIndex, int upgradeLevel) {
         // The index is padded to three digits and the level is not padded, so index 5 at level 12
         // gives "005L12".
-        return string.Format("{0:000}", uIndex ) + "L" + ulv;
+        return string.Format("{0:000}", upgradeIndex ) + "L" + upgradeLevel;
     }
 
     private static string GateString(int gateIndex) {
@@ -578,8 +578,8 @@ public class LogSender {
         return "STAR" + StarString(star);
     }
 
-    private static string LabelUpgrade(int uIndex, int ulv = 0) {
-        return "UPGRADE" + UpgradeString(uIndex, ulv);
+    private static string LabelUpgrade(int upgradeIndex, int upgradeLevel = 0) {
+        return "UPGRADE" + UpgradeString(upgradeIndex, upgradeLevel);
     }
 
     private static string LabelGate(int gateIndex) {

@@ -26,15 +26,15 @@ public class TutorialTableData
 
         // A null pages list in the JSON throws here, and so does a null image list at the inner
         // loop. Page order follows the JSON order, not pageIndex.
-        foreach (TutorialPageJSONAtom tmp in jsonData.pages) {
+        foreach (TutorialPageJSONAtom jsonPage in jsonData.pages) {
             TutorialPageData page = new TutorialPageData();
 
-            page.pageIndex = tmp.index;
-            page.balloonPos = tmp.dialogballoonpos;
-            page.balloonSize = tmp.dialogballoonsize;
-            page.iconPos  = tmp.iconpos;
-            page.text = tmp.text;
-            foreach (string str in tmp.image) {
+            page.pageIndex = jsonPage.index;
+            page.balloonPos = jsonPage.dialogballoonpos;
+            page.balloonSize = jsonPage.dialogballoonsize;
+            page.iconPos  = jsonPage.iconpos;
+            page.text = jsonPage.text;
+            foreach (string str in jsonPage.image) {
                 page.imagePath.Add(str);
             }
 

@@ -38,8 +38,8 @@ public class WaveTableData {
 		{
 			// Each TrickInfo is copied, so the table does not share its entries with the JSON
 			// array.
-			TrickInfo wkInfo = new TrickInfo(jsonTrickInfo.index, jsonTrickInfo.ratio);
-			trickList.Add(wkInfo);
+			TrickInfo trickInfo = new TrickInfo(jsonTrickInfo.index, jsonTrickInfo.ratio);
+			trickList.Add(trickInfo);
 		}
 	}
 	#endregion
