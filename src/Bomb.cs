@@ -48,7 +48,7 @@ public class Bomb : Trick {
 
         // 爆弾本体のアニメ
         DOTween.Kill(this.transform);
-        this.transform.DOScale(10.0f, 0.15f).OnStart(PlaySE); ;
+        this.transform.DOScale(10.0f, 0.15f).OnStart(PlaySE);
         // Gathering is cancelled only after the 0.15 s fade finishes and the bomb is destroyed.
         spriteRenderer.DOFade(0.0f, 0.15f).OnComplete(() => {
             Destroy(this.gameObject);
