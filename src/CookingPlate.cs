@@ -27,7 +27,7 @@ public class CookingPlate : MonoBehaviour, IDishServer {
 		slotIndex = _slotIndex;
         SpriteRenderer sr = this.gameObject.GetComponent<SpriteRenderer>();
         // plateLevel is padded to two digits, so level 3 loads CookingPlate03.
-        sr.sprite = (Sprite)Resources.Load<Sprite>(string.Format("Sprite/CoreGame/Object/CookingPlate{0:00}", plateLevel));
+        sr.sprite = Resources.Load<Sprite>(string.Format("Sprite/CoreGame/Object/CookingPlate{0:00}", plateLevel));
         sr.sortingLayerName = "Counter";
         sr.sortingOrder = layerOrder;
 	}
