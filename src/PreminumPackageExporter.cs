@@ -57,9 +57,8 @@ public class PreminumPackageExporter : MonoBehaviour {
 		if(www.error == null)
 		{
 
-			SaveDataJson data = new SaveDataJson();
 			//이렇게하면 www.text로 온 json파일을 data에 담을수있음
-			data = JsonUtility.FromJson<SaveDataJson>(www.text);
+			SaveDataJson data = JsonUtility.FromJson<SaveDataJson>(www.text);
 
 			if (success != null)
 			{

@@ -37,9 +37,7 @@ public class SaveData
     Dictionary<string, string> couponList       = null;
     public SaveData()
     {
-        coin        = 0;
         ruby        = 0;
-        eggCoin     = 0;
 
         coin        = YATAI.Common.IS_DEBUG_BUILD ? 990000 : 0;
         eggCoin     = YATAI.Common.IS_DEBUG_BUILD ? 300 : 7;
@@ -364,7 +362,6 @@ public class SaveData
         List<int> spotTableKeyList = new List<int>(YATAI.GET.TABLE().GetSpotTable().Keys);
         foreach (int spotIndex in spotTableKeyList)
         {
-            SpotTableData tableData = YATAI.GET.TABLE().GetSpotTableData(spotIndex);
             if (!openSpotList.ContainsKey(spotIndex))
             {
                 SpotPlayData playData = new SpotPlayData(spotIndex, 0, 0);
@@ -387,7 +384,6 @@ public class SaveData
             if (spotIndex == (int)(enSpot.VIP))
                 continue;
 
-            SpotTableData tableData = YATAI.GET.TABLE().GetSpotTableData(spotIndex);
             if (!openSpotList.ContainsKey(spotIndex))
             {
                 SpotPlayData playData = new SpotPlayData(spotIndex, 3, 6666666);
@@ -483,8 +479,7 @@ public class SaveData
             {
                 if (upgradeList[key].level < importUpgradeDic[key].level)
                 {
-                    int level = importUpgradeDic[key].level;
-                    upgradeList[key].level = level;
+                    upgradeList[key].level = importUpgradeDic[key].level;
                 }
             }
             else
