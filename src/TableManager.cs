@@ -235,7 +235,6 @@ public class TableManager : MonoBehaviour
 		// Each loader replaces its dictionary with a new one, so references handed out earlier by
 		// the Get...Table methods keep the old contents.
 		if (textTable != null) textTable.Clear();
-		textTable = null;
 		textTable = new Dictionary<string, TextTableData>();
 
 		// A missing resource makes ta null and the next line throws NullReferenceException.
@@ -273,7 +272,6 @@ public class TableManager : MonoBehaviour
 	private void LoadChefTable()
 	{
 		if (chefTable != null) chefTable.Clear();
-		chefTable = null;
 		chefTable = new Dictionary<int, ChefTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/cheflist");
@@ -289,7 +287,6 @@ public class TableManager : MonoBehaviour
 	private void LoadMenuTable()
 	{
 		if (menuTable != null) menuTable.Clear();
-		menuTable = null;
 		menuTable = new Dictionary<int, MenuTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/menulist");
@@ -310,7 +307,6 @@ public class TableManager : MonoBehaviour
 	private void LoadIngredientTable()
 	{
 		if (ingTable != null) ingTable.Clear();
-		ingTable = null;
 		ingTable = new Dictionary<int, IngredientTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/ingredientlist");
@@ -326,7 +322,6 @@ public class TableManager : MonoBehaviour
 	private void LoadSpotTable()
 	{
 		if (spotTable != null) spotTable.Clear();
-		spotTable = null;
 		spotTable = new Dictionary<int, SpotTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/spotlist");
@@ -350,7 +345,6 @@ public class TableManager : MonoBehaviour
 	private void LoadMissionTable()
 	{
 		if (missionTable != null) missionTable.Clear();
-		missionTable = null;
 		missionTable = new Dictionary<int, MissionTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/missionlist");
@@ -366,7 +360,6 @@ public class TableManager : MonoBehaviour
 	private void LoadChallengeTable()
 	{
 		if (challengeTable != null) challengeTable.Clear();
-		challengeTable = null;
 		challengeTable = new Dictionary<int, ChallengeTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/challengelist");
@@ -382,7 +375,6 @@ public class TableManager : MonoBehaviour
 	private void LoadWaveTable()
 	{
 		if (waveTable != null) waveTable.Clear();
-		waveTable = null;
 		waveTable = new Dictionary<int, WaveTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/wavelist");
@@ -398,7 +390,6 @@ public class TableManager : MonoBehaviour
 	private void LoadPlayOptionTable()
 	{
 		if (playOptionTable != null) playOptionTable.Clear();
-		playOptionTable = null;
 		playOptionTable = new Dictionary<int, PlayOptionTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/playoptionlist");
@@ -414,7 +405,6 @@ public class TableManager : MonoBehaviour
 	private void LoadTrickTable()
 	{
 		if (trickTable != null) trickTable.Clear();
-		trickTable = null;
 		trickTable = new Dictionary<int, TrickTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/tricklist");
@@ -430,7 +420,6 @@ public class TableManager : MonoBehaviour
 	private void LoadUpgradeTable()
 	{
 		if (upgradeTable != null) upgradeTable.Clear();
-		upgradeTable = null;
 		upgradeTable = new Dictionary<int, UpgradeTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/upgradelist");
@@ -446,7 +435,6 @@ public class TableManager : MonoBehaviour
 	private void LoadChefSkillTable()
 	{
 		if (chefSkillTable != null) chefSkillTable.Clear();
-		chefSkillTable = null;
 		chefSkillTable = new Dictionary<int, ChefSkillTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/chefskilllist");
@@ -558,7 +546,6 @@ public class TableManager : MonoBehaviour
 	private void LoadPlayItemTable()
 	{
 		if (playItemTable != null) playItemTable.Clear();
-		playItemTable = null;
 		playItemTable = new Dictionary<int, PlayItemTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/itemlist");
@@ -574,7 +561,6 @@ public class TableManager : MonoBehaviour
 	private void LoadTutorialTable()
 	{
 		if (tutorialTable != null) tutorialTable.Clear();
-		tutorialTable = null;
 		tutorialTable = new Dictionary<int, TutorialTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/tutoriallist");
@@ -591,7 +577,6 @@ public class TableManager : MonoBehaviour
 	private void LoadMoreGameTable()
 	{
 		if (moreGameTable != null) moreGameTable.Clear();
-		moreGameTable = null;
 		moreGameTable = new Dictionary<int, MoreGameListData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/moregamelist");
@@ -607,7 +592,6 @@ public class TableManager : MonoBehaviour
 	private void LoadPiggyBankTable()
 	{
 		if (piggyBankTable != null) piggyBankTable.Clear();
-		piggyBankTable = null;
 		piggyBankTable = new Dictionary<int, PiggyBankTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/piggybank");
@@ -623,7 +607,6 @@ public class TableManager : MonoBehaviour
 	private void LoadTreasureCatTable()
 	{
 		if (treasureCatTable != null) treasureCatTable.Clear();
-		treasureCatTable = null;
 		treasureCatTable = new Dictionary<int, TreasureCatTableData>();
 
 		TextAsset ta = Resources.Load<TextAsset>("Table/treasurecat");
