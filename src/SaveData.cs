@@ -61,7 +61,7 @@ public class SaveData
         scoreModeBestScore = 0;
         clearedChellengeList = new List<int>();
 
-        for (int i=0; i<3; i++)
+        for (int i=0; i<PlayDefine.CURRENT_MISSION_NUM; i++)
         {
             AddNewMission();
         }
@@ -221,7 +221,7 @@ public class SaveData
     public MissionPlayData AddNewMission()
     {
         // curMissionList가 비어있는지 확인하여 리턴        
-        if (curMissionList.Count >= 3)
+        if (curMissionList.Count >= PlayDefine.CURRENT_MISSION_NUM)
             return null;
         int missionIndex = GetNextMissionIndex();
         if (missionIndex == 0)
@@ -439,14 +439,14 @@ public class SaveData
         {
             foreach (MissionPlayData playData in data.GetCurMissionList())
             {
-                if (curMissionList.Count >= 3)
+                if (curMissionList.Count >= PlayDefine.CURRENT_MISSION_NUM)
                     break;
                 if (clearedMissionList.Contains(playData.index) || GetCurMission(playData.index) != null)
                     continue;
                 curMissionList.Add(playData);
             }
         }
-        for(int i = curMissionList.Count; i < 3; i++)
+        for(int i = curMissionList.Count; i < PlayDefine.CURRENT_MISSION_NUM; i++)
             AddNewMission();
         
         if (openSpotList == null)
