@@ -389,14 +389,14 @@ public class IAPManager : MonoBehaviour
     {
         Debug.Log("[IAP]>>★★★★★★ Check Receipt Purchase ★★★★★★");
 
-        var best = new PreminumPackageExporter(YATAI.GET.DATA().GetReceiptCheckURL(),
-                                               PPLoginMemberInfo.GetPPAccessToken(),
-                                               payLoad,
-                                               purchaseToken,
-                                               OnCheckReceiptSucceed,
-                                               OnCheckReceiptFailed);
+        var exporter = new PreminumPackageExporter(YATAI.GET.DATA().GetReceiptCheckURL(),
+                                                   PPLoginMemberInfo.GetPPAccessToken(),
+                                                   payLoad,
+                                                   purchaseToken,
+                                                   OnCheckReceiptSucceed,
+                                                   OnCheckReceiptFailed);
 
-        StartCoroutine(best.Export());
+        StartCoroutine(exporter.Export());
         // curState is set directly and nextState stays SEND, so Update sees them differ and runs
         // the SEND case again; the null check there stops a second blocker.
         curState = enState.CHECKRECEIPT;
