@@ -157,7 +157,7 @@ public class IAPManager : MonoBehaviour
         errorString = null;
     }
 
-    private void MakeTabBlocker()
+    private void MakeTapBlocker()
     {
         if (tapBlocker == null)
         {
@@ -193,7 +193,7 @@ public class IAPManager : MonoBehaviour
             // 요청을 보낸 경우, 화면을 막아둡니다.
             if (tapBlocker == null)
             {
-                MakeTabBlocker();
+                MakeTapBlocker();
             }
             break;
         case enState.DONE:
@@ -358,7 +358,7 @@ public class IAPManager : MonoBehaviour
         ResetAllData();
 
         buyMenu = (BasePopup)menu;
-        MakeTabBlocker();
+        MakeTapBlocker();
 
         Debug.Log("[IAP]>>★★★★★★ Send Purchase ★★★★★★");
 
@@ -377,7 +377,7 @@ public class IAPManager : MonoBehaviour
         isRestore = true;
 
         buyMenu = (BasePopup)menu;
-        MakeTabBlocker();
+        MakeTapBlocker();
 
         Debug.Log("[IAP]>>★★★★★★ Send Restore ★★★★★★");
 
