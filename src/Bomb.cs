@@ -14,8 +14,8 @@ public class Bomb : Trick {
     // ---------------------------------------------------------
     public static Bomb Create(Vector3 pos) {
         string filePath = string.Format("Prefab/CoreGame/Trick/Bomb");
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
-        Bomb component = prefab.GetComponent<Bomb>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(filePath));
+        Bomb component = obj.GetComponent<Bomb>();
         component.gameObject.transform.position = pos;
         component.Initialize(4);
         component.DoFire();

@@ -13,8 +13,8 @@ public class Frypan : Trick, ITappableObject {
     // ---------------------------------------------------------
     public static Frypan Create(Vector3 pos) {
         string filePath = string.Format("Prefab/CoreGame/Trick/Frypan");
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
-        Frypan component = prefab.GetComponent<Frypan>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(filePath));
+        Frypan component = obj.GetComponent<Frypan>();
         component.gameObject.transform.position = pos;
         component.Initialize(1);
         // Base scale of 1.5 is restored on entering FLYING, before the pulse tween starts.

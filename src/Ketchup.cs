@@ -10,8 +10,8 @@ public class Ketchup : Trick {
     // ---------------------------------------------------------
     public static Ketchup Create(Vector3 pos) {
         string filePath = string.Format("Prefab/CoreGame/Trick/Ketchup");
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
-        Ketchup component = prefab.GetComponent<Ketchup>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(filePath));
+        Ketchup component = obj.GetComponent<Ketchup>();
         component.gameObject.transform.position = pos;
         component.Initialize(2);
         component.DoFire();

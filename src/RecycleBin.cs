@@ -13,8 +13,8 @@ public class RecycleBin : MonoBehaviour, ITappableObject {
     /// </summary>
     public static RecycleBin Create(Vector3 pos) {
         string filePath = "Prefab/CoreGame/RecycleBin";
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
-        RecycleBin component = prefab.GetComponent<RecycleBin>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(filePath));
+        RecycleBin component = obj.GetComponent<RecycleBin>();
         component.gameObject.transform.position = pos;
         component.Initiate();
 

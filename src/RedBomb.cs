@@ -12,8 +12,8 @@ public class RedBomb : Bomb {
     // ---------------------------------------------------------
     public static RedBomb Create(Vector3 pos) {
         string filePath = string.Format("Prefab/CoreGame/Trick/RedBomb");
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
-        RedBomb component = prefab.GetComponent<RedBomb>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(filePath));
+        RedBomb component = obj.GetComponent<RedBomb>();
         component.gameObject.transform.position = pos;
         component.Initialize(5);
         component.DoFire();

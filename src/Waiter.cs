@@ -18,8 +18,8 @@ public class Waiter : SpineObject {
     public static Waiter Create(int _waiterIndex) {
 
         string filePath = string.Format("Prefab/CoreGame/Waiter");
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
-        Waiter component = prefab.GetComponent<Waiter>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(filePath));
+        Waiter component = obj.GetComponent<Waiter>();
         component.Initiate(_waiterIndex);
 
         return component;
