@@ -167,7 +167,7 @@ public class AdsManager : MonoBehaviour
     /// <summary>
     /// 광고 TapBlocker 생성
     /// </summary>
-    void MakeTabBlocker()
+    void MakeTapBlocker()
     {
         if (tapBlocker == null)
         {
@@ -314,7 +314,7 @@ public class AdsManager : MonoBehaviour
         entranceIndex = _entranceIndex;
 
         //-- 탭블락
-        MakeTabBlocker();
+        MakeTapBlocker();
 
         //-- AdMob 쪽에 요청
         string requestUnit = GetUnitID(unit);
