@@ -232,8 +232,8 @@ public class TableManager : MonoBehaviour
 
 	private void LoadTextTable()
 	{
-		// Each loader replaces its dictionary with a new one, so references handed out earlier by
-		// the Get...Table methods keep the old contents.
+		// Each loader empties its old dictionary and replaces it with a new one, so references
+		// handed out earlier by the Get...Table methods are left empty.
 		if (textTable != null) textTable.Clear();
 		textTable = new Dictionary<string, TextTableData>();
 
