@@ -23,7 +23,7 @@ public class RecipeSlot : MonoBehaviour
     public static RecipeSlot Create(MenuTableData menuData, RecipeMenu _menuPopup)
     {
         var prefab = Resources.Load("Prefab/MainMenu/RecipeSlot") as GameObject;
-        var go = GameObject.Instantiate(prefab) as GameObject;
+        var go = GameObject.Instantiate(prefab);
         var ret = go.GetComponent<RecipeSlot>();
         ret.Initiate(menuData, _menuPopup);
         return ret;

@@ -26,7 +26,7 @@ public class RubyBuySlot : MonoBehaviour
     public static RubyBuySlot Create(int _slotIndex, ShopMenu popup)
     {
         var prefab = Resources.Load("Prefab/MainMenu/RubyBuySlot") as GameObject;
-        var go = GameObject.Instantiate(prefab) as GameObject;
+        var go = GameObject.Instantiate(prefab);
         var ret = go.GetComponent<RubyBuySlot>();
         ret.Initiate(_slotIndex, popup);
         return ret;
