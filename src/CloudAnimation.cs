@@ -9,7 +9,6 @@ public class CloudAnimation : MonoBehaviour {
         // The guard stops a second tween being added while one is still alive.
         if( anim != null ) return;
 
-        Vector3 _scale = this.transform.localScale;
         Vector3 _pos = this.transform.localPosition;
 
         // Drifts by up to ±0.15 around the position at enable time, with a period of 1.5 to 2.5s

@@ -310,7 +310,7 @@ public class RecipeMenu : BasePopup
             {
                 GameObject ingName = new GameObject("ing");
                 Image ingImage = ingName.AddComponent<Image>();
-                string resPath = "";
+                string resPath;
                 // Ingredient icons are shown only after the perfect order is known; until then
                 // every slot shows the unknown icon.
                 if (already)

@@ -293,7 +293,7 @@ public class StagePlayScene : SceneManager {
             tap.Insert( 0f, owner.tapToContinueText.transform.DOScale( 0.7f, 0.5f ) );
             // The Yoyo loop with -1 pulses the prompt forever; the tween is not killed in
             // ExitState.
-            tap = tap.SetLoops( -1, LoopType.Yoyo );
+            tap.SetLoops( -1, LoopType.Yoyo );
 
             readyToTap = true;
         }
