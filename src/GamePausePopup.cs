@@ -136,7 +136,7 @@ public class GamePausePopup : BasePopup
             // when it is 0.
             if (move == 0)
             {
-                move = 640;
+                move = YATAI.Common.SCREEN_WIDTH;
             }
 
             //移動処理
@@ -168,7 +168,7 @@ public class GamePausePopup : BasePopup
         //今ポーズ画面が表示されているかどうか
         if (panel.localPosition.x == 0)
         {
-            endValue = -640;    //X座標640だけ移動させる
+            endValue = -YATAI.Common.SCREEN_WIDTH;    //X座標640だけ移動させる
 
             titleText.text = YATAI.GET.TABLE().GetText("UIText_Option");
         }

@@ -20,7 +20,7 @@ public class StageLayer : MonoBehaviour {
         float top = 0;
         // The background's y scale acts as its height in pixels; 1136 is one screen, and 0.01
         // converts to world units. Example: scale 3136 gives bottom -20.
-        float bottom = -((layerBackground.transform.localScale.y-1136f)*0.01f);
+        float bottom = -((layerBackground.transform.localScale.y-YATAI.Common.SCREEN_HEIGHT)*0.01f);
 
         if(newPos.y > top)
             newPos.y = top;
