@@ -34,8 +34,8 @@ public class CouponPopup : BasePopup
     /// </summary>
     public static CouponPopup Create(System.Action<int> closeCallback, int gateIndex, float showDelay = 0f)
     {
-        GameObject prefab = Instantiate(Resources.Load("Prefab/MoreGame/CouponPopup")) as GameObject;
-        CouponPopup popup = prefab.GetComponent<CouponPopup>();
+        GameObject obj = Instantiate(Resources.Load("Prefab/MoreGame/CouponPopup")) as GameObject;
+        CouponPopup popup = obj.GetComponent<CouponPopup>();
         popup.closeCallback = closeCallback;
         popup.gateIndex = gateIndex;
         popup.showDelay = showDelay;

@@ -13,14 +13,14 @@ public class EmoticonEffect : MonoBehaviour
 	/// </summary>
 	public static GameObject CreateEffect( int step, Vector3 position )
 	{
-		EmoticonEffect getEffect = ((GameObject)GameObject.Instantiate( Resources.Load("Prefab/Effect/EmoticonEffect") ) ).GetComponent<EmoticonEffect>();
+		EmoticonEffect effect = ((GameObject)GameObject.Instantiate( Resources.Load("Prefab/Effect/EmoticonEffect") ) ).GetComponent<EmoticonEffect>();
 		// Set before ShowEffect, which uses it to build the sprite path, for example step 2 gives
 		// Emoticon02.
-		getEffect.iconStep					= step;
-		getEffect.gameObject.transform.position	= position;
-		getEffect.ShowEffect();
+		effect.iconStep					= step;
+		effect.gameObject.transform.position	= position;
+		effect.ShowEffect();
 
-		return getEffect.gameObject;
+		return effect.gameObject;
 	}
 
 	private void ShowEffect()

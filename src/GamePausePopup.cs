@@ -69,10 +69,10 @@ public class GamePausePopup : BasePopup
         inactiveUI = false;
 
         //ゲーム内ではメインカメラに紐づけたキャンバスで表示する
-        Canvas canvasConponent = gameObject.GetComponent<Canvas>();
+        Canvas canvas = gameObject.GetComponent<Canvas>();
         // Renders with the main camera instead of as an overlay.
-        canvasConponent.renderMode = RenderMode.ScreenSpaceCamera;
-        canvasConponent.worldCamera = Camera.main;
+        canvas.renderMode = RenderMode.ScreenSpaceCamera;
+        canvas.worldCamera = Camera.main;
 
         // New sliders are made every time ShowPopup runs.
         bgmSlider = SliderController.Create(BGMSliderPos, enSliderType.BGM);

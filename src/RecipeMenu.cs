@@ -308,8 +308,8 @@ public class RecipeMenu : BasePopup
             // レシピを出力
             foreach (var ingId in ings)
             {
-                GameObject ingName = new GameObject("ing");
-                Image ingImage = ingName.AddComponent<Image>();
+                GameObject ingIcon = new GameObject("ing");
+                Image ingImage = ingIcon.AddComponent<Image>();
                 string resPath;
                 // Ingredient icons are shown only after the perfect order is known; until then
                 // every slot shows the unknown icon.
@@ -323,12 +323,12 @@ public class RecipeMenu : BasePopup
                 }
                 ingImage.sprite = Resources.Load<Sprite>(resPath);
                 ingImage.SetNativeSize();
-                ingName.transform.SetParent(this.orderPanel.transform);
-                ingName.transform.localPosition = new Vector3(startX, 5f, 0f);
-                ingName.transform.localScale = new Vector3(0.65f, 0.65f, 0.65f);
+                ingIcon.transform.SetParent(this.orderPanel.transform);
+                ingIcon.transform.localPosition = new Vector3(startX, 5f, 0f);
+                ingIcon.transform.localScale = new Vector3(0.65f, 0.65f, 0.65f);
 
                 startX += contentSize;
-                this.orderList.Add(ingName);
+                this.orderList.Add(ingIcon);
             }
         }
     }

@@ -14,10 +14,10 @@ public class RewardIcon : MonoBehaviour {
 	/// The prefab root must carry a RewardIcon and an Image; caller positions and parents it.
 	/// </summary>
 	public static RewardIcon Create(YATAI.Reward reward) {
-		var retValue = GameObject.Instantiate(Resources.Load("Prefab/CoreGame/PlayUI/RewardIcon")) as GameObject;
-		RewardIcon callscript = retValue.GetComponent<RewardIcon> ();
-		callscript.Initiate (reward);
-		return callscript;
+		var go = GameObject.Instantiate(Resources.Load("Prefab/CoreGame/PlayUI/RewardIcon")) as GameObject;
+		RewardIcon rewardIcon = go.GetComponent<RewardIcon> ();
+		rewardIcon.Initiate (reward);
+		return rewardIcon;
 	}
 
 	public void Initiate(YATAI.Reward reward) {

@@ -227,10 +227,10 @@ public class StagePlayScene : SceneManager {
         public override void UpdateState(){
 
             // プレイ状態更新
-            bool _NG = YATAI.GET.COREGAME().UpdatePlay();
+            bool _isPlaying = YATAI.GET.COREGAME().UpdatePlay();
 
             // クリア
-            if( !_NG ){
+            if( !_isPlaying ){
                 // クリア用演出ステートへ
                 owner.FSM.ChangeState( new RESULTState( owner ) );
                 return;

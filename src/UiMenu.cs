@@ -168,7 +168,7 @@ public class ChefMenu : BasePopup
 		int pageNum = 0;
 		int xIndex = 0;
 		int yIndex = 0;
-		int unlockedPage = 0;
+		int curChefPage = 0;
 
 		int maxSlot_Page = 6;
 
@@ -196,7 +196,7 @@ public class ChefMenu : BasePopup
 			if (data.Key == DataManager.GetInstance().GetCurChef())
 			{
 				// pageNum is 1-based after the increment, while startingPage is 0-based.
-				unlockedPage = pageNum - 1;
+				curChefPage = pageNum - 1;
 			}
 
 			chefSlot.transform.SetParent(pageObject.transform);
@@ -232,7 +232,7 @@ public class ChefMenu : BasePopup
 			obj.transform.localScale = Vector3.one;
 		}
 		//現在のページを表示する
-		scrollView.startingPage = unlockedPage;
+		scrollView.startingPage = curChefPage;
 		scrollView.Initiate();
 
 		this.pageCreated = true;
@@ -423,8 +423,8 @@ public class CoinChangeButton : MonoBehaviour
 
 		// Positive amounts get a plus sign, negative ones already carry a minus. n0 groups
 		// thousands, so 1000 shows as "+1,000".
-		string addSign = (ShopMenuDefine.COIN_CHANGE[slotIndex] > 0) ? "+{0:n0}" : "{0:n0}";
-		this.amountText.text = string.Format(addSign, ShopMenuDefine.COIN_CHANGE[slotIndex]);
+		string amountFormat = (ShopMenuDefine.COIN_CHANGE[slotIndex] > 0) ? "+{0:n0}" : "{0:n0}";
+		this.amountText.text = string.Format(amountFormat, ShopMenuDefine.COIN_CHANGE[slotIndex]);
 	}
 	
 	public void OnChangeButtonTapped ()
