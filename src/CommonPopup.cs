@@ -157,15 +157,15 @@ public class CommonPopup : BasePopup {
 
         if(!invalidText)
         {
-            int disableCnt = 0;
+            int activeCount = 0;
             for (int i = 0; i < buttonTextObjects.Length; i++ )
             {
                 // Text is assigned in order only to components in the active group, so the nth
                 // visible button gets buttonText[n].
                 if(buttonTextObjects[i].gameObject.activeInHierarchy)
                 {
-                    YATAI.Common.SetLanguageText(buttonTextObjects[i], buttonText[disableCnt], false);
-                    disableCnt++;
+                    YATAI.Common.SetLanguageText(buttonTextObjects[i], buttonText[activeCount], false);
+                    activeCount++;
                 }
             }
         }

@@ -62,7 +62,7 @@ public class GrabTutorial : TutorialAnimation
         float durFireIng    = 0.5f;
         float durShowTap    = 0.25f;
         float durShowHand   = 1.0f;
-        float durGetIngs    = 1.0f;
+        float durGrabIngs   = 1.0f;
         float durShowDrag   = 0.25f;
         float durShowRelease= 0.25f;
         float durMoveToPlate= 0.3f;
@@ -82,8 +82,8 @@ public class GrabTutorial : TutorialAnimation
         // the order of callbacks here is what sets the order on screen.
         all.AppendCallback(()=>{ ShowDrag(durShowDrag);});
         all.AppendInterval(durShowDrag);
-        all.AppendCallback(()=>{ GrabIngs(durGetIngs); });
-        all.AppendInterval(durGetIngs);
+        all.AppendCallback(()=>{ GrabIngs(durGrabIngs); });
+        all.AppendInterval(durGrabIngs);
         all.AppendCallback(()=>{ ShowRelease(durShowRelease); });
         all.AppendInterval(durShowRelease);
         all.AppendCallback(()=>{ MoveToPlate(durMoveToPlate); });

@@ -123,7 +123,7 @@ public class StageSelectScene : SceneManager
 	{
 		// Holds linked spots of cleared spots that have no play data yet; relies on the children
 		// being iterated in an order where a cleared spot comes before its linked spot.
-		List<int> tempList = new List<int>();
+		List<int> linkedSpotsToOpen = new List<int>();
 
 		spotList = new Dictionary<int, SpotIcon>();
 
@@ -179,13 +179,13 @@ public class StageSelectScene : SceneManager
 			if (playData == null)
 			{
 				//if all play data is nulled, first stage will be enabled
-				if (tempList.Contains(spotIndex))
+				if (linkedSpotsToOpen.Contains(spotIndex))
 				{
 					//spot reached for the first time
 					spot.SetState(enSpotIconState.SELECTABLE);
 					// Saving the newly reached spot lets it have play data on later loads.
 					DataManager.GetInstance().AddOpenedSpotList(spotIndex, true);
-					tempList.Remove(spotIndex);
+					linkedSpotsToOpen.Remove(spotIndex);
 				}
 				else
 				{
@@ -204,14 +204,14 @@ public class StageSelectScene : SceneManager
 					spot.SetState(enSpotIconState.CLEARED);
 					// A cleared spot's linked spot becomes selectable when reached later in the
 					// loop.
-					tempList.Add(tableData.GetLinkedSpot());            
+					linkedSpotsToOpen.Add(tableData.GetLinkedSpot());            
 				}
 
 				// A linked spot that already has play data needs no opening, so it is dropped from
 				// the pending list.
-				if (tempList.Contains(spotIndex))
+				if (linkedSpotsToOpen.Contains(spotIndex))
 				{
-					tempList.Remove(spotIndex);
+					linkedSpotsToOpen.Remove(spotIndex);
 				}
 
 				//move stage select to position where last stage is.

@@ -164,12 +164,12 @@ public class TitleScene : SceneManager
 
             // GUI rects are in screen pixels, so device builds get larger hit areas except on the
             // reset button.
-            Rect buttonRect = YATAI.Common.IsUnityEditor() ? new Rect(10, 10, 100, 100) : new Rect(10, 10, 100, 100);
+            Rect resetButtonRect = YATAI.Common.IsUnityEditor() ? new Rect(10, 10, 100, 100) : new Rect(10, 10, 100, 100);
             Rect openButtonRect = YATAI.Common.IsUnityEditor() ? new Rect(130, 10, 50, 50) : new Rect(130, 10, 100, 100);
             Rect chefButtonRect = YATAI.Common.IsUnityEditor() ? new Rect(200, 10, 50, 50) : new Rect(250, 10, 100, 100);
             Rect clearButtonRect = YATAI.Common.IsUnityEditor() ? new Rect(130, 65, 50, 50) : new Rect(370, 10, 100, 100);
 
-            if (GUI.Button(buttonRect, "Save\nReset")) {
+            if (GUI.Button(resetButtonRect, "Save\nReset")) {
                 tapGUI = true;
                 YATAI.GET.DATA().ResetSaveData();
 

@@ -122,7 +122,7 @@ public class TutorialManager : MonoBehaviour
     /// <summary>
     /// Takes the camera from the object named "Main Camera" when the canvas has none.
     /// </summary>
-    void InitTutoria()
+    void InitTutorial()
     {
         if(GetComponent<Canvas>().worldCamera == null)
         {
@@ -149,7 +149,7 @@ public class TutorialManager : MonoBehaviour
             return;
         }
 
-        InitTutoria();
+        InitTutorial();
 
         currentPage = 0;
 
@@ -167,7 +167,7 @@ public class TutorialManager : MonoBehaviour
 
     public void StartMainMenuTutorial(int step)
     {
-        InitTutoria();
+        InitTutorial();
 
         tutorialPageData = dataController.GetMainMenuTutorialPageData(step);
         currentPage = 0;
