@@ -307,8 +307,7 @@ public class TitleScene : SceneManager
             .AndroidScreenOrientation(PmangPlusSettings.AndroidScreenOrientation)
             .AndroidCsboardOrientation(PmangPlusSettings.AndroidCSBoardOrientation);
 
-        string pp = pb.ToJSON();
-        PPPlugController.Instance.Initialize(pp);
+        PPPlugController.Instance.Initialize(pb.ToJSON());
     }
 
     private void LoginPmangPlus() {
