@@ -94,8 +94,8 @@ public class InterstitialPopup : BasePopup
 
         // The impression is logged when ShowPopup runs, even while showDelay is still holding the
         // panel invisible.
-        LogSender.GALogInHouseAds(data.GetAppId(), data.GetLinkText(), "Impression", data.IsOnlineData());
-        LogSender.AFLogInHouseAds(data.GetAppId(), data.GetLinkText(), "Impression", data.IsOnlineData());
+        LogSender.GALogInHouseAds(data.GetAppId(), data.GetLinkText(), LogSender.INHOUSEADS_ACTION_IMPRESSION, data.IsOnlineData());
+        LogSender.AFLogInHouseAds(data.GetAppId(), data.GetLinkText(), LogSender.INHOUSEADS_ACTION_IMPRESSION, data.IsOnlineData());
     }
 
     /// <summary>
@@ -287,8 +287,8 @@ public class InterstitialPopup : BasePopup
 
         Application.OpenURL(System.Uri.EscapeUriString(url));
 
-        LogSender.GALogInHouseAds(data.GetAppId(), data.GetLinkText(), "Download", data.IsOnlineData());
-        LogSender.AFLogInHouseAds(data.GetAppId(), data.GetLinkText(), "Download", data.IsOnlineData());
+        LogSender.GALogInHouseAds(data.GetAppId(), data.GetLinkText(), LogSender.INHOUSEADS_ACTION_DOWNLOAD, data.IsOnlineData());
+        LogSender.AFLogInHouseAds(data.GetAppId(), data.GetLinkText(), LogSender.INHOUSEADS_ACTION_DOWNLOAD, data.IsOnlineData());
     }
 
     /// <summary>
@@ -326,8 +326,8 @@ public class InterstitialPopup : BasePopup
         yield return new WaitForSeconds(2.0f);
 
         Screen.orientation = ScreenOrientation.Portrait;
-        LogSender.GALogInHouseAds(data.GetAppId(), data.GetLinkText(), "WatchMovie", data.IsOnlineData());
-        LogSender.AFLogInHouseAds(data.GetAppId(), data.GetLinkText(), "WatchMovie", data.IsOnlineData());
+        LogSender.GALogInHouseAds(data.GetAppId(), data.GetLinkText(), LogSender.INHOUSEADS_ACTION_WATCHMOVIE, data.IsOnlineData());
+        LogSender.AFLogInHouseAds(data.GetAppId(), data.GetLinkText(), LogSender.INHOUSEADS_ACTION_WATCHMOVIE, data.IsOnlineData());
 
         KillTapBlocker();
     }

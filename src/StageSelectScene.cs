@@ -537,7 +537,7 @@ public class StageSelectScene : SceneManager
 			return false;
 		}
 
-		if (YATAI.GET.DATA().GetSaveData().GetCoupon("CK2Gate1001") == null)
+		if (YATAI.GET.DATA().GetSaveData().GetCoupon(CouponPopup.COUPON_CK2GATE1001) == null)
 		{
 			return true;
 		}
