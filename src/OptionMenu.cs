@@ -66,7 +66,7 @@ public class OptionMenu : BasePopup
     public static OptionMenu Create()
     {
         var prefab = Resources.Load("Prefab/MainMenu/OptionMenu") as GameObject;
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         OptionMenu menu = go.GetComponent<OptionMenu>();
         menu.ShowPopup();
 

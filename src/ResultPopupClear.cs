@@ -171,7 +171,7 @@ public class ResultPopupClear : BasePopup {
 		// after it.
 		int lowerValue = condition.value[star-1];
 		int	upperValue = condition.value[star];
-		retVal = (float)(score - lowerValue) / (float)(upperValue - lowerValue);
+		retVal = (float)(score - lowerValue) / (upperValue - lowerValue);
 		return retVal;
 	}
 

@@ -23,7 +23,7 @@ public class StarGuage : MonoBehaviour {
 		var basePos = starImages [0].transform.localPosition;
 		var barSpriteWidth = bar.sprite.rect.size.x;
 		for (int i = 0; i < 3; ++i) {
-			var proportion = (clearCondition.value [i] * 100f) / (float)maxValue;
+			var proportion = (clearCondition.value [i] * 100f) / maxValue;
 			// e.g. bar width 400 and thresholds 500/1000/2000 put star centres at -150, -50 and
 			// 150 less half a star width.
 			var xPos = proportion * 0.01f * barSpriteWidth - (barSpriteWidth * 0.5f) - (starImages[0].sprite.rect.size.x * 0.5f);
