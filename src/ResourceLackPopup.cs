@@ -48,8 +48,8 @@ public class ResourceLackPopup : BasePopup {
 		canvas.renderMode = RenderMode.ScreenSpaceCamera;
 		canvas.worldCamera = UnityEngine.Camera.main;
 
-		string message = null;
-		string submessage = null;
+		string message;
+		string submessage;
 
 		// Any resource type other than COIN uses the egg reward amount.
 		Reward reward = (resourceType == enResourceType.COIN) ? AdsManagerDefine.COINPOPUP_REWARD: AdsManagerDefine.EGGPOPUP_REWARD;

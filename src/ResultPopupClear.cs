@@ -162,7 +162,6 @@ public class ResultPopupClear : BasePopup {
 	}
 
 	private float CalculateFillValue() {
-		float retVal = 0f;
 		int score = YATAI.GET.COREGAME().GetCurScore();
 		int star = YATAI.GET.COREGAME().GetCurClearStar();
 		var condition = YATAI.GET.COREGAME().GetStageData().GetClearCondition();
@@ -171,8 +170,7 @@ public class ResultPopupClear : BasePopup {
 		// after it.
 		int lowerValue = condition.value[star-1];
 		int	upperValue = condition.value[star];
-		retVal = (float)(score - lowerValue) / (upperValue - lowerValue);
-		return retVal;
+		return (float)(score - lowerValue) / (upperValue - lowerValue);
 	}
 
 	private void SetFillAnimationParams(Image target, float value) {

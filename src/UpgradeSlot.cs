@@ -86,7 +86,6 @@ public class UpgradeSlot : MonoBehaviour
 			Destroy(this.upgradeIcon.gameObject);
         }
 
-        upgradeIcon = null;
         upgradeIcon = UpgradeIcon.Create(this.gameObject, upgradeIndex, upgradeLevel );
 		upgradeIcon.GetComponent<ScaleAnimation>().Play();
 		upgradeIcon.transform.localPosition = icon.transform.localPosition;
