@@ -177,7 +177,7 @@ public class MainMenu : MonoBehaviour {
 	public void CheckEggButtonBadge()
 	{
 		//가진 엣지가 13개 이상일때, 그리고 채용할 수 있는 쉐프가 남아있을 때만.
-		if (GET.DATA().GetEggCoin() >= 13 && false == GET.DATA().CheckNoMoreChef())
+		if (GET.DATA().GetEggCoin() >= EggMenuDefine.EGGCOST && false == GET.DATA().CheckNoMoreChef())
 		{
 			eggBadge.gameObject.SetActive(true);
 			// Starts the pulse only once, so repeated checks do not stack up looping tweens on the
@@ -211,7 +211,7 @@ public class MainMenu : MonoBehaviour {
 			// one; anything above 3 is already at the cap.
 			int curLevel = (upgradeData == null) ? 1 : upgradeData.level+1;
 
-			if (curLevel > 3)
+			if (curLevel > UpgradeDefines.UPGRADE_LEVEL_MAX)
 				continue;
 
 			// An upgrade counts as possible only when the stage it needs has been opened.

@@ -109,8 +109,8 @@ public class MissionMenu : BasePopup {
 	public void MakeSlots()
 	{
 		// Three fixed rows; a null entry marks a free row.
-		slots = new MissionSlot[3];
-		for (int i = 0; i < 3; ++i)
+		slots = new MissionSlot[PlayDefine.CURRENT_MISSION_NUM];
+		for (int i = 0; i < PlayDefine.CURRENT_MISSION_NUM; ++i)
 			slots[i] = null;
 
 		int index = 0;
@@ -128,7 +128,7 @@ public class MissionMenu : BasePopup {
 
 	public void CheckNewSlots()
 	{
-		for (int i = 0; i < 3; ++i)
+		for (int i = 0; i < PlayDefine.CURRENT_MISSION_NUM; ++i)
 		{
 			if (slots[i] == null)
 			{
@@ -174,7 +174,7 @@ public class MissionMenu : BasePopup {
 
 	public void CheckMoveSlots()
 	{
-		for (int i = 1; i < 3; ++i)
+		for (int i = 1; i < PlayDefine.CURRENT_MISSION_NUM; ++i)
 		{
 			if (slots[i] != null)
 			{

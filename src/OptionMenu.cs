@@ -207,7 +207,7 @@ public class OptionMenu : BasePopup
         // moves back to 0.
         if (optionPanel.localPosition.x == 0)
         {
-            movePos = -640;
+            movePos = -YATAI.Common.SCREEN_WIDTH;
         }
 
         optionPanel.DOLocalMoveX(movePos, 0.25f)
