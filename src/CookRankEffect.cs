@@ -13,11 +13,11 @@ public class CookRankEffect : MonoBehaviour
 	/// </summary>
 	public static CookRankEffect CreateEffect( enCookRank rank, Vector3 position )
 	{
-		CookRankEffect getEffect = ((GameObject)GameObject.Instantiate( Resources.Load("Prefab/Effect/CookRankEffect") ) ).GetComponent<CookRankEffect>();
-		getEffect.gameObject.transform.position	= position;
-		getEffect.ShowEffect( rank );
+		CookRankEffect effect = ((GameObject)GameObject.Instantiate( Resources.Load("Prefab/Effect/CookRankEffect") ) ).GetComponent<CookRankEffect>();
+		effect.gameObject.transform.position	= position;
+		effect.ShowEffect( rank );
 
-		return getEffect;
+		return effect;
 	}
 
 	private void ShowEffect( enCookRank rank )

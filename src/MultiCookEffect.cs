@@ -13,11 +13,11 @@ public class MultiCookEffect : MonoBehaviour
 	/// </summary>
 	public static MultiCookEffect CreateEffect( int _cookCount, Vector3 position )
 	{
-		MultiCookEffect getEffect = ((GameObject)GameObject.Instantiate( Resources.Load("Prefab/Effect/MultiCookEffect") ) ).GetComponent<MultiCookEffect>();
-		getEffect.gameObject.transform.position	= position;
-		getEffect.ShowEffect( _cookCount );
+		MultiCookEffect effect = ((GameObject)GameObject.Instantiate( Resources.Load("Prefab/Effect/MultiCookEffect") ) ).GetComponent<MultiCookEffect>();
+		effect.gameObject.transform.position	= position;
+		effect.ShowEffect( _cookCount );
 
-		return getEffect;
+		return effect;
 	}
 
 	private void ShowEffect( int _cookCount )

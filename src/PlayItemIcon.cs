@@ -26,10 +26,10 @@ public class PlayItemIcon : MonoBehaviour {
 	/// root.
 	/// </summary>
 	public static PlayItemIcon Create(int itemIndex, GameObject parent) {
-		var retValue = GameObject.Instantiate(Resources.Load("Prefab/CoreGame/PlayUI/PlayItemIcon")) as GameObject;
-		PlayItemIcon callscript = retValue.GetComponent<PlayItemIcon> ();
-		callscript.Initiate (itemIndex, parent);
-		return callscript;
+		var obj = GameObject.Instantiate(Resources.Load("Prefab/CoreGame/PlayUI/PlayItemIcon")) as GameObject;
+		PlayItemIcon icon = obj.GetComponent<PlayItemIcon> ();
+		icon.Initiate (itemIndex, parent);
+		return icon;
 	}
 
 	public void Initiate(int itemIndex, GameObject parent) {

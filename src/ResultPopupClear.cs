@@ -23,10 +23,10 @@ public class ResultPopupClear : BasePopup {
 	}
 
 	public static ResultPopupClear Create() {
-		var retValue = GameObject.Instantiate(Resources.Load("Prefab/CoreGame/PlayUI/ResultPopupClear")) as GameObject;
-		ResultPopupClear callscript = retValue.GetComponent<ResultPopupClear> ();
-		callscript.ShowPopup ();
-		return callscript;
+		var obj = GameObject.Instantiate(Resources.Load("Prefab/CoreGame/PlayUI/ResultPopupClear")) as GameObject;
+		ResultPopupClear popup = obj.GetComponent<ResultPopupClear> ();
+		popup.ShowPopup ();
+		return popup;
 	}
 
 	private Chef chef;

@@ -11,12 +11,12 @@ public class TimeGetEffect : MonoBehaviour
 
 	public static TimeGetEffect CreateEffect( Vector3 position, float seconds )
 	{
-		TimeGetEffect getEffect = ((GameObject)GameObject.Instantiate( Resources.Load( "Prefab/Effect/TimeGetEffect" ) ) ).GetComponent<TimeGetEffect>();
-		getEffect.gameObject.transform.position = position;
-		getEffect.ShowEffect( seconds );
-		getEffect.SetSortingOrder( 10, "OverlayEffect" );
+		TimeGetEffect effect = ((GameObject)GameObject.Instantiate( Resources.Load( "Prefab/Effect/TimeGetEffect" ) ) ).GetComponent<TimeGetEffect>();
+		effect.gameObject.transform.position = position;
+		effect.ShowEffect( seconds );
+		effect.SetSortingOrder( 10, "OverlayEffect" );
 
-		return getEffect;
+		return effect;
 	}
 
 	private void ShowEffect( float seconds )
