@@ -139,8 +139,8 @@ public class GatePopup : BasePopup {
         starOpenButton.interactable = DataManager.GetInstance().GetGainedStar() >= tableData.GetStarCost() ? true : false;
         YATAI.Common.SetLanguageText( starButtonText, "UIText_GATE_STARBUTTON" );
         // 所属する国によって Text を変更
-        string gameText = isRubyOpen ? "UIText_GATE_RUBYBUTTON" : "UIText_GATE_COINBUTTON";
-        YATAI.Common.SetLanguageText( rubyButtonText, gameText );
+        string buttonTextKey = isRubyOpen ? "UIText_GATE_RUBYBUTTON" : "UIText_GATE_COINBUTTON";
+        YATAI.Common.SetLanguageText( rubyButtonText, buttonTextKey );
 
         // エナドリの場合
         if( !isRubyOpen ){
@@ -267,13 +267,13 @@ public class GatePopup : BasePopup {
         }
 
         // 所属する国によってポップアップの文章を変更
-        string gameText = isRubyOpen ? ( "ConfirmOpenGateRuby" ) : ( "ConfirmOpenGateCoin" );
+        string confirmTextKey = isRubyOpen ? ( "ConfirmOpenGateRuby" ) : ( "ConfirmOpenGateCoin" );
 
         // 確認ポップアップ生成
-        string str = string.Format( YATAI.GET.TABLE().GetText( gameText ), cost );
+        string confirmMessage = string.Format( YATAI.GET.TABLE().GetText( confirmTextKey ), cost );
         string[] buttonName =  { YATAI.GET.TABLE().GetText( "CommonPositive" ), YATAI.GET.TABLE().GetText( "CommonNegative" ) };
         Action[] buttonAction = { OpenWithRuby, () => { rubyOpenButton.interactable = true; } };
-        CommonPopup.Create( str, buttonName, buttonAction, "PopupUI", 10, true );
+        CommonPopup.Create( confirmMessage, buttonName, buttonAction, "PopupUI", 10, true );
 
         return;
     }

@@ -78,11 +78,11 @@ public class MainMenu : MonoBehaviour {
 		chef.StartAnimation(ChefAniName.IDLE[0]);
 		chef.SetSortingOrder(10, "OverlayUI");
 
-		float lvItemOffset = GET.TABLE().GetChefTableData(GET.DATA().GetCurChef()).GetHeight();
+		float chefHeight = GET.TABLE().GetChefTableData(GET.DATA().GetCurChef()).GetHeight();
 
 		// The button height follows the chef table height factor; with a base height of 200 and a
 		// factor of 1.2 it becomes 240.
-		chefButton.GetComponent<Image>().rectTransform.sizeDelta = new Vector2(chefButtonBaseSize.x, chefButtonBaseSize.y * lvItemOffset);
+		chefButton.GetComponent<Image>().rectTransform.sizeDelta = new Vector2(chefButtonBaseSize.x, chefButtonBaseSize.y * chefHeight);
 	}
 
 	private void ShowRecommendGameButton(bool showFlag)

@@ -179,12 +179,12 @@ public class StagePopup : BasePopup
 		//gimmick icons
 
 		List<int> gimmickList = tableData.GetMenuList();
-		List<int> tempList = new List<int>();
+		List<int> shownMenuList = new List<int>();
 		int listCount = 0;
 		foreach (int menuIndex in gimmickList)
 		{
 			//add same gimmick only once
-			if (tempList.Contains(menuIndex))
+			if (shownMenuList.Contains(menuIndex))
 			{
 				continue;
 			}
@@ -201,7 +201,7 @@ public class StagePopup : BasePopup
 
 			iconGO.transform.localPosition = Vector3.zero;
 			iconGO.transform.localScale = new Vector3(0.45f, 0.45f, 1f);
-			tempList.Add(menuIndex);
+			shownMenuList.Add(menuIndex);
 			listCount++;
 		}
 
@@ -274,7 +274,7 @@ public class StagePopup : BasePopup
 		// again.
 		useItemList.Clear();
 
-		string str = string.Empty;
+		string usedItemLog = string.Empty;
 		foreach (PlayItemSlot itemSlot in itemSlotList)
 		{
 			if (!itemSlot.GetComponent<Toggle>().isOn)
@@ -291,7 +291,7 @@ public class StagePopup : BasePopup
 			useItemList.Add(itemSlot.GetItemIndex());
 			// Indices are concatenated without a separator for the analytics log, e.g. items 3 and
 			// 12 give "312".
-			str += itemSlot.GetItemIndex();
+			usedItemLog += itemSlot.GetItemIndex();
 
 			PlayItemTableData tableData = YATAI.GET.TABLE().GetPlayItemTableData(itemSlot.GetItemIndex());
 			YATAI.Cost cost = tableData.GetCost();
@@ -312,7 +312,7 @@ public class StagePopup : BasePopup
 			TutorialManager.GetInstance().NextStepAfterPlayerAction();
 		}
 
-		LogSender.GALogItemUsed(stageIndex, str);
+		LogSender.GALogItemUsed(stageIndex, usedItemLog);
 		TreasureHuntManager.GetInstance().ExitShowingScene();
 
 		StageSelectScene.GetInstance().ChangeScene("StagePlayScene");
@@ -373,7 +373,7 @@ public class StagePopup : BasePopup
 
 		//new playitemdesc is checked item above following list order
 		bool itemOn = false;
-		int itemIndex2 = -1;
+		int tickedItemIndex = -1;
 		// The description falls back to the first still-ticked slot in list order, or is hidden if
 		// none are ticked.
 		foreach (PlayItemSlot itemSlot in itemSlotList)
@@ -381,7 +381,7 @@ public class StagePopup : BasePopup
 			if (itemSlot.GetComponent<Toggle>().isOn)
 			{
 				itemOn = true;
-				itemIndex2 = itemSlot.GetItemIndex();
+				tickedItemIndex = itemSlot.GetItemIndex();
 				break;
 			}
 		}
@@ -390,8 +390,8 @@ public class StagePopup : BasePopup
 
 		if (itemOn)
 		{
-			PlayItemTableData tableData2 = YATAI.GET.TABLE().GetPlayItemTableData(itemIndex2);
-			YATAI.Common.SetLanguageText(itemDescText, tableData2.GetPlayItemDescString());
+			PlayItemTableData tickedTableData = YATAI.GET.TABLE().GetPlayItemTableData(tickedItemIndex);
+			YATAI.Common.SetLanguageText(itemDescText, tickedTableData.GetPlayItemDescString());
 		}
 	}
 
@@ -420,8 +420,8 @@ public class StagePopup : BasePopup
 			return 0;
 		}
 
-		PlayItemTableData tableData2 = YATAI.GET.TABLE().GetPlayItemTableData(itemIndex);
-		YATAI.Cost cost = tableData2.GetCost();
+		PlayItemTableData itemTableData = YATAI.GET.TABLE().GetPlayItemTableData(itemIndex);
+		YATAI.Cost cost = itemTableData.GetCost();
 
 		return cost.amount;
 	}
