@@ -173,6 +173,6 @@ public class ServeTutorial : TutorialAnimation
                 dish.DOFade(0, 0.2f);
                 dish.transform.DOScale(0, 0.2f);
             });
-        });;
+        });
     }
 }
