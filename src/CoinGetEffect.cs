@@ -17,15 +17,15 @@ public class CoinGetEffect : MonoBehaviour
 	{
 		// Loads the prefab on every call and takes the CoinGetEffect component from the new
 		// instance; the caller gets back an object that destroys itself once its sequence ends.
-		CoinGetEffect getEffect = ((GameObject)GameObject.Instantiate( Resources.Load( "Prefab/Effect/CoinGetEffect" ) ) ).GetComponent<CoinGetEffect>();
-		getEffect.gameObject.transform.position = position;
-		getEffect.ShowEffect( coinAmount, tipPercent );
+		CoinGetEffect effect = ((GameObject)GameObject.Instantiate( Resources.Load( "Prefab/Effect/CoinGetEffect" ) ) ).GetComponent<CoinGetEffect>();
+		effect.gameObject.transform.position = position;
+		effect.ShowEffect( coinAmount, tipPercent );
 
 		// The layer and order are set after ShowEffect has started the sequence, which still
 		// happens within this same frame, before anything is drawn.
-		getEffect.SetSortingOrder( 10, "OverlayEffect" );
+		effect.SetSortingOrder( 10, "OverlayEffect" );
 
-		return getEffect;
+		return effect;
 	}
 
 	private void ShowEffect( int coinAmount, float tipPercent )

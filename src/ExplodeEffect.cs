@@ -8,11 +8,11 @@ public class ExplodeEffect : MonoBehaviour
 	/// </summary>
 	public static ExplodeEffect CreateEffect( Vector3 position, float delay = 0.0f, float baseScale = 1.0f )
 	{
-		ExplodeEffect getEffect = ((GameObject)GameObject.Instantiate( Resources.Load( "Prefab/Effect/ExplodeEffect" ) ) ).GetComponent<ExplodeEffect>();
-		getEffect.gameObject.transform.position = position;
-		getEffect.ShowEffect( delay, baseScale );
+		ExplodeEffect effect = ((GameObject)GameObject.Instantiate( Resources.Load( "Prefab/Effect/ExplodeEffect" ) ) ).GetComponent<ExplodeEffect>();
+		effect.gameObject.transform.position = position;
+		effect.ShowEffect( delay, baseScale );
 
-		return getEffect;
+		return effect;
 	}
 
 	private void ShowEffect( float delay, float baseScale )

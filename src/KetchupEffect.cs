@@ -10,10 +10,10 @@ public class KetchupEffect : MonoBehaviour
 	{
 		// An index of 3 picks 1 or 2 at random, since an int Random.Range excludes its maximum.
 		imageIndex = ( imageIndex == 3 )? Random.Range( 1, 3 ) : imageIndex;
-		KetchupEffect getEffect = ((GameObject)GameObject.Instantiate( Resources.Load( string.Format( "Prefab/Effect/KetchupEffect{0:00}", imageIndex ) ) ) ).GetComponent<KetchupEffect>();
-		getEffect.ShowEffect( duration, delay, baseScale );
+		KetchupEffect effect = ((GameObject)GameObject.Instantiate( Resources.Load( string.Format( "Prefab/Effect/KetchupEffect{0:00}", imageIndex ) ) ) ).GetComponent<KetchupEffect>();
+		effect.ShowEffect( duration, delay, baseScale );
 
-		return getEffect;
+		return effect;
 	}
 
 	private void ShowEffect( float duration, float delay, float baseScale )

@@ -15,10 +15,10 @@ public class ResourceGetEffect : MonoBehaviour
 	/// </summary>
 	public static ResourceGetEffect CreateEffect( Vector3 localPosition, YATAI.Reward reward, GameObject parent, float moveGap, bool _playFanfare = true )
 	{
-		ResourceGetEffect getEffect = ((GameObject)GameObject.Instantiate( Resources.Load( "Prefab/Effect/ResourceGetEffect" ) ) ).GetComponent<ResourceGetEffect>();
-		getEffect.ShowEffect( localPosition, reward, parent, moveGap, _playFanfare );
+		ResourceGetEffect effect = ((GameObject)GameObject.Instantiate( Resources.Load( "Prefab/Effect/ResourceGetEffect" ) ) ).GetComponent<ResourceGetEffect>();
+		effect.ShowEffect( localPosition, reward, parent, moveGap, _playFanfare );
 
-		return getEffect;
+		return effect;
 	}
 
 	private void ShowEffect( Vector3 localPosition, YATAI.Reward reward, GameObject parent, float moveGap, bool _playFanfare )

@@ -17,10 +17,10 @@ public class ResultPopupFailed : BasePopup {
 	}
 		
 	public static ResultPopupFailed Create() {
-		var retValue = GameObject.Instantiate(Resources.Load("Prefab/CoreGame/PlayUI/ResultPopupFailed")) as GameObject;
-		ResultPopupFailed callscript = retValue.GetComponent<ResultPopupFailed> ();
-		callscript.ShowPopup ();
-		return callscript;
+		var obj = GameObject.Instantiate(Resources.Load("Prefab/CoreGame/PlayUI/ResultPopupFailed")) as GameObject;
+		ResultPopupFailed popup = obj.GetComponent<ResultPopupFailed> ();
+		popup.ShowPopup ();
+		return popup;
 	}
 
 	private Chef chef;
