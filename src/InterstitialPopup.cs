@@ -50,8 +50,8 @@ public class InterstitialPopup : BasePopup
     /// </summary>
     public static InterstitialPopup Create(MoreGameListData data, System.Action closeCallback, float showDelay = 0f)
     {
-        GameObject prefab = Instantiate(Resources.Load("Prefab/MoreGame/InterstitialPopup")) as GameObject;
-        InterstitialPopup popup = prefab.GetComponent<InterstitialPopup>();
+        GameObject obj = Instantiate(Resources.Load("Prefab/MoreGame/InterstitialPopup")) as GameObject;
+        InterstitialPopup popup = obj.GetComponent<InterstitialPopup>();
         popup.data = data;
         popup.closeCallback = closeCallback;
         popup.showDelay = showDelay;

@@ -16,8 +16,8 @@ public class TrickGuestEffect : SpineObject {
 
     public static TrickGuestEffect Create(int _guestIndex) {
         string filePath = string.Format("Prefab/Effect/TrickGuestEffect");
-        GameObject prefab = (GameObject)Instantiate(Resources.Load(filePath));
-        TrickGuestEffect component = prefab.GetComponent<TrickGuestEffect>();
+        GameObject obj = (GameObject)Instantiate(Resources.Load(filePath));
+        TrickGuestEffect component = obj.GetComponent<TrickGuestEffect>();
         component.ShowEffect(_guestIndex);
 
         return component;
