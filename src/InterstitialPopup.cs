@@ -101,7 +101,7 @@ public class InterstitialPopup : BasePopup
     /// <summary>
     /// 操作禁止オブジェクトを生成
     /// </summary>
-    void MakeTabBlocker()
+    void MakeTapBlocker()
     {
         // Only one blocker is created even if the movie is started several times; the BGM is
         // stopped every time.
@@ -303,7 +303,7 @@ public class InterstitialPopup : BasePopup
             return;
         }
 
-        MakeTabBlocker();
+        MakeTapBlocker();
         StartCoroutine(PlayMovie());
     }
 
