@@ -153,10 +153,10 @@ public class OptionMenu : BasePopup
                 continue;
             }
 
-            LanguageButton langButton = LanguageButton.Create((enLanguageType)i,
-                                                              languageButtonPage,
-                                                              toggleGroup,
-                                                              this);
+            LanguageButton.Create((enLanguageType)i,
+                                  languageButtonPage,
+                                  toggleGroup,
+                                  this);
             buttonNum++;
         }
 
